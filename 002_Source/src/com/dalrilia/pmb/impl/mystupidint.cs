@@ -1,0 +1,12 @@
+namespace com.dalrilia.pmb.impl
+{
+	internal class MyStupidInt
+	{
+		public int i;
+		
+		public MyStupidInt(int val)
+		{
+			i = val;
+		}
+	}
+}

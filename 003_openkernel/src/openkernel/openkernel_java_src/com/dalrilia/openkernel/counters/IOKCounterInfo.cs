@@ -1,0 +1,9 @@
+namespace com.dalrilia.openkernel.counters
+{
+	public interface IOKCounterInfo
+	{
+		string GetCounterName();
+		int GetCounterType();
+		string GetCounterDescription();
+	}
+}

@@ -1,0 +1,9 @@
+namespace com.dalrilia.openkernel.db
+{
+	public interface IOKDBForwardOnlyResultSet
+	{
+		IOKDBRow GetNextRow();
+		bool IsClosed();
+		void Close();
+	}
+}

@@ -1,0 +1,7 @@
+namespace com.dalrilia.openkernel.http
+{
+	public interface IOKDNSLoadBalancer
+	{
+		OKIPAddress loadBalance(string hostName, OKIPAddress[] addresses);
+	}
+}

@@ -1,0 +1,23 @@
+using com.dalrilia.openfoundation.util;
+
+namespace com.dalrilia.openkernel.http
+{
+	public interface IOKHttpSession
+	{
+		IOKHttpRequest CreateRequest(IOKUrl url);
+		IOKHttpRequest CreateRequest(IOKUrl url, IOKSelector selector);
+		void SetFormLoginUrl(IOKUrl formUrl, IOKUrl postToUrl);
+		void SetFormLoginPattern(string formUrlPattern, IOKUrl postToUrl);
+		void AddFormLoginVariable(string strVariableName, string strVariableValue, bool bEncodeArguments);
+		void ClearFormLoginInfo();
+        IOKHttpCookie CreateCookie(string strName, string strValue, string strDomain, string strPath, bool bSecure, XPDateTime dtExpirationDate);
+		void SetCookie(IOKHttpCookie cookie);
+		void SetCookie(string strCookieJar, IOKHttpCookie cookie);
+        void ClearCookies();
+		XPHashtable GetCookies();
+		void SetProxyServer(IOKProxyServer proxyServer);
+		IOKProxyServer GetProxyServer();
+		IOKSelector GetDefaultSelector();
+		void SetSessionStateChangeCallback(IOKSessionStateNotification callback);
+	}
+}

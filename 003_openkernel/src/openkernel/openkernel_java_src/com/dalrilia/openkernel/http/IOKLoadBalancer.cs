@@ -1,0 +1,8 @@
+using System;
+namespace com.dalrilia.openkernel.http
+{
+	public interface IOKLoadBalancer
+	{
+        Object loadBalance(Object[] entities);
+	}
+}

@@ -1,0 +1,8 @@
+namespace com.dalrilia.openkernel.log
+{
+	public interface IOKLogLevel
+	{
+		string GetName();
+		int GetID();
+	}
+}

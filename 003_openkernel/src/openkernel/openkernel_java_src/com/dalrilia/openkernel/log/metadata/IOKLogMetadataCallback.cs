@@ -1,0 +1,7 @@
+namespace com.dalrilia.openkernel.log.metadata
+{
+    public interface IOKLogMetadataCallback
+    {
+        IOKLogMetadata GetMetadata();
+    }
+}

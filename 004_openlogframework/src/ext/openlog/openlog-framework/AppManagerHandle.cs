@@ -1,0 +1,7 @@
+namespace com.dalrilia.openlog.impl
+{
+	public interface IAppManagerHandle
+	{
+		bool isRunningOnSender();
+	}
+}

@@ -1,0 +1,7 @@
+namespace com.dalrilia.openlog.impl.messages
+{
+	public interface IMessageHandler
+	{
+		void OnMessageReceived(byte[] arrbMessage, string sourceAddress);
+	}
+}
