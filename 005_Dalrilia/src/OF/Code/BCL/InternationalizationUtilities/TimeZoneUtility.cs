@@ -797,7 +797,8 @@ namespace com.dalrilia.openfoundation.internationalization
 			{
 				winTimeZoneNameToTimeZoneIndexTable = new Hashtable();
 				RegistryKey timeZonesKey = Registry.LocalMachine.OpenSubKey(REGISTRY_TIMEZONES_KEY);
-				string[] subKeyNames = timeZonesKey.GetSubKeyNames();
+				// no such key where there is no Windows registry (Mono on Linux): the tables below still serve
+				string[] subKeyNames = timeZonesKey == null ? new string[0] : timeZonesKey.GetSubKeyNames();
 				foreach (string subKeyName in subKeyNames)
 				{
 					RegistryKey timeZoneKey = timeZonesKey.OpenSubKey(subKeyName);

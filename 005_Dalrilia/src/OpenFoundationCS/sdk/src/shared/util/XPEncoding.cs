@@ -1,6 +1,5 @@
 namespace com.dalrilia.openfoundation.util
 {
-    using XPOutStream = com.dalrilia.openfoundation.io.XPOutStream;
     using System.Text;
     using System;
     using System.Collections;

@@ -622,7 +622,7 @@ namespace com.dalrilia.openfoundation.util
     }
 
    
-    public class XPDateTime : openfoundation.IXPComparable
+    public class XPDateTime : openfoundation.util.IXPComparable
     {
         // keep track of dates and timezones (by dynamic reference) separately
         internal System.DateTime dt;
@@ -824,7 +824,7 @@ namespace com.dalrilia.openfoundation.util
 	}
 
    
-    internal class XPDictionaryEntry : openfoundation.IXPDictionaryEntry
+    internal class XPDictionaryEntry : openfoundation.util.IXPDictionaryEntry
     {
         private System.Collections.DictionaryEntry dictionaryEntry;
 
@@ -883,7 +883,7 @@ namespace com.dalrilia.openfoundation.util
         }
     }
    
-    internal class XPDictionaryEnumerator : openfoundation.IXPDictionaryEnumerator
+    internal class XPDictionaryEnumerator : openfoundation.util.IXPDictionaryEnumerator
     {
         private System.Collections.IDictionaryEnumerator enumerator;
 
@@ -945,7 +945,7 @@ namespace com.dalrilia.openfoundation.util
         }
 
       
-        public openfoundation.IXPDictionaryEntry GetCurrentDictionaryEntry()
+        public openfoundation.util.IXPDictionaryEntry GetCurrentDictionaryEntry()
         {
             try
             {

@@ -3,7 +3,6 @@ namespace com.dalrilia.openfoundation.io
 	using System;
     using System.IO;
 	using com.dalrilia.openfoundation.util;
-	using XPEnumeration = com.dalrilia.openfoundation.collections.XPEnumeration;
 
 	/// <summary>
 	/// Stream to read bytes from a file or device.

@@ -7,7 +7,6 @@ namespace com.dalrilia.openfoundation.util
 	using System.Threading;
 	using System.Xml;
 	using System.Security.Cryptography;
-	using com.dalrilia.openfoundation.collections;
 	using com.dalrilia.openfoundation.io;
 	using com.dalrilia.openfoundation.reflect;
 	using com.dalrilia.openfoundation.security;

@@ -108,7 +108,7 @@ namespace com.dalrilia.openfoundation.xml.dom
 			}
 		}
 		
-		internal XPDocument(string fileName)
+		internal XPDocument(string fileName):this(fileName, false)
 		{
 		}
 		
