@@ -3,7 +3,7 @@
 # (no datagram can leave the machine) under Xvfb; prints "N passed, N failed".
 set -e
 cd "$(dirname "$0")"
-dotnet build tests/tests.csproj -nologo -v q
+dotnet build tests/tests.csproj -nologo -v q -clp:ErrorsOnly
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 set +e
 unshare -n bash -c "ip link set lo up; ip route add 224.0.0.0/4 dev lo

@@ -2,6 +2,7 @@ namespace com.dalrilia.pmb.impl
 {
 	using System;
 	using XPArrayList = com.dalrilia.openfoundation.util.XPArrayList;
+	using XPArray = com.dalrilia.openfoundation.util.XPArray;
 	using XPDateTime = com.dalrilia.openfoundation.util.XPDateTime;
 	using IXPEnumerator = com.dalrilia.openfoundation.util.IXPEnumerator;
 	using XPEncoding = com.dalrilia.openfoundation.util.XPEncoding;
@@ -23,7 +24,7 @@ namespace com.dalrilia.pmb.impl
 		// worker thread objects
 		private static XPThread ms_workerThread;
 
-		// known registered names as a signature->time seen hash: keys are byte[]
+		// known registered names as a signature->time seen hash: keys are the names as strings
 		private static XPHashtable m_vSeenNames = new XPHashtable();
 
 		// my names- contains Tuple entries
@@ -50,9 +51,8 @@ namespace com.dalrilia.pmb.impl
 				IXPEnumerator e = m_vSeenNames.GetKeys();
 				while (e.MoveNext())
 				{
-					// copy names. Keys are byte[]
-					byte[] bName = (byte[])e.GetCurrent();
-					String sName = XPEncoding.GetString(bName, "UTF-8");
+					// copy names
+					String sName = (String)e.GetCurrent();
 					v.Add(sName);
 				}
 			}
@@ -112,7 +112,7 @@ namespace com.dalrilia.pmb.impl
 				while (e.MoveNext())
 				{
 					Tuple t = (Tuple) e.GetCurrent();
-					if (t.m_Str.Equals(bId))
+					if (XPArray.Equals(t.m_Str, bId))
 					{
 						t.m_Remove = true;
 						XPDateTime d = new XPDateTime();
@@ -137,7 +137,7 @@ namespace com.dalrilia.pmb.impl
 		{
 			lock (m_vSeenNames)
 			{
-				m_vSeenNames.PutElement(s, new XPDateTime());
+				m_vSeenNames.PutElement(XPEncoding.GetString(s, "UTF-8"), new XPDateTime());
 			}
 		}
 
@@ -150,9 +150,10 @@ namespace com.dalrilia.pmb.impl
 		{
 			lock (m_vSeenNames)
 			{
-				if (m_vSeenNames.ContainsKey(s) == true)
+				String sName = XPEncoding.GetString(s, "UTF-8");
+				if (m_vSeenNames.ContainsKey(sName) == true)
 				{
-					m_vSeenNames.RemoveElement(s);
+					m_vSeenNames.RemoveElement(sName);
 				}
 			}
 		}
@@ -208,11 +209,11 @@ namespace com.dalrilia.pmb.impl
 			XPArrayList vExpire = new XPArrayList();
 			lock (m_vSeenNames)
 			{
-				// iterate over the data structure of seen names: keys are byte[]
+				// iterate over the data structure of seen names: keys are strings
 				IXPEnumerator e = (IXPEnumerator) m_vSeenNames.GetKeys();
 				while (e.MoveNext())
 				{
-					byte[] bName = (byte[])e.GetCurrent();
+					String bName = (String)e.GetCurrent();
 					XPDateTime dateTime = (XPDateTime)m_vSeenNames.GetElement(bName);
 					if ((now-dateTime.GetTimeInMilliSeconds()) > Tuple.NAME_ENTRY_TTL_MS)
 						vExpire.Add(bName);
@@ -220,7 +221,7 @@ namespace com.dalrilia.pmb.impl
 				e = vExpire.GetEnumerator();
 				while (e.MoveNext())
 				{
-					byte[] tmp = (byte[])e.GetCurrent();
+					String tmp = (String)e.GetCurrent();
 					// remove if still there
 					if (m_vSeenNames.ContainsKey(tmp)==true)
 						m_vSeenNames.RemoveElement(tmp);

@@ -90,12 +90,8 @@ namespace com.dalrilia.pmb.impl
                 ////http://msdn2.microsoft.com/en-us/library/system.net.sockets.socket.ioctl.aspx
                 //this code ported from java.net.PlainDatagramSocketImple.peekData() method
 
-                byte[] arg_out = System.BitConverter.GetBytes((int)0);
-                byte[] res = System.BitConverter.GetBytes((int)0);
-
-                // query the number of bytes available
-                this._socket.IOControl(IOControlCode.DataToRead, arg_out, res);
-                uint avail = System.BitConverter.ToUInt32(res, 0);
+                // query the number of bytes available (IOControl(DataToRead) fails under Mono)
+                uint avail = (uint)this._socket.Available;
                 if (avail > 0)
                 {
                     p = new PmbReceiveDatagram((int)avail);
@@ -128,8 +124,9 @@ namespace com.dalrilia.pmb.impl
     {
         public PmbSendSocket()
         {
+            // Linux applies the loopback option on the sending side
             _socket.SetSocketOption(SocketOptionLevel.IP,
-                                    SocketOptionName.MulticastLoopback, 0);
+                                    SocketOptionName.MulticastLoopback, 1);
             _socket.SetSocketOption(SocketOptionLevel.IP,
                                    SocketOptionName.MulticastInterface, 
                        (int)System.Net.IPAddress.Any.Address);            

@@ -119,7 +119,7 @@ namespace com.dalrilia.pmb.impl
                 if (ns.m_Crypt)
                 {
                     IXPCrypto xpc = XPCrypto.GetInstance(XPCryptoType.AES_128);
-                    arrbyteMessage = XPStringUtility.GetBytes(xpc.Encrypt(XPEncoding.GetString(arrbyteMessage, "UTF-8"), CryptoKey));
+                    arrbyteMessage = XPStringUtility.GetBytes(xpc.Encrypt(XPEncoding.GetString(arrbyteMessage, XPEncoding.ISO_8859_1_STRICT), CryptoKey));
                 }
                 
                 // Construct byte message.
@@ -261,7 +261,7 @@ namespace com.dalrilia.pmb.impl
 		
 		public virtual System.String GenUniqName(System.String strPrefix)
 		{
-			return strPrefix + "/12345";
+			return strPrefix + "/" + XPUUID.GenerateUUID();
 		}
 		
 		private static PmbNaming s_NamingSvc = null;

@@ -311,13 +311,13 @@ namespace com.dalrilia.pmb.impl
 
 						// dispatch callback if source and name match the interested handler:
 
-						if (ns.m_Zip)
-							msgcontents = PTGZip.Unzip(msgcontents);
 						if (ns.m_Crypt)
 						{
 							com.dalrilia.openfoundation.security.IXPCrypto cr = XPCrypto.GetInstance(XPCryptoType.AES_128);
-							msgcontents = XPStringUtility.GetBytes(cr.Decrypt(XPEncoding.GetString(msgcontents, "UTF-8"), CryptoKey));
+							msgcontents = XPEncoding.GetBytes(cr.Decrypt(XPEncoding.GetString(msgcontents, "UTF-8"), CryptoKey), XPEncoding.ISO_8859_1_STRICT);
 						}
+						if (ns.m_Zip)
+							msgcontents = PTGZip.Unzip(msgcontents);
 
 						PmbMessage thisMessage = new PmbMessage(null, null, null, msgcontents, remote_addr, name);
 						while (it.MoveNext())

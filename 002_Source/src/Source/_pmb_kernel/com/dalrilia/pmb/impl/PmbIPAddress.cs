@@ -40,7 +40,7 @@ namespace com.dalrilia.pmb.impl
 		/// <summary>
 		/// overriden to string()
 		/// </summary>
-		public string ToString()
+		public override string ToString()
 		{
 			return "/"+_addr.ToString();
 		}
@@ -49,7 +49,7 @@ namespace com.dalrilia.pmb.impl
 		/// </summary>
 		public bool IsMulticastAddress()
 		{
-			return (_addr.GetAddressBytes()[0]>224 && _addr.GetAddressBytes()[0]<240);
+			return (_addr.GetAddressBytes()[0]>=224 && _addr.GetAddressBytes()[0]<240);
 		}
 	}
 }

@@ -173,6 +173,7 @@ namespace com.dalrilia.pmb.impl
 						PmbIPAddress addr = m_NameSig[i].MakeIP();
 						_recvSocket.LeaveGroup(addr);
 						m_Name[i] = null;
+						m_NameSig[i] = null;
 						return true;
 					}
 				}

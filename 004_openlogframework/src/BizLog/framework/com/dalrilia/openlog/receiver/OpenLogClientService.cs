@@ -35,8 +35,8 @@ namespace com.dalrilia.openlog.receiver
 			try
 			{
 				bool isEnabled = true;
-				bool useStoredStatus = false;
-				OpenLogServer appHandle = OLReceiveManager.defineApplication(applicationName, isEnabled, useStoredStatus);
+				bool restrictedToLocal = false;
+				OpenLogServer appHandle = OLReceiveManager.defineApplication(applicationName, isEnabled, restrictedToLocal);
 				return appHandle;
 			}
 			catch(System.Exception ex)

@@ -95,12 +95,12 @@ namespace com.dalrilia.openlog.impl
 
         public virtual bool AddServerComponents(OpenLogServerComponent[] arrObjects)
         {
-            return this.addComponents((OLComponent[])arrObjects);
+            return this.addComponents(Array.ConvertAll(arrObjects, c => (OLComponent)c));
         }
 
         public virtual bool AddServerGroups(OpenLogServerGroup[] arrObjects)
         {
-            return this.addGroups((OLGroup[])arrObjects);
+            return this.addGroups(Array.ConvertAll(arrObjects, g => (OLGroup)g));
         }
 
         public virtual void EnableDebug(bool bEnable)

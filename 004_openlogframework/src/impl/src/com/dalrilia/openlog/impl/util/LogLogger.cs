@@ -29,6 +29,15 @@ namespace com.dalrilia.openlog.impl.util
 		public const int VERBOSITY_LEVEL_INFO = 3;
 		public const int VERBOSITY_LEVEL_DEBUG = 4;
 		public const int VERBOSITY_LEVEL_FULL = 5;
+
+		public const int ERROR = VERBOSITY_LEVEL_NORMAL;
+		public const int INFO = VERBOSITY_LEVEL_INFO;
+		public const int DEBUG = VERBOSITY_LEVEL_DEBUG;
+		public const int LOG_TRACE_LEVEL_WARN = VERBOSITY_LEVEL_NORMAL;
+		public const int LOG_TRACE_LEVEL_TRACE = VERBOSITY_LEVEL_FULL;
+		public const int INT_ERROR_MESSAGE = VERBOSITY_LEVEL_NORMAL;
+		public const int INT_DEBUG_MESSAGE = VERBOSITY_LEVEL_DEBUG;
+		public const int INT_FULLY_DEBUG_MESSAGE = VERBOSITY_LEVEL_FULL;
 		
 		//these should contain manageable defaults
 		private static int m_verbosityLevel;

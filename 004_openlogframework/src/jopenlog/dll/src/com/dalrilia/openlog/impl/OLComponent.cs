@@ -4,7 +4,6 @@ namespace com.dalrilia.openlog.impl
 	using OKLogLevels = com.dalrilia.openkernel.log.OKLogLevels;
 	using OpenLogServer = com.dalrilia.openlog.receiver.OpenLogServer;
 	using OpenLogServerComponent = com.dalrilia.openlog.receiver.OpenLogServerComponent;
-	using IXPHashtable = com.dalrilia.openfoundation.util.IXPHashtable;
 	using IXPDictionaryEnumerator = com.dalrilia.openfoundation.util.IXPDictionaryEnumerator;
 	using IXPDictionaryEntry = com.dalrilia.openfoundation.util.IXPDictionaryEntry;
 	using XPArrayList = com.dalrilia.openfoundation.util.XPArrayList;

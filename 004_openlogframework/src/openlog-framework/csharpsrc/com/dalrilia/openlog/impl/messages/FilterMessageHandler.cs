@@ -118,7 +118,7 @@ namespace com.dalrilia.openlog.impl.messages
 					//send the response back
 					if (m_runningOnReceiver)
 					{
-						OLReceiveManager.sendFilterMessageToSender(m_app, arrbMessage);
+						OLReceiveManager.sendFilterMessageToSender(m_app, response);
 					}
 					else
 					{

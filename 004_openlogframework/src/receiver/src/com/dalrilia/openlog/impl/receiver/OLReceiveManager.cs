@@ -25,11 +25,11 @@ namespace com.dalrilia.openlog.impl.receiver {
 							if (!m_isFlagBroadCastThreadPaused) {
 								sendFlagSetMessages();
 							} else {
-								LogLogger.logMessage(OLLogger.DEBUG, "Flag broadcast thread is paused.");
+								LogLogger.logMessage(LogLogger.DEBUG, "Flag broadcast thread is paused.");
 							}
 						}
 					} catch (Exception e) {
-						LogLogger.printStackTrace(OLLogger.WARN, e);
+						LogLogger.printStackTrace(LogLogger.LOG_TRACE_LEVEL_WARN, e);
 					}
 				}
 			}
@@ -60,7 +60,7 @@ namespace com.dalrilia.openlog.impl.receiver {
 					try {
 						registerApplication(returnedApplication);
 					} catch (Exception ex) {
-						LogLogger.printStackTrace(OLLogger.WARN, ex);
+						LogLogger.printStackTrace(LogLogger.LOG_TRACE_LEVEL_WARN, ex);
 					}
 				}
 			}
@@ -85,7 +85,7 @@ namespace com.dalrilia.openlog.impl.receiver {
 			try {
 				ReceiverMessageManager.unRegisterSenderApplication(application);
 			} catch (OpenLogException ex) {
-				LogLogger.printStackTrace(OLLogger.DEBUG, ex);
+				LogLogger.printStackTrace(LogLogger.DEBUG, ex);
 			}
 		}
 		public static SenderApplication getApplication(String applicationName) {
@@ -124,7 +124,7 @@ namespace com.dalrilia.openlog.impl.receiver {
 			try {
 				ReceiverMessageManager.sendFilterMessage(application, arrbMessage, bLocalOnly);
 			} catch (OpenLogException ex) {
-				LogLogger.printStackTrace(OLLogger.DEBUG, ex);
+				LogLogger.printStackTrace(LogLogger.DEBUG, ex);
 			} 
 		}
 		/**
@@ -165,7 +165,7 @@ namespace com.dalrilia.openlog.impl.receiver {
 							try {
 								registerApplication(application);
 							} catch (Exception ex) {
-								LogLogger.printStackTrace(OLLogger.WARN, ex);
+								LogLogger.printStackTrace(LogLogger.LOG_TRACE_LEVEL_WARN, ex);
 							}
 						}
 					}
@@ -196,7 +196,7 @@ namespace com.dalrilia.openlog.impl.receiver {
 						FilterMessageUtilities.sendAllFlagsMessageToSender(application);
 					}
 				} catch (Exception ex) {
-					LogLogger.printStackTrace(OLLogger.WARN, ex);
+					LogLogger.printStackTrace(LogLogger.LOG_TRACE_LEVEL_WARN, ex);
 				}
 		}
 		private static void startFlagBroadcastThread() {

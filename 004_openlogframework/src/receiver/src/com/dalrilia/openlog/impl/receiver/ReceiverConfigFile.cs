@@ -31,7 +31,7 @@ namespace com.dalrilia.openlog.impl.receiver {
 			try {
 				doc = XPBuilder.LoadDocument(strFileName);
 			} catch (Exception) {
-				LogLogger.logMessage(OLLogger.WARN, "File not found. Will save configuration to new file at: " + strFileName);
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "File not found. Will save configuration to new file at: " + strFileName);
 			}
 			XPElement root = null;
 			if (doc != null) root = doc.GetDocumentElement();
@@ -67,7 +67,7 @@ namespace com.dalrilia.openlog.impl.receiver {
 			try {
 				XMLUtils.WriteDocumentToFile(strFileName, doc);
 			} catch (Exception e) {
-				LogLogger.logMessage(OLLogger.WARN, "Exception while writing XML document to file.", e);
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "Exception while writing XML document to file.", e);
 			}
 		}
 		private static void saveToDOM(XPDocument xmlDocument) {
@@ -151,16 +151,16 @@ namespace com.dalrilia.openlog.impl.receiver {
 			try {
 				xmlDocument = XPBuilder.LoadDocument(fileName);
 			} catch (Exception) {
-				LogLogger.logMessage(OLLogger.WARN, "Unable to open xml configuration file: ", fileName);
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "Unable to open xml configuration file: ", fileName);
 				return false;
 			}
 			if (xmlDocument == null) {
-				LogLogger.logMessage(OLLogger.WARN, "Unable parse xml configuration file: ", fileName);
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "Unable parse xml configuration file: ", fileName);
 				return false;
 			}
 			XPElement rootElement = xmlDocument.GetDocumentElement();
 			if (rootElement == null) {
-				LogLogger.logMessage(OLLogger.WARN, "No root xml node found in xml configuration file: ", fileName);
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "No root xml node found in xml configuration file: ", fileName);
 				
 				return false;
 			}
@@ -171,16 +171,16 @@ namespace com.dalrilia.openlog.impl.receiver {
 			try {
 				xmlDocument = XPBuilder.LoadDocumentFromString(xmlString);
 			} catch (Exception) {
-				LogLogger.logMessage(OLLogger.WARN, "Unable to parse xml configuration string: ", xmlString);
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "Unable to parse xml configuration string: ", xmlString);
 				return false;
 			}
 			if (xmlDocument == null) {
-				LogLogger.logMessage(OLLogger.WARN, "Unable parse document from xml configuration string: ", xmlString);
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "Unable parse document from xml configuration string: ", xmlString);
 				return false;
 			}
 			XPElement rootElement = xmlDocument.GetDocumentElement();
 			if (rootElement == null) {
-				LogLogger.logMessage(OLLogger.WARN, "No root xml node found in xml configuration string: ", xmlString);
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "No root xml node found in xml configuration string: ", xmlString);
 				
 				return false;
 			}
@@ -191,12 +191,12 @@ namespace com.dalrilia.openlog.impl.receiver {
 		 */
 		private static bool loadFromDOMDoc(XPDocument doc) {
 			if (doc == null) {
-				LogLogger.logMessage(OLLogger.WARN, "Invalid argument. doc is null");
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "Invalid argument. doc is null");
 				return false;
 			}
 			XPElement rootElement = doc.GetDocumentElement();
 			if (rootElement == null) {
-				LogLogger.logMessage(OLLogger.WARN, "Invalid argument. rootElement is null");
+				LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "Invalid argument. rootElement is null");
 				return false;
 			}
 			IXPList serverElements = XMLUtils.FindAllElements(FILTERS_ELEMENT, rootElement);
@@ -207,7 +207,7 @@ namespace com.dalrilia.openlog.impl.receiver {
 					bool registerApplication = true;
 					defineApplicationFromElement(serverElement, registerApplication); 
 				} catch (Exception ex) {
-					LogLogger.logMessage(OLLogger.WARN, "Unable to load one of the filter elements.", ex);
+					LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "Unable to load one of the filter elements.", ex);
 				}
 			}
 			return true;
@@ -293,7 +293,7 @@ namespace com.dalrilia.openlog.impl.receiver {
 							else if (XPStringUtility.EqualsIgnoreCase(name, StandardLevelUtils.PERFORMANCE_NAME))
 								component.enableLoggingLevel(OKLogLevels.PERFORMANCE, bEnabled);
 							else
-								LogLogger.logMessage(OLLogger.WARN, "OpenLog warning:  Encountered unrecognized level value " + name + " in the XML.");
+								LogLogger.logMessage(LogLogger.LOG_TRACE_LEVEL_WARN, "OpenLog warning:  Encountered unrecognized level value " + name + " in the XML.");
 						}
 					}
 				}

@@ -6,7 +6,6 @@ namespace com.dalrilia.openlog.impl.util
 	using XPOutputStream = com.dalrilia.openfoundation.io.XPOutputStream;
 	using XPOutputStreamWriter = com.dalrilia.openfoundation.io.XPOutputStreamWriter;
 	using XPWriter = com.dalrilia.openfoundation.io.XPWriter;
-	using XPIdentityHashtable = com.dalrilia.openfoundation.util.XPIdentityHashtable;
 	using IXPList = com.dalrilia.openfoundation.util.IXPList;
 	using XPConvert = com.dalrilia.openfoundation.util.XPConvert;
 	using XPArrayList = com.dalrilia.openfoundation.util.XPArrayList;
@@ -161,7 +160,7 @@ namespace com.dalrilia.openlog.impl.util
 					writer.Write(attribName);
 					writer.Write("=\"");
 					string attribValue = attrib.GetValue();
-					writer.Write(attribValue);
+					writer.Write(System.Security.SecurityElement.Escape(attribValue));
 					writer.Write('"');
 				}
 				

@@ -7,9 +7,6 @@ namespace com.dalrilia.openlog.impl.util
     using com.dalrilia.openlog.impl;
     using XPFile = com.dalrilia.openfoundation.io.XPFile;
     using XPOutputStream = com.dalrilia.openfoundation.io.XPOutputStream;
-    using XPCrc32 = com.dalrilia.openfoundation.util.XPCrc32;
-    using IXPDate = com.dalrilia.openfoundation.util.IXPDate;
-    using XPDate = com.dalrilia.openfoundation.util.XPDate;
     using XPSystem = com.dalrilia.openfoundation.util.XPSystem;
     using XPStringUtility = com.dalrilia.openfoundation.util.XPStringUtility;
     using XPDocument = com.dalrilia.openfoundation.xml.dom.XPDocument;

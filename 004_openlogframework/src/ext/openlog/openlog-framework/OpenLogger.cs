@@ -1,0 +1,11 @@
+using com.dalrilia.openkernel.log;
+
+namespace com.dalrilia.openlog
+{
+	/// <summary>
+	/// The logger that OpenLogService returns.
+	/// </summary>
+	public interface OpenLogger : IOKLogger
+	{
+	}
+}
