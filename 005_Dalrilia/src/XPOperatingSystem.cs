@@ -101,7 +101,10 @@ namespace com.dalrilia.openfoundation.platform {
 		}
 		
 		protected static string computeOSName(string osVersion) {
-			if (com.dalrilia.openfoundation.util.XPStringUtility.StartsWith(osVersion, "4.0")) {
+			if (Environment.OSVersion.Platform == PlatformID.Unix) {
+				current = LINUX_UNIDENTIFIED;
+				return "linux";
+			} else if (com.dalrilia.openfoundation.util.XPStringUtility.StartsWith(osVersion, "4.0")) {
 				if (com.dalrilia.openfoundation.util.XPStringUtility.StartsWith(osVersion, "4.0.1381")) {
 					current = WINDOWSNT;
 					return "windows nt";

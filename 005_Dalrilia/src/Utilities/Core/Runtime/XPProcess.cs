@@ -137,7 +137,7 @@ namespace com.dalrilia.openfoundation.util
 			label = drainName + "> ";
 		}
 
-		public void WriteLine(String line)
+		public override void WriteLine(String line)
 		{
 			Write(label);
 			Write(line);

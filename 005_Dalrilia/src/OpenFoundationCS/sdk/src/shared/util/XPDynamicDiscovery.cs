@@ -250,7 +250,7 @@ namespace com.dalrilia.openfoundation.util
                 // load all the assemblies so that we can activate the class instances inside them.
                 for (int i = 0; i < allAssemblies.Length; i++)
                 {
-                    lastIndex = allAssemblies[i].LastIndexOf("\\");
+                    lastIndex = allAssemblies[i].LastIndexOf(Path.DirectorySeparatorChar);
                     firstIndex = allAssemblies[i].LastIndexOf(".");
                     if (firstIndex == -1)
                     {

@@ -40,7 +40,7 @@ namespace com.dalrilia.openfoundation.util
                     Directory.CreateDirectory(fileDir);
                 }
 
-                xmlFilePath = fileDir + "\\" + file_name;
+                xmlFilePath = Path.Combine(fileDir, file_name);
 
                 properties = new XPHashtable();
                 dom = new XmlDocument();

@@ -151,7 +151,7 @@ namespace com.dalrilia.openfoundation.util
                 //--Refer to the Order of Precedence For Cultures in the .NET Framework Documentation
                 if (inLocale == null)
                 {
-                    formatter = System.Globalization.DateTimeFormatInfo.InvariantInfo;
+                    formatter = System.Globalization.NumberFormatInfo.InvariantInfo;
                 }
                 else
                 {

@@ -186,7 +186,7 @@ namespace com.dalrilia.openfoundation.io {
 		{
 			XPDateTime t;
 			try {
-				t = new XPDateTime(this.directory.LastWriteTime.Millisecond);
+				t = new XPDateTime(this.directory.LastWriteTime);
 			}
 			catch (Exception ex) {
 				throw XPException.GetInstance(ex);

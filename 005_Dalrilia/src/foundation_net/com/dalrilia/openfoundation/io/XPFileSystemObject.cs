@@ -9,7 +9,7 @@ namespace com.dalrilia.openfoundation.io {
 	/// <remarks>See also:<seealso cref="XPDirectory"/>, XPFile</remarks>
 	public abstract class XPFileSystemObject {
 		public static string GetPathSeparator() {
-			return "\\";
+			return System.IO.Path.DirectorySeparatorChar.ToString();
 		}
 		/// <summary>
 		/// Checks if the actual file pointed by the file object exists or not

@@ -218,7 +218,7 @@ namespace com.dalrilia.openfoundation.util
 			XPStringBuilder frameBuilder = new XPStringBuilder();
 			for (int i = ourFirstIndex; i < stackTrace.Length; i++)
 			{
-				frameBuilder.Append(stackTrace[i]);
+				frameBuilder.Append(stackTrace[i]).Append('\n');
 			}
 			return frameBuilder.ToString();
 		}

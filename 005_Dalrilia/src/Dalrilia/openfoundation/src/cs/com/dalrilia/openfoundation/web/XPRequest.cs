@@ -196,7 +196,7 @@ namespace com.dalrilia.openfoundation.web
                 if (parameters[nameHolder] == null)
                 {
                     MatchCollection valueMatches = Regex.Matches(postData, "&" + Regex.Escape(nameHolder) + "=([^&]*)");
-                    i = i + valueMatches.Count;
+                    i = i + valueMatches.Count - 1;
                     String[] valueHolder = new string[valueMatches.Count];
                     int j = 0;
                     if (this.isMultiPart)
@@ -214,10 +214,6 @@ namespace com.dalrilia.openfoundation.web
                         }
                     }
                     parameters[nameHolder] = valueHolder;
-                }
-                else
-                {
-                    i++;
                 }
             }
         }
