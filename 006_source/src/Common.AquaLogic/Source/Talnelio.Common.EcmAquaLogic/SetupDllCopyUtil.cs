@@ -14,7 +14,7 @@ namespace Talnelio.Common.EcmAquaLogic
     {
         private const string PORTAL_HOME = "PORTAL_HOME";
         private const string ASSEMBLY_PATH = "assemblypath";
-        private const string PORTAL_DLL_PATH = @"bin\assemblies";
+        private const string PORTAL_DLL_PATH = "bin/assemblies";
 
         private const string InstallerName = "Talnelio AquaLogic Exporter setup";
 
@@ -93,7 +93,7 @@ namespace Talnelio.Common.EcmAquaLogic
             string alPath = Environment.GetEnvironmentVariable(PORTAL_HOME, EnvironmentVariableTarget.Machine);
             if (string.IsNullOrEmpty(alPath))
             {
-                alPath = Environment.GetEnvironmentVariable(PORTAL_HOME, EnvironmentVariableTarget.User);
+                alPath = Environment.GetEnvironmentVariable(PORTAL_HOME, EnvironmentVariableTarget.User) ?? Environment.GetEnvironmentVariable(PORTAL_HOME);
                 if (string.IsNullOrEmpty(alPath))
                 {
                     LogInstallMessage(EventLogEntryType.Error, "Portal path could not be read.");
@@ -103,7 +103,7 @@ namespace Talnelio.Common.EcmAquaLogic
 
             LogInstallMessage(EventLogEntryType.Information, "Portal path read: {0}", alPath);            
 
-            string version = alPath.Substring(alPath.LastIndexOf(@"\") + 1);
+            string version = alPath.Substring(alPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             if (string.IsNullOrEmpty(version))
             {
                 LogInstallMessage(EventLogEntryType.Error, "Version could not be read from the path.");
@@ -130,7 +130,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
 
             string portalDll = Path.Combine(alPath, PORTAL_DLL_PATH); 
-            string destFolder = Path.GetDirectoryName(Context.Parameters[ASSEMBLY_PATH]);
+            string destFolder = Path.GetDirectoryName(Context?.Parameters[ASSEMBLY_PATH] ?? GetType().Assembly.Location);
             CopyDlls(portalDll, destFolder, dllsToCopy);
         }
 
