@@ -5,15 +5,11 @@ using System.Text;
 using System.Collections;
 using com.dalrilia.openfoundation.util;
 using Plumtree.Remote.PRC;
-using Plumtree.Remote.PRC.Collaboration.Collection;
 using Plumtree.Remote.PRC.Collaboration.Project;
 using Plumtree.Remote.PRC.Collaboration.Tasklist;
 using Plumtree.Remote.PRC.Collaboration.Discussion;
 using Plumtree.Remote.PRC.Collaboration.Calendar;
-using Plumtree.Remote.PRC.Collaboration.Announcement;
-using Plumtree.Remote.PRC.Collaboration.Folder;
 using Plumtree.Remote.PRC.Collaboration.Security;
-using Plumtree.Remote.PRC.Collaboration.Theme;
 using Talnelio.Common.EcmExporter;
 using Talnelio.Common.ExecutionReport;
 
@@ -25,7 +21,7 @@ namespace Talnelio.Common.EcmAquaLogic
         {
             try
             {
-                IDocumentQuery aQuery = AquaLogicBase.GetDocumentManager().CreateQuery(Int32.Parse(parent.Href.Substring(2), CultureInfo.InvariantCulture));
+                IDocumentQuery aQuery = GetDocumentManager().CreateQuery(Int32.Parse(parent.Href.Substring(2), CultureInfo.InvariantCulture));
                 aQuery.SetFilters(new QueryFilter[] { });
                 IObjectQuery objectQuery = aQuery.Execute();
                 for (int rowIndex = 0, rowCount = objectQuery.GetRowCount(); rowIndex < rowCount; ++rowIndex)
@@ -191,14 +187,14 @@ namespace Talnelio.Common.EcmAquaLogic
                         }
                 
                         Log.WriteLine(LogLevel.ERROR, this, ExecutionReportMessage, ex);
-                        _executionReport.AddEntry(ExecutionReportEntryType.Error, ExecutionReportMessage + " See logs for details.");                                                                        
+                        _executionReport.AddEntry(ExecutionReportEntryType.ERROR, ExecutionReportMessage + " See logs for details.");                                                                        
                     }
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading Documents of knowledge directory '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Documents of knowledge directory '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Documents of knowledge directory '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
             }
         }
 
@@ -249,14 +245,14 @@ namespace Talnelio.Common.EcmAquaLogic
                     catch (Exception ex)
                     {
                         Log.WriteLine(LogLevel.ERROR, this, "Failed reading a Custom Property of document '{0}' (Handle: '{1}').", aQueryRow.GetName(), aQueryRow.GetID(), ex);
-                        _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading a Custom Property of document '{0}' (Handle: '{1}'). See logs for details.", aQueryRow.GetName(), aQueryRow.GetID());
+                        _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading a Custom Property of document '{0}' (Handle: '{1}'). See logs for details.", aQueryRow.GetName(), aQueryRow.GetID());
                     }
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading Custom Properties of document '{0}' (Handle: '{1}').", aQueryRow.GetName(), aQueryRow.GetID(), ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Custom Properties of document '{0}' (Handle: '{1}'). See logs for details.", aQueryRow.GetName(), aQueryRow.GetID());
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Custom Properties of document '{0}' (Handle: '{1}'). See logs for details.", aQueryRow.GetName(), aQueryRow.GetID());
             }
         }
 
@@ -294,7 +290,7 @@ namespace Talnelio.Common.EcmAquaLogic
             catch (Exception ex)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading Objects of the project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Objects of the project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Objects of the project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
             }
         }
 
@@ -335,7 +331,7 @@ namespace Talnelio.Common.EcmAquaLogic
             catch (Exception ex)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading objects of My Project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading objects of My Project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading objects of My Project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
             }
         }
 
@@ -363,7 +359,7 @@ namespace Talnelio.Common.EcmAquaLogic
             catch (Exception ex)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading root Calendar folder of project '{0}'.", parent.Name, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading root Calendar folder of project '{0}'. See logs for details.", parent.Name);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading root Calendar folder of project '{0}'. See logs for details.", parent.Name);
             }
         }
 
@@ -390,7 +386,7 @@ namespace Talnelio.Common.EcmAquaLogic
             catch (Exception ex)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading root Announcements folder of project '{0}'.", parent.Name, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading root Announcements folder of project '{0}'. See logs for details.", parent.Name);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading root Announcements folder of project '{0}'. See logs for details.", parent.Name);
             }
         }
 
@@ -418,7 +414,7 @@ namespace Talnelio.Common.EcmAquaLogic
             catch (Exception ex)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading root Tasks folder of project '{0}'.", parent.Name, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading root Tasks folder of project '{0}'. See logs for details.", parent.Name);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading root Tasks folder of project '{0}'. See logs for details.", parent.Name);
             }
         }
 
@@ -446,7 +442,7 @@ namespace Talnelio.Common.EcmAquaLogic
             catch (Exception ex)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading root Discussions folder of project '{0}'.", parent.Name, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading root Discussions folder of project '{0}'. See logs for details.", parent.Name);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading root Discussions folder of project '{0}'. See logs for details.", parent.Name);
             }
         }
 
@@ -454,7 +450,7 @@ namespace Talnelio.Common.EcmAquaLogic
         {
             try
             {
-                IProject project = AquaLogicBase.GetProjectManager().GetProject(Convert.ToInt32(parent.GetPropertyValue(AquaLogicProperties.IdProperty)));
+                IProject project = GetProjectManager().GetProject(Convert.ToInt32(parent.GetPropertyValue(AquaLogicProperties.IdProperty)));
                 ITaskListFilter filter = GetTaskListManager().CreateTaskListFilter();
                 filter.CompletionType = TaskListCompletionFilterTypes.All;
                 filter.MaximumResults = 0;
@@ -492,14 +488,14 @@ namespace Talnelio.Common.EcmAquaLogic
                     catch (Exception ex)
                     {
                         Log.WriteLine(LogLevel.ERROR, this, "Failed reading project's TaskList of '{0}' (Handle: '{1})'.", parent.Name, parent.Href, ex);
-                        _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading project's TaskList of '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+                        _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading project's TaskList of '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
                     }
                 }
             }
             catch (Exception ex)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading project's TaskLists of '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading project's TaskLists of '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading project's TaskLists of '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
             }
         }
     }

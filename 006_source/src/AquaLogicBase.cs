@@ -45,7 +45,7 @@ namespace Talnelio.Common.EcmAquaLogic
 
                             if (currentProperty.Name.ToLower() != propertyName.ToLower())
                             {
-                                Log.WriteLine(LogLevel.ERR, this, "The custom property '{0}' has been renamed to '{1}' due to duplicity", currentProperty.Name, propertyName);
+                                Log.WriteLine(LogLevel.ERROR, this, "The custom property '{0}' has been renamed to '{1}' due to duplicity", currentProperty.Name, propertyName);
                             }
 
                             if (!this._customProperties.TryGetValue(currentProperty.Id, out property))
@@ -68,16 +68,16 @@ namespace Talnelio.Common.EcmAquaLogic
                         }
                         catch (Exception ex)
                         {
-                            Log.WriteLine(LogLevel.ERR, this, "Failed loading a custom property of '{0}' ", this._sAquaLogicObjectType[i], ex);
-                            _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed loading a custom property of '{0}'. See logs for details.", this._sAquaLogicObjectType[i]);
+                            Log.WriteLine(LogLevel.ERROR, this, "Failed loading a custom property of '{0}' ", this._sAquaLogicObjectType[i], ex);
+                            _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed loading a custom property of '{0}'. See logs for details.", this._sAquaLogicObjectType[i]);
                         }
                     }
                     AquaLogicPropertySets.PropertySets[this._sAquaLogicObjectType[i]] = propertySet;
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLine(LogLevel.ERR, this, "Failed loading custom properties of '{0}' ", this._sAquaLogicObjectType[i], ex);
-                    _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed loading custom properties of '{0}'. See logs for details.", this._sAquaLogicObjectType[i]);
+                    Log.WriteLine(LogLevel.ERROR, this, "Failed loading custom properties of '{0}' ", this._sAquaLogicObjectType[i], ex);
+                    _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed loading custom properties of '{0}'. See logs for details.", this._sAquaLogicObjectType[i]);
                 }
             }
         }
@@ -100,6 +100,8 @@ namespace Talnelio.Common.EcmAquaLogic
                     return PropertyType.Boolean;
                 case 72: //ObjectReferenceByID
                     return PropertyType.Link;
+                case (int)AquaLogicPropertySets.PropertyType.Url:
+                    return PropertyType.Url;
                 default:
                     return PropertyType.Number;
             }
@@ -126,7 +128,7 @@ namespace Talnelio.Common.EcmAquaLogic
                 Folder folder = parent.GetSubfolderByHref("KD" + rootId);
                 if (folder == null)
                 {
-                    folder = new Folder(parent, GetValidName(folderName, parent), "KD" + rootId, AquaLogicPropertySets.KDDocumentFolderPropertySet);
+                    folder = new Folder(parent, GetValidName(folderName, parent, true), "KD" + rootId, AquaLogicPropertySets.KDDocumentFolderPropertySet);
                     AddPropertyValue(folder, AquaLogicProperties.IdProperty, rootId);
                     AddPropertyValue(folder, AquaLogicProperties.TypeProperty, "KnowledgeDirectory");
                     AddPropertyValue(folder, AquaLogicProperties.TitleProperty, folderName);
@@ -139,8 +141,8 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERR, this, "Failed reading Knowledge Directory root folder.", ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading Knowledge Directory root folder. See logs for details.");
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading Knowledge Directory root folder.", ex);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading Knowledge Directory root folder. See logs for details.");
             }
         }
 
@@ -165,8 +167,8 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERR, this, "Failed reading root Projects folder.", ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading root Projects folder. See logs for details.");
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading root Projects folder.", ex);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading root Projects folder. See logs for details.");
             }
         }
 
@@ -196,8 +198,8 @@ namespace Talnelio.Common.EcmAquaLogic
                     }
                     catch (Exception ex)
                     {
-                        Log.WriteLine(LogLevel.ERR, this, "Failed reading the Root Site.", ex);
-                        _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading the Root Site. See logs for details.");
+                        Log.WriteLine(LogLevel.ERROR, this, "Failed reading the Root Site.", ex);
+                        _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading the Root Site. See logs for details.");
                     }
                 }
             }
@@ -224,8 +226,8 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERR, this, "Failed reading root Archived Projects folder", ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading root Archived Projects folder. See logs for details.");
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading root Archived Projects folder", ex);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading root Archived Projects folder. See logs for details.");
             }
         }
 
@@ -262,7 +264,7 @@ namespace Talnelio.Common.EcmAquaLogic
                         Folder topFolder = parent.GetSubfolderByHref(project.ID.ToString());
                         if (topFolder == null)
                         {
-                            topFolder = new Folder(parent, GetValidName(project.Name, parent), "" + project.ID, AquaLogicPropertySets.ProjectPropertySet);
+                            topFolder = new Folder(parent, GetValidName(project.Name, parent, true), "" + project.ID, AquaLogicPropertySets.ProjectPropertySet);
                             AddPropertyValue(topFolder, AquaLogicProperties.IdProperty, project.ID);
                             AddPropertyValue(topFolder, AquaLogicProperties.TypeProperty, "Project");
                             AddPropertyValue(topFolder, AquaLogicProperties.TitleProperty, project.Name);
@@ -314,15 +316,15 @@ namespace Talnelio.Common.EcmAquaLogic
                             message = string.Format("Failed reading a Project from '{0}'.", parent.Path);
                         }
 
-                        Log.WriteLine(LogLevel.ERR, this, message, ex);
-                        _executionReport.AddEntry(ExecutionReportEntryType.Error, message + @" See logs for details.");
+                        Log.WriteLine(LogLevel.ERROR, this, message, ex);
+                        _executionReport.AddEntry(ExecutionReportEntryType.ERROR, message + @" See logs for details.");
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERR, this, "Failed reading Projects from '{0}'.", parent.Path, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading Projects from '{0}'. See logs for details.", parent.Path);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading Projects from '{0}'.", parent.Path, ex);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading Projects from '{0}'. See logs for details.", parent.Path);
             }
         }
 
@@ -388,16 +390,16 @@ namespace Talnelio.Common.EcmAquaLogic
                         }
                         catch (Exception ex)
                         {
-                            Log.WriteLine(LogLevel.ERR, this, "Failed reading My Project.", ex);
-                            _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading My Project. See logs for details.");
+                            Log.WriteLine(LogLevel.ERROR, this, "Failed reading My Project.", ex);
+                            _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading My Project. See logs for details.");
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERR, this, "Failed reading My Projects.", ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading My Projects. See logs for details.");
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading My Projects.", ex);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading My Projects. See logs for details.");
             }
         }
 
@@ -429,8 +431,8 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERR, this, "Failed reading projects languages.", ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading projects languages. See logs for details.");
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading projects languages.", ex);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading projects languages. See logs for details.");
             }
         }
 
@@ -459,8 +461,8 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERR, this, "Failed reading root of My Projects folder.", ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading root of My Projects folder. See logs for details.");
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading root of My Projects folder.", ex);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading root of My Projects folder. See logs for details.");
             }
         }
 
@@ -496,15 +498,15 @@ namespace Talnelio.Common.EcmAquaLogic
                     }
                     catch (Exception ex)
                     {
-                        Log.WriteLine(LogLevel.ERR, this, @"Failed reading a User of My Projects.", ex);
-                        _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading a User of My Projects. See logs for details.");
+                        Log.WriteLine(LogLevel.ERROR, this, @"Failed reading a User of My Projects.", ex);
+                        _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading a User of My Projects. See logs for details.");
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERR, this, @"Failed reading Users of My Projects.", ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, @"Failed reading Users of My Projects. See logs for details.");
+                Log.WriteLine(LogLevel.ERROR, this, @"Failed reading Users of My Projects.", ex);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, @"Failed reading Users of My Projects. See logs for details.");
             }
         }
 

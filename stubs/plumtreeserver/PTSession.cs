@@ -15,7 +15,7 @@ namespace com.dalrilia.server.impl.core
 		// a wrong login fails with the portal's error code in the message: -2147204095 no such user, -2147204094 wrong password
 		public void Connect(string userName, string password, object options)
 		{
-			IOKDBResultSet user = Select("SELECT password FROM ptusers WHERE name = '" + userName.Replace("'", "''") + "'");
+			IOKDBResultSet user = Select("SELECT password FROM ptusers WHERE loginname = '" + userName.Replace("'", "''") + "'");
 			if (user.IsEmpty())
 				throw new Exception("Invalid user name '" + userName + "' (error -2147204095).");
 			if (user.GetRow(0).GetString(0) != password)

@@ -1,28 +1,10 @@
 using Microsoft.Win32;
-using Plumtree.Admin.Automation;
-using Plumtree.Admin.Automation.CollaborationData.CollaborationBLL;
-using Plumtree.Admin.Automation.CollaborationData.Core;
-using Plumtree.Admin.Automation.Common;
-using Plumtree.Admin.Automation.Data;
-using Plumtree.Admin.Automation.Data.Ser;
-using Plumtree.Admin.Automation.DocumentData.DocumentBLL;
-using Plumtree.Admin.Automation.DocumentData.Interface;
-using Plumtree.Admin.Automation.UserData.Core;
-using Plumtree.Admin.Automation.UserData.SER;
-using Plumtree.Admin.Automation.Util;
-using Plumtree.EDK.Configuration;
-using Plumtree.EDK.Configuration.ServerConfiguration;
-using Plumtree.JServices;
-using Plumtree.OMOD.Serialization;
 using Talnelio.Common;
 using Talnelio.Common.Branding;
 using Talnelio.Common.EcmExporter;
 using Talnelio.Common.ExecutionReport;
 using Talnelio.Common.MessageBoxes;
-using Talnelio.Common.Utilities;
 using Talnelio.Common.EcmAquaLogic.Constants;
-using SObj = Plumtree.Admin.Automation.Common.ContentServer;
-using ContentDataSvcConstants = Talnelio.Common.EcmAquaLogic.Constants.ContentDataSvcConstants;
 using System.Collections.Generic;
 using System.Collections;
 using System;
@@ -34,7 +16,6 @@ using System.IO;
  using Plumtree.Remote.PRC.Collaboration.Tasklist;
  using Plumtree.Remote.PRC.Collaboration.Discussion;
  using Plumtree.Remote.PRC.Collaboration.Document;
- using CursorBookmark = Plumtree.Remote.PRC.CursorBookmark;
  using Document = Talnelio.Common.EcmExporter.Document;
  using IDocumentManager = Plumtree.Remote.PRC.IDocumentManager;
  using IUserGroupManager = Plumtree.Remote.PRC.IUserGroupManager;
@@ -42,7 +23,6 @@ using System.IO;
  using IDocumentFolderManager = Plumtree.Remote.PRC.IDocumentFolderManager;
  using IProjectManager = Plumtree.Remote.PRC.Collaboration.Project.IProjectManager;
  using IDocumentManager_Collaboration = Plumtree.Remote.PRC.Collaboration.Document.IDocumentManager;
- using UserData = Plumtree.Admin.Automation.UserData.SER.UserData;
  using System.Threading;
 using System.Net;
 using System.Configuration;
@@ -67,9 +47,9 @@ namespace Talnelio.Common.EcmAquaLogic
         public enum KDDocType
         {
             PublishedFromPublisher = 0,
-            PublishedFromCollaboration,
+            PublishedFromCollab,
             Normal,
-            Unknown,
+            Undetermined,
         }
         #endregion
 
@@ -546,7 +526,7 @@ namespace Talnelio.Common.EcmAquaLogic
                 }
 
                 Log.WriteLine(LogLevel.ERROR, this, "Failed reading .NET framework version on this machine.", ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.WARNING, "Failed reading .NET framework version on this machine. The export will be affected if required version of .NET framework is not installed. Please refer to the " + this.Name + " Exporter Guide for details on the exporter pre-requisites." + ex.Message);
+                _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading .NET framework version on this machine. The export will be affected if required version of .NET framework is not installed. Please refer to the " + this.Name + " Exporter Guide for details on the exporter pre-requisites." + ex.Message);
                 return true;
             }
 
@@ -577,7 +557,7 @@ namespace Talnelio.Common.EcmAquaLogic
             data = default(T);
             try
             {
-                using (var rk = Microsoft.Win32.RegistryKey.OpenRemoteBaseKey(hive, string.Empty))
+                using (var rk = Microsoft.Win32.RegistryKey.OpenBaseKey(hive, Microsoft.Win32.RegistryView.Default))
                 {
 
                     using (var rkValue = rk.OpenSubKey(key, Microsoft.Win32.RegistryKeyPermissionCheck.ReadSubTree))
@@ -669,7 +649,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
 
             // Try to read the publisher settings file.
-            string fileName = publisherInstallationPath + @"\settings\config\content.properties";
+            string fileName = publisherInstallationPath + @"/settings/config/content.properties";
             if (File.Exists(fileName))
             {
                 _publisherUrl = null;
@@ -692,13 +672,13 @@ namespace Talnelio.Common.EcmAquaLogic
                 if (string.IsNullOrEmpty(_publisherUrl))
                 {
                     Log.WriteLine(LogLevel.ERROR, this, "Failed retrieving Publisher url from the settings file: '{0}'.", fileName);
-                    _executionReport.AddEntry(ExecutionReportEntryType.WARNING, "Failed retrieving Publisher url from the settings file: '{0}'.", fileName);
+                    _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed retrieving Publisher url from the settings file: '{0}'.", fileName);
                 }
             }
             else
             {
                 Log.WriteLine(LogLevel.ERROR, this, "Publisher settings file '{0}' not found. Please verify.", fileName);
-                _executionReport.AddEntry(ExecutionReportEntryType.WARNING, "Publisher settings file '{0}' not found. Please verify.", fileName);
+                _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Publisher settings file '{0}' not found. Please verify.", fileName);
             }
         }
 
@@ -711,7 +691,7 @@ namespace Talnelio.Common.EcmAquaLogic
             try
             {
                 List<string> leadUserIDs = new List<string>();
-                IRole projectLeaderRole = GetProjectRole(Convert.ToInt32(folder.GetPropertyValue(AquaLogicProperties.IdProperty)), RoleTypes.ProjectLead);
+                IRole projectLeaderRole = GetProjectRole(Convert.ToInt32(folder.GetPropertyValue(AquaLogicProperties.IdProperty)), RoleTypes.ProjectLeader);
                 foreach (SecurityEntity se in GetProjectRoleMembers(projectLeaderRole))
                 {
                     if (_psi.PausedSignaled)
@@ -789,7 +769,7 @@ namespace Talnelio.Common.EcmAquaLogic
         {
             if (!_customOptions.IsCommandMode)
             {
-                ((MessageBoxManager)Talnelio.Common.EcmExporter.MessageBoxes.MessageBoxManager.Instance).Show(null, dbException.Message, Name + " Exporter", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+                Talnelio.Common.MessageBoxes.MessageBoxManager.Instance.Show(null, dbException.Message, Name + " Exporter", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
             }
         }
 
@@ -824,7 +804,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     if (response.ContentType != "application/octet-stream")
                     {
                         Log.WriteLine(LogLevel.ERROR, this, "Failed to download Knowledge Directory Document '{0}'. The source file seems to be a crawled item from an external source, which is currently not supported by the exporter.", sourceUrl, response.ContentType);
-                        _executionReport.AddEntry(ExecutionReportEntryType.WARNING, "Could not download Knowledge Directory Document '{0}'. Unsupported content type was returned. See log for details.", sourceUrl);
+                        _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Could not download Knowledge Directory Document '{0}'. Unsupported content type was returned. See log for details.", sourceUrl);
 
                         return true; // We tried to fetch it, but failed due to unsupported ContentType.
                     }
@@ -902,7 +882,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     if (response.StatusCode != HttpStatusCode.OK)
                     {
                         Log.WriteLine(LogLevel.WARN, "EcmAquaLogic", "Failed to load size of file with url: {0}. Content Type: {1}, Status Code: {2}", sourceUrl, response.ContentType, response.StatusCode);
-                        _executionReport.AddEntry(ExecutionReportEntryType.WARNING, "Failed to load size of file with url: {0}", sourceUrl);
+                        _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed to load size of file with url: {0}", sourceUrl);
                         return 0;
                     }
 

@@ -3,13 +3,9 @@ using Talnelio.Common;
 using System.Data.Common;
 using Plumtree.Remote.PRC;
 using System.Xml.XPath;
-using Talnelio.Common.IizaReports;
-using Plumtree.Remote.PRC.Core;
-using Talnelio.Common.Database;
 using Talnelio.Common.EcmAquaLogic;
 using System.Collections.Generic;
 using Plumtree.Remote.PRC.Collaboration;
-using Plumtree.Remote.PRC.Collaboration.Core;
 using Talnelio.Common.ExecutionReport;
 using Plumtree.Remote.PRC.Collaboration.Security;
 using Plumtree.Remote.PRC.Collaboration.Document;
@@ -58,11 +54,11 @@ namespace Talnelio.Common.EcmAquaLogic
                 Plumtree.Remote.PRC.Collaboration.Document.IDocument doc = null;
                 IDiscussion dsn = null;
 
-                if (functionalArea == FunctionalAreas.ENTIRE_PROJECT)
+                if (functionalArea == FunctionalAreas.ProjectDotElement)
                 {
                     project = GetProjectManager().GetProject(int.Parse(item.Href, System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                 }
-                else if (functionalArea == FunctionalAreas.FOLDERS)
+                else if (functionalArea == FunctionalAreas.MyPlaceDocManDotFolder)
                 {
                     docFolder = GetCollaborationDocumentManager().GetDocumentFolder(int.Parse(item.Href, System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                     if ((item.Parent != null) && (item.Parent.Exported) && docFolder.DefaultSecurity)
@@ -72,7 +68,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     }
                     project = docFolder.ContainingProject;
                 }
-                else if (functionalArea == FunctionalAreas.DOCUMENTS)
+                else if (functionalArea == FunctionalAreas.MyPlaceDocManDotDocument)
                 {
                     doc = GetCollaborationDocumentManager().GetDocument(int.Parse(item.Href, System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                     // Find the doc object through its parent folder, if it fails to get the object.
@@ -108,7 +104,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     }
                     project = doc.ContainingProject;
                 }
-                else if (functionalArea == FunctionalAreas.TASKLISTS)
+                else if (functionalArea == FunctionalAreas.TaskMgtDotTaskList)
                 {
                     taskList = GetTaskListManager().GetTaskList(int.Parse(item.Href, System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                     if ((item.Parent != null) && (item.Parent.Exported) && taskList.DefaultSecurity)
@@ -118,7 +114,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     }
                     project = taskList.ContainingProject;
                 }
-                else if (functionalArea == FunctionalAreas.DISCUSSIONS)
+                else if (functionalArea == FunctionalAreas.ConferenceDotThread)
                 {
                     dsn = GetDiscussionManager().GetDiscussion(int.Parse(item.Href, System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                     if ((item.Parent != null) && (item.Parent.Exported) && IsInheritParentSecuritySet(item, 1))
@@ -143,26 +139,26 @@ namespace Talnelio.Common.EcmAquaLogic
                     IRole role = GetProjectRole(project, roleType);
                     accessLevel = AccessLevels.NONE;
 
-                    if (functionalArea == FunctionalAreas.ENTIRE_PROJECT)
+                    if (functionalArea == FunctionalAreas.ProjectDotElement)
                     {
-                        accessLevel = role.GetAccessLevel(FunctionalAreas.ENTIRE_PROJECT);
+                        accessLevel = role.GetAccessLevel(FunctionalAreas.ProjectDotElement);
                     }
-                    else if (functionalArea == FunctionalAreas.FOLDERS)
+                    else if (functionalArea == FunctionalAreas.MyPlaceDocManDotFolder)
                     {
                         accessLevel = docFolder.GetAccessLevel(roleType);
 
                     }
-                    else if (functionalArea == FunctionalAreas.DOCUMENTS)
+                    else if (functionalArea == FunctionalAreas.MyPlaceDocManDotDocument)
                     {
                         accessLevel = doc.GetAccessLevel(roleType);
 
                     }
-                    else if (functionalArea == FunctionalAreas.TASKLISTS)
+                    else if (functionalArea == FunctionalAreas.TaskMgtDotTaskList)
                     {
                         accessLevel = taskList.GetAccessLevel(roleType);
 
                     }
-                    else if (functionalArea == FunctionalAreas.DISCUSSIONS)
+                    else if (functionalArea == FunctionalAreas.ConferenceDotThread)
                     {
                         accessLevel = dsn.GetAccessLevel(roleType);
 
@@ -467,7 +463,7 @@ namespace Talnelio.Common.EcmAquaLogic
             #region Get Collab Document Repository Path from Config file
             try
             {
-                string docRepoFilePath = System.IO.Path.Combine(docRepoConfigPath, @"settings\config\dr-server.xml");
+                string docRepoFilePath = System.IO.Path.Combine(docRepoConfigPath, @"settings/config/dr-server.xml");
                 XPathDocument doc_dr_cfg;
                 using (System.Xml.XmlReader drReader = System.Xml.XmlReader.Create(docRepoFilePath, new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Ignore, XmlResolver = null }))
                 {
@@ -522,10 +518,10 @@ namespace Talnelio.Common.EcmAquaLogic
                     if (!string.IsNullOrEmpty(_collabDocumentPath))
                     {
                         Log.WriteLine(LogLevel.ERROR, this, @"Default collaboration document repository path '{0}' not valid. Trying alternate location.", _collabDocumentPath);
-                        _executionReport.AddEntry(ExecutionReportEntryType.WARN, @"Default collaboration document repository path '{0}' not valid. Trying alternate location.", _collabDocumentPath);
+                        _executionReport.AddEntry(ExecutionReportEntryType.Warning, @"Default collaboration document repository path '{0}' not valid. Trying alternate location.", _collabDocumentPath);
                     }
 
-                    _collabDocumentPath = strCollabPath.Substring(0, strCollabPath.LastIndexOf(@"ptcollab")) + @"ptdr\documents\PTCollab\Active";
+                    _collabDocumentPath = strCollabPath.Substring(0, strCollabPath.LastIndexOf(@"ptcollab")) + @"ptdr/documents/PTCollab/Active";
                     if (!System.IO.Directory.Exists(_collabDocumentPath))
                     {
                         Log.WriteLine(LogLevel.ERROR, this, @"Failed reading collaboration document repository path. Document path '{0}' does not exist.", _collabDocumentPath);
@@ -566,7 +562,7 @@ namespace Talnelio.Common.EcmAquaLogic
             #region Get Portal Document Repository Path from Config file
             try
             {
-                string docRepoFilePath = System.IO.Path.Combine(docRepoConfigPath, @"settings\config\dr-server.xml");
+                string docRepoFilePath = System.IO.Path.Combine(docRepoConfigPath, @"settings/config/dr-server.xml");
                 XPathDocument doc_dr_cfg;
                 using (System.Xml.XmlReader drReader = System.Xml.XmlReader.Create(docRepoFilePath, new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Ignore, XmlResolver = null }))
                 {
@@ -621,10 +617,10 @@ namespace Talnelio.Common.EcmAquaLogic
                     if (!string.IsNullOrEmpty(_portalDocumentPath))
                     {
                         Log.WriteLine(LogLevel.ERROR, this, @"Default portal document repository path '{0}' not valid. Trying alternate location.", _portalDocumentPath);
-                        _executionReport.AddEntry(ExecutionReportEntryType.WARN, @"Default portal document repository path '{0}' not valid. Trying alternate location.", _portalDocumentPath);
+                        _executionReport.AddEntry(ExecutionReportEntryType.Warning, @"Default portal document repository path '{0}' not valid. Trying alternate location.", _portalDocumentPath);
                     }
 
-                    _portalDocumentPath = strCollabPath.Substring(0, strCollabPath.LastIndexOf(@"ptcollab")) + @"ptdr\documents\PTCollab\Active";
+                    _portalDocumentPath = strCollabPath.Substring(0, strCollabPath.LastIndexOf(@"ptcollab")) + @"ptdr/documents/PTCollab/Active";
                     if (!System.IO.Directory.Exists(_portalDocumentPath))
                     {
                         Log.WriteLine(LogLevel.ERROR, this, @"Failed reading portal document repository path. Document path '{0}' does not exist.", _portalDocumentPath);

@@ -89,7 +89,7 @@ namespace Talnelio.Common.EcmAquaLogic
         protected AquaLogicBase()
         {
             Log.SetSeparateLogFile(GetType().FullName, Name + " Exporter");
-            Log.WriteLine(LogLevel.Error, this, "Initialize " + Name + " Exporter");
+            Log.WriteLine(LogLevel.ERROR, this, "Initialize " + Name + " Exporter");
 
             _sessionLiveTill = DateTime.Now.AddHours(-25);
 
@@ -238,8 +238,8 @@ namespace Talnelio.Common.EcmAquaLogic
         {
             if (_customOptions == null)
             {
-                Log.WriteLine(LogLevel.Error, this, "No custom options were specified");
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "No custom options were specified");
+                Log.WriteLine(LogLevel.ERROR, this, "No custom options were specified");
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "No custom options were specified");
                 return false;
             }           
             _psi = new ProgressStatusIndicator();
@@ -354,7 +354,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception e)
             {
-                Log.WriteLine(LogLevel.Error, this, "Failed reading the Root Site.", e);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading the Root Site.", e);
                 _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading the Root Site. See logs for details.");
                 return new Folder[] { };
             }
@@ -463,7 +463,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception e)
             {
-                Log.WriteLine(LogLevel.Error, this, "Failed reading Sub Folders of folder '{0}' (Handle: '{1}').", parent.Name, parent.Href, e);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading Sub Folders of folder '{0}' (Handle: '{1}').", parent.Name, parent.Href, e);
                 _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading Sub Folders of folder '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
                 return folders.ToArray();
             }
@@ -544,7 +544,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception e)
             {
-                Log.WriteLine(LogLevel.Error, this, "Failed reading Items of collection '{0}' {Id: '{1}'}.", parent.Name, parent.Href, e);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading Items of collection '{0}' {Id: '{1}'}.", parent.Name, parent.Href, e);
                 _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading Items of collection '{0}'. See logs for details.", parent.Name);
                 return items.ToArray();
             }
@@ -572,7 +572,7 @@ namespace Talnelio.Common.EcmAquaLogic
                 string objType = item.GetPropertyValue(AquaLogicProperties.TypeProperty).ToString();
                 if (string.IsNullOrEmpty(objType))
                 {
-                    Log.WriteLine(LogLevel.Error, this, "Failed downloading of Item '{0}' from '{1}' to '{2}' (Handle: '{3}'). Document type could not be read.", item.Name, parent.Path, destinationPath, item.Href);
+                    Log.WriteLine(LogLevel.ERROR, this, "Failed downloading of Item '{0}' from '{1}' to '{2}' (Handle: '{3}'). Document type could not be read.", item.Name, parent.Path, destinationPath, item.Href);
                     _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed downloading of Item '{0}' from '{1}' to '{2}' (Handle: '{3}'). Document type could not be read.", item.Name, parent.Path, destinationPath, item.Href);
                     return false;
                 }
@@ -599,7 +599,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception e)
             {
-                Log.WriteLine(LogLevel.Error, this, "Failed downloading of Item '{0}' from '{1}' to '{2}' (Handle: '{3}')", item.Name, parent.Path, destinationPath, item.Href, e);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed downloading of Item '{0}' from '{1}' to '{2}' (Handle: '{3}')", item.Name, parent.Path, destinationPath, item.Href, e);
                 _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed downloading of Item '{0}' from '{1}' to '{2}' (Handle: '{3}'). See logs for details.", item.Name, parent.Path, destinationPath, item.Href);
                 return false;
             }
@@ -626,7 +626,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     {
                         using (StreamWriter sw = new StreamWriter(fs))
                         {
-                            if (lkType == LinksType.html)
+                            if (lkType == LinksType.HTML)
                             {
 
                                 sw.WriteLine("<HTML>");
@@ -667,7 +667,7 @@ namespace Talnelio.Common.EcmAquaLogic
                 }
                 catch (Exception e)
                 {
-                    Log.WriteLine(LogLevel.Error, this, "Failed creating '{0}' for item '{1}'.", lkType, item.Name, e);
+                    Log.WriteLine(LogLevel.ERROR, this, "Failed creating '{0}' for item '{1}'.", lkType, item.Name, e);
                     _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed creating '{0}' for item '{1}'. See logs for details.", lkType, item.Name);
                     return false;
                 }

@@ -40,11 +40,11 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
 
             result.MaxNosOfVersions = GetIntValue(node, "MaxNosOfVersions", 0);
 
-            result.Attachments = GetAttachmentTypeValue(node, "Attachments", AttachmentsHandling.AttachedToEntities);
+            result.Attachments = GetAttachmentTypeValue(node, "Attachments", AttachmentsHandling.Files);
             result.ExportFolderAttachments = GetBoolValue(node, "ExportFolderAttachments", true);
             result.ExportKnowledgeDocuments = GetBoolValue(node, "ExportKnowledgeDocuments", true);
             result.ExportLinksAsFiles = GetBoolValue(node, "ExportLinksAsFiles", true);
-            result.LinksAsFilesType = GetLinksTypeValue(node, "LinksAsFilesType", LinksType.URLWithIESC);
+            result.LinksAsFilesType = GetLinksTypeValue(node, "LinksAsFilesType", LinksType.HTML);
 
             result.ExportShortcutsAsLink = GetBoolValue(node, "ExportShortcutsAsLink", false);
 #endregion

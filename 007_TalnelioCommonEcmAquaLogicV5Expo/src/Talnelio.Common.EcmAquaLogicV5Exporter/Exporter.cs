@@ -161,7 +161,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
                     return false;
                 }
 
-                string portalVersion = _portalPath.Substring(_portalPath.LastIndexOf("\\") + 1);
+                string portalVersion = _portalPath.Substring(_portalPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
                 if (portalVersion.StartsWith("5"))
                 {
@@ -450,7 +450,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
 
         private bool SetPortalDBSchema()
         {
-            Log.WriteLine(LogLevel.DEBUG, this, "Retrieving portal database schema.");
+            Log.WriteLine(LogLevel.Debug, this, "Retrieving portal database schema.");
             _executionReport.AddEntry(ExecutionReportEntryType.INFO, "Retrieving portal database schema.");
 
             if ((ALDBProvider == DBProvider.Oracle))
@@ -468,7 +468,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
         private bool SetPortalDBSchemaFromParameters()
         {
             // First make an attempt to read the portal database collab user name from the parameters in exporter config file.
-            Log.WriteLine(LogLevel.DEBUG, this, "Retrieving portal database schema.");
+            Log.WriteLine(LogLevel.Debug, this, "Retrieving portal database schema.");
             _executionReport.AddEntry(ExecutionReportEntryType.INFO, "Retrieving portal database schema.");
 
             if (string.IsNullOrEmpty(_portalDBUser))
@@ -642,7 +642,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
             if (string.IsNullOrEmpty(collabDrPath))
             {
                 Log.WriteLine(LogLevel.INFO, this, "Collaboration path not found in the configuration file. Collaboration might not be installed in this machine.");
-                _executionReport.AddEntry(ExecutionReportEntryType.WARNING, "Collaboration path not found in the configuration file. Collaboration might not be installed in this machine. Please confirm.");
+                _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Collaboration path not found in the configuration file. Collaboration might not be installed in this machine. Please confirm.");
                 return null;
             }
 
@@ -660,7 +660,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
 
         private bool SetCollabDBSchema()
         {
-            Log.WriteLine(LogLevel.DEBUG, this, "Retrieving collaboration database schema.");
+            Log.WriteLine(LogLevel.Debug, this, "Retrieving collaboration database schema.");
             _executionReport.AddEntry(ExecutionReportEntryType.INFO, "Retrieving collaboration database schema.");
 
             string CollabDBName = GetParamValue("CollabDBName");
@@ -1683,7 +1683,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
             try
             {
                 XPathDocument jconfigDoc = new XPathDocument(ConfigPathResolver.GetProductPath("portal")
-                    + "\\settings\\config\\j_config.xml");
+                    + "/settings/config/j_config.xml");
                 XPathNavigator jconfigNav = jconfigDoc.CreateNavigator();
 
                 XPathNavigator navNode = jconfigNav.SelectSingleNode("//PortalConfig//SystemProperties//ServerName");
@@ -1857,7 +1857,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
                     else
                     {
                         Log.WriteLine(LogLevel.ERROR, this, "Minimum required Oracle version not found on this machine.");
-                        _executionReport.AddEntry(ExecutionReportEntryType.WARNING, "The installed Oracle version is older than 9.2. This may affect the export.");
+                        _executionReport.AddEntry(ExecutionReportEntryType.Warning, "The installed Oracle version is older than 9.2. This may affect the export.");
                     }
                     return true;
                 }

@@ -13,7 +13,6 @@ using Talnelio.Common.EcmAquaLogic;
 using Talnelio.Common.EcmAquaLogic.Models;
 using Talnelio.Common.EcmExporter;
 using Talnelio.Common.ExecutionReport;
-using Talnelio.Common.Interfaces;
 using Talnelio.Common.IoC;
 using Item = Talnelio.Common.EcmExporter.Item;
 using com.dalrilia.server;
@@ -73,7 +72,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 this._settingsManager.InitSettings();
 
                 Log.WriteLine(LogLevel.Debug, this, "Checking for exporter pre-requisites.");
-                this._executionReport.AddEntry(ExecutionReportEntryType.Info, "Checking for exporter pre-requisites.");
+                this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Checking for exporter pre-requisites.");
 
                 if (!CheckExporterPrerequisites())
                 {
@@ -81,15 +80,15 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 }
 
                 Log.WriteLine(LogLevel.Debug, this, "Exporter pre-requisites met.");
-                this._executionReport.AddEntry(ExecutionReportEntryType.Info, "Exporter pre-requisites met.");
+                this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Exporter pre-requisites met.");
                 
                // AquaLogic 6 connector
                 this._portalPath = ConfigPathResolver.GetProductPath("portal");
-                this._versionNo = string.IsNullOrEmpty(_portalPath) ? null : _portalPath.Substring(_portalPath.LastIndexOf("\\") + 1);
+                this._versionNo = string.IsNullOrEmpty(_portalPath) ? null : _portalPath.Substring(_portalPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                
                 if (string.IsNullOrEmpty(this._portalPath))
                 {
-                    Log.WriteLine(LogLevel.Error, this, Name + " installation is not found in this machine.");
+                    Log.WriteLine(LogLevel.ERROR, this, Name + " installation is not found in this machine.");
                     _lastErrorSource = Name + " Exporter";
                     _lastError = Name + " installation is not found in this machine.";
                     return false;
@@ -103,7 +102,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
 
                 else
                 {
-                    Log.WriteLine(LogLevel.Error, this, "This exporter only supports AquaLogic 6.x and Oracle WebCenter Interaction 10.x");
+                    Log.WriteLine(LogLevel.ERROR, this, "This exporter only supports AquaLogic 6.x and Oracle WebCenter Interaction 10.x");
                     _lastErrorSource = "AquaLogic Exporter";
                     _lastError = string.Format("This exporter does not support AquaLogic Version {0}", _versionNo);
                     return false;
@@ -158,12 +157,12 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
 
                 if (!this.SetCollabDBSchema())
                 {
-                    Log.WriteLine(LogLevel.Error, this, "Failed retrieving Collaboration DB schema.");
+                    Log.WriteLine(LogLevel.ERROR, this, "Failed retrieving Collaboration DB schema.");
                 }
                 else
                 {
                     Log.WriteLine(LogLevel.Debug, this, "Retrieved Collaboration DB schema: '{0}'", this._dbCollabSchema);
-                    this._executionReport.AddEntry(ExecutionReportEntryType.Info, "Retrieved Collaboration database schema: '{0}'", this._dbCollabSchema);
+                    this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Retrieved Collaboration database schema: '{0}'", this._dbCollabSchema);
                 }
 
                 if (!string.IsNullOrEmpty(this._dbCollabSchema))
@@ -244,7 +243,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     if (!(exception is ALDBAccessException))
                     {
                         Log.WriteLine(this, "Failed connecting to " + Name + ". Error source: {0}", this._lastErrorSource, exception);
-                        this._executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed connecting to " + Name + ". {0}", this._lastError);
+                        this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed connecting to " + Name + ". {0}", this._lastError);
                     }
                 }
             }
@@ -299,7 +298,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     logMsg = string.Format("Collaboration database name '{0}' , user name '{1}' and host name '{2}' read from exporter configuration file (TalnelioExporter.exe.config).", collabDb, collabDBUser, collabDBHostName);
                 }
                 Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
-                this._executionReport.AddEntry(ExecutionReportEntryType.Info, logMsg);
+                this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
             }
             this._collabDB = collabDb;
             this._collabLogin = collabDBUser;
@@ -318,7 +317,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             this._collabSchemaList.Add(dbSchemaFromConfig);
             string eLogMessage = string.Format("Collaboration DB schema built from configuration: '{0}'", (object)dbSchemaFromConfig);
             Log.WriteLine(LogLevel.Debug, (object)this, eLogMessage);
-            this._executionReport.AddEntry(ExecutionReportEntryType.Info, eLogMessage);
+            this._executionReport.AddEntry(ExecutionReportEntryType.INFO, eLogMessage);
 
             if (hasEmptyVal && InternalSession.GetDatabaseService().IsMSSQL())
             {
@@ -335,7 +334,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                             this._collabSchemaList.Add(dbSchemaFromConfig);
                         eLogMessage = string.Format("Collaboration DB schema built from LinkedDatabaseAlias: '{0}'", (object)dbSchemaFromConfig);
                         Log.WriteLine(LogLevel.Debug, (object)this, eLogMessage);
-                        this._executionReport.AddEntry(ExecutionReportEntryType.Info, eLogMessage);
+                        this._executionReport.AddEntry(ExecutionReportEntryType.INFO, eLogMessage);
                     }
                 }
             }
@@ -352,16 +351,16 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             if (!this._collabSchemaList.Contains(dbSchemaFromConfig))
                 this._collabSchemaList.Add(dbSchemaFromConfig);
             Log.WriteLine(LogLevel.Debug, (object)this, "Collaboration linked-database-alias '{0}' read from exporter configuration file (TalnelioExporter.exe.config).", (object)linkedDatabaseSchema);
-            this._executionReport.AddEntry(ExecutionReportEntryType.Info, "Collaboration linked-database-alias '{0}' read from exporter configuration file (TalnelioExporter.exe.config).", (object)linkedDatabaseSchema);
+            this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Collaboration linked-database-alias '{0}' read from exporter configuration file (TalnelioExporter.exe.config).", (object)linkedDatabaseSchema);
             string eLogMessage = string.Format("Collaboration DB schema built from linked-database-alias: '{0}'", (object)dbSchemaFromConfig);
             Log.WriteLine(LogLevel.Debug, (object)this, eLogMessage);
-            this._executionReport.AddEntry(ExecutionReportEntryType.Info, eLogMessage);
+            this._executionReport.AddEntry(ExecutionReportEntryType.INFO, eLogMessage);
         }
 
         private void FindCollabSchemaFromMSSQLDatabase()
         {
             string strSQL = string.Format("SELECT table_schema FROM information_schema.tables WHERE table_catalog = '{0}' AND table_name = 'cscalitemsecurity'", (object)EscapeSqlLiteral(this._collabDB));
-            Log.WriteLine(LogLevel.Error, (object)this, "Starting to get TABLE_SCHEMA from Collaboration database using query: '{0}'", (object)strSQL);
+            Log.WriteLine(LogLevel.ERROR, (object)this, "Starting to get TABLE_SCHEMA from Collaboration database using query: '{0}'", (object)strSQL);
             string tableOwner = this.GetTableOwnerFromMSSQL(this.GetCollabDBConnectionStringMSSQL(), strSQL);
             if (string.IsNullOrEmpty(tableOwner))
                 return;
@@ -370,7 +369,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 this._collabSchemaList.Add(dbSchemaFromTableOwner);
             string eLogMessage = string.Format("Collaboration DB schema built from owner of table: '{0}'", (object)dbSchemaFromTableOwner);
             Log.WriteLine(LogLevel.Debug, (object)this, eLogMessage);
-            this._executionReport.AddEntry(ExecutionReportEntryType.Info, eLogMessage);
+            this._executionReport.AddEntry(ExecutionReportEntryType.INFO, eLogMessage);
         }
 
         private bool TestAndSetCollabSchemas()
@@ -382,15 +381,15 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 string strQuery = "SELECT roleid, accesslevel FROM " + schemaFromConfig + "cscalitemsecurity WHERE objectid = 1";
                 try
                 {
-                    Log.WriteLine(LogLevel.Error, (object)this, "Testing collab DB schema: '{0}'", (object)schemaFromConfig);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Testing collab DB schema: '{0}'", (object)schemaFromConfig);
                     this.ExecuteInternalSessionQuery(strQuery);
-                    Log.WriteLine(LogLevel.Error, (object)this, "Test successful with collab DB schema: '{0}'", (object)schemaFromConfig);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Test successful with collab DB schema: '{0}'", (object)schemaFromConfig);
                     this._dbCollabSchema = schemaFromConfig;
                     return true;
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLine(LogLevel.Error, (object)this, "Failed to execute SQL query: '{0}' using schema '{1}'", (object)strQuery, schemaFromConfig, ex);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute SQL query: '{0}' using schema '{1}'", (object)strQuery, schemaFromConfig, ex);
                 }
             }
             this._dbCollabSchema = (string)null;
@@ -405,7 +404,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
            
             if (!testStatus && this._customOptions.GrantPermissionOnCollabTables)
             {
-                Log.WriteLine(LogLevel.Error, (object)this, "Checking mandatory parameters for granting permission on Collaboration tables.");
+                Log.WriteLine(LogLevel.ERROR, (object)this, "Checking mandatory parameters for granting permission on Collaboration tables.");
                 string errMessage;
                 if (!this.CollabMandatoryParametersProvided(out errMessage))
                 {
@@ -414,7 +413,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         this._customOptions.NotWarnOnCollabDBAccessErr = true;
                         throw new ALDBAccessException(errMessage + " Please refer to " + this.Name + " Exporter Guide for more details on how to grant this. You can still continue but unless this is resolved, Collaboration contents including those published to Knowledge Directory will not be exported.");
                     }
-                    Log.WriteLine(LogLevel.Error, (object)this, errMessage);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, errMessage);
                 }
                 if (string.IsNullOrEmpty(this._customOptions.CollabDBPassword))
                 {
@@ -424,14 +423,14 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         errMessage = "Grant permission on Collaboration tables to portal user option is selected but collaboration database pasword is not provided. Please refer to " + this.Name + " Exporter Guide for more details on how to set database password. Unless it is supplied, required permission cannot be granted to Portal database user on Collaboration tables.";
                         throw new ALDBAccessException(errMessage + " You can still continue but unless this is resolved, Collaboration contents including those published to Knowledge Directory will not be exported.");
                     }
-                    Log.WriteLine(LogLevel.Error, (object)this, errMessage);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, errMessage);
                 }
-                Log.WriteLine(LogLevel.Error, (object)this, "Portal database user '{0}' does not have select permission on Collaboration tables. Trying to grant the permission to Portal database user.", (object)this._portalDBUser);
+                Log.WriteLine(LogLevel.ERROR, (object)this, "Portal database user '{0}' does not have select permission on Collaboration tables. Trying to grant the permission to Portal database user.", (object)this._portalDBUser);
                 if (!this._customOptions.NotWarnOnCollabDBAccessErr && string.IsNullOrEmpty(this._customOptions.CollabDBPassword))
                     return false;
                 if (this.GrantCollabPermissionToPortalUser(out errMessage))
                 {
-                    Log.WriteLine(LogLevel.Error, (object)this, "Test collab schema after granting permission to portal database user.");
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Test collab schema after granting permission to portal database user.");
                     testStatus = this.TestAndSetCollabSchemas();
                 }
                 else
@@ -441,7 +440,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         this._customOptions.NotWarnOnCollabDBAccessErr = true;
                         throw new ALDBAccessException(errMessage + " Please refer to " + this.Name + "  Exporter Guide for more details on how to grant this. You can still continue but unless this is resolved, Collaboration contents including those published to Knowledge Directory will not be exported.");
                     }
-                    this._executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed to grant permission on Collaboration tables to Portal database user.");
+                    this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed to grant permission on Collaboration tables to Portal database user.");
                     return false;
                 }
             }
@@ -456,11 +455,11 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     }
                     this._customOptions.NotWarnOnCollabDBAccessErr = true;
                     ALDBAccessException accessException = new ALDBAccessException("Failed connecting to Collaboration database '" + this._collabDB + "' as Portal database user. The user does not have required privilege on the Collaboration database. Please refer to " + this.Name + " Exporter Guide for more details on how to grant this. You can still continue but unless this is resolved, Collaboration contents including those published to Knowledge Directory will not be exported.");
-                    Log.WriteLine(LogLevel.Error, (object)this, "Failed to connect to Collaboration database '{0}' as user Portal database user.", (object)this._collabDB);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to connect to Collaboration database '{0}' as user Portal database user.", (object)this._collabDB);
                     throw accessException;
                 }
-                Log.WriteLine(LogLevel.Error, (object)this, "Failed to connect to Collaboration database '{0}' as user Portal database user.", (object)this._collabDB);
-                this._executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed connecting to Collaboration database. See logs for details.");
+                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to connect to Collaboration database '{0}' as user Portal database user.", (object)this._collabDB);
+                this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed connecting to Collaboration database. See logs for details.");
             }
             return testStatus;
         }
@@ -635,11 +634,11 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                                     this.WaitOne();
                                 dbHandler.ExecuteNonQuery(query);
                                 ++executionCount;
-                                Log.WriteLine(LogLevel.Error, (object)this, "Successfully executed query: '{0}'", (object)query);
+                                Log.WriteLine(LogLevel.ERROR, (object)this, "Successfully executed query: '{0}'", (object)query);
                             }
                             catch (Exception ex)
                             {
-                                Log.WriteLine(LogLevel.Error, (object)this, "Failed to execute query: '{0}'", new object[2]
+                                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute query: '{0}'", new object[2]
                                 {
                   (object) query,
                   (object) ex
@@ -658,11 +657,11 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                             {
                                 dbHandler.ExecuteNonQuery(query);
                                 ++executionCount;
-                                Log.WriteLine(LogLevel.Error, (object)this, "Successfully executed query: '{0}'", (object)query);
+                                Log.WriteLine(LogLevel.ERROR, (object)this, "Successfully executed query: '{0}'", (object)query);
                             }
                             catch (Exception ex)
                             {
-                                Log.WriteLine(LogLevel.Error, (object)this, "Failed to execute query: '{0}'", new object[2]
+                                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute query: '{0}'", new object[2]
                                 {
                   (object) query,
                   (object) ex
@@ -694,7 +693,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 {
                     errMessage = errMessage + ex.Message;
                 }
-                Log.WriteLine(LogLevel.Error, (object)this, errMessage + " Failed opening database connection.", (object)ex);
+                Log.WriteLine(LogLevel.ERROR, (object)this, errMessage + " Failed opening database connection.", (object)ex);
                 ret = false;
             }
             return ret;
@@ -706,7 +705,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             bool testStatus = this.TestAndSetPublisherSchema();
             if (!testStatus && this._customOptions.GrantPermissionOnPubliserTables)
             {
-                Log.WriteLine(LogLevel.Error, (object)this, "Checking mandatory parameters for granting permission on Publisher table.");
+                Log.WriteLine(LogLevel.ERROR, (object)this, "Checking mandatory parameters for granting permission on Publisher table.");
                 string errMessage;
                 if (!this.PublisherMandatoryParametersProvided(publisherInstallationPath, out errMessage))
                 {
@@ -715,7 +714,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         this._customOptions.NotWarnOnPublisherDBAccessErr = true;
                         throw new ALDBAccessException(errMessage + " Please refer to " + this.Name + " Exporter Guide for more details on how to grant this. You can still continue but unless this is resolved, Knowledge Directory documents published from Publisher will not be exported.");
                     }
-                    Log.WriteLine(LogLevel.Error, (object)this, errMessage);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, errMessage);
                 }
                 if (string.IsNullOrEmpty(this._customOptions.PublisherDBPassword))
                 {
@@ -727,9 +726,9 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         this._customOptions.NotWarnOnPublisherDBAccessErr = true;
                         throw ex;
                     }
-                    Log.WriteLine(LogLevel.Error, (object)this, errMessage);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, errMessage);
                 }
-                Log.WriteLine(LogLevel.Error, (object)this, "Portal database user '{0}' does not have select permission on Publisher tables. Trying to grant the permission to Portal database user.", (object)this._portalDBUser);
+                Log.WriteLine(LogLevel.ERROR, (object)this, "Portal database user '{0}' does not have select permission on Publisher tables. Trying to grant the permission to Portal database user.", (object)this._portalDBUser);
                 if (!this._customOptions.NotWarnOnPublisherDBAccessErr && string.IsNullOrEmpty(this._customOptions.PublisherDBPassword))
                 {
                     this._dbPublisherSchema = (string)null;
@@ -737,7 +736,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 }
                 if (this.GrantPublisherPermissionToPortalUser(out errMessage))
                 {
-                    Log.WriteLine(LogLevel.Error, (object)this, "Testing Publisher schema after granting permission to portal database user.");
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Testing Publisher schema after granting permission to portal database user.");
                     testStatus = this.TestAndSetPublisherSchema();
                 }
                 else
@@ -747,8 +746,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         this._customOptions.NotWarnOnPublisherDBAccessErr = true;
                         throw new ALDBAccessException(errMessage + " Please refer to " + this.Name + " Exporter Guide for more details on how to grant this. You can still continue but unless this is resolved, Knowledge Directory documents published from Publisher will not be exported.");
                     }
-                    Log.WriteLine(LogLevel.Error, (object)this, "Failed retrieving Publisher database schema.");
-                    this._executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed retrieving Publisher database schema. See logs for details.");
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed retrieving Publisher database schema.");
+                    this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed retrieving Publisher database schema. See logs for details.");
                 }
             }
             if (testStatus)
@@ -768,8 +767,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             }
             else
             {
-                Log.WriteLine(LogLevel.Error, (object)this, "Failed retrieving Publisher database schema.");
-                this._executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed retrieving Publisher database schema. See logs for details.");
+                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed retrieving Publisher database schema.");
+                this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed retrieving Publisher database schema. See logs for details.");
                 this._dbPublisherSchema = (string)null;
             }
         }
@@ -800,17 +799,17 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             }
             if (string.IsNullOrEmpty(publisherInstallationPath))
             {
-                Log.WriteLine(LogLevel.Error, (object)this, "Publisher is probably not installed on this machine. Exporter could not automatically detect settings for the Publisher. Publisher (if one is installed and connected to this portal) parameters will need to be configured in exporter configuration file (TalnelioExporter.exe.config) in the " + this.Name + " exporter installation directory to enable the exporter to extract contents from it.");
+                Log.WriteLine(LogLevel.ERROR, (object)this, "Publisher is probably not installed on this machine. Exporter could not automatically detect settings for the Publisher. Publisher (if one is installed and connected to this portal) parameters will need to be configured in exporter configuration file (TalnelioExporter.exe.config) in the " + this.Name + " exporter installation directory to enable the exporter to extract contents from it.");
                 return;
             }
             else
             {
                 if (hasEmptyVal)
                 {
-                    string publisherDatabaseSettingsFilePath = Path.Combine(publisherInstallationPath, "settings\\config\\database.content.properties");
+                    string publisherDatabaseSettingsFilePath = Path.Combine(publisherInstallationPath, "settings/config/database.content.properties");
                     if (File.Exists(publisherDatabaseSettingsFilePath))
                     {
-                        this._executionReport.AddEntry(ExecutionReportEntryType.Info, "Retrieving Publisher database schema.");
+                        this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Retrieving Publisher database schema.");
                         //read properties from the file
                         using (StreamReader streamReander = new StreamReader(publisherDatabaseSettingsFilePath))
                         {
@@ -845,7 +844,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                                 logMsg = string.Format("Publisher DB name '{0}' , user name '{1}' , DBVendor '{2}' and DBHost '{3}' read from database settings file '{4}'.", publisherDB, publisherDBUserName, publisherDBVendor, publisherDBHostName, publisherDatabaseSettingsFilePath);
                             }
                             Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
-                            this._executionReport.AddEntry(ExecutionReportEntryType.Info, logMsg);
+                            this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
                         }
                     }
                 }
@@ -861,7 +860,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         logMsg = string.Format("Publisher database name '{0}' , user name '{1}' , host name '{2}' and vendor '{3}' read from exporter configuration file (TalnelioExporter.exe.config).", publisherDB, publisherDBUserName, publisherDBHostName, publisherDBVendor);
                     }
                     Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
-                    this._executionReport.AddEntry(ExecutionReportEntryType.Info, logMsg);
+                    this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
                 }
             }
             this._publisherDB = publisherDB;
@@ -881,13 +880,13 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             this._publisherSchemaList.Add(dbSchemaFromConfig);
             string logMsg1 = string.Format("Publisher DB schema built from configuration: '{0}'", (object)dbSchemaFromConfig);
             Log.WriteLine(LogLevel.Debug, (object)this, logMsg1);
-            this._executionReport.AddEntry(ExecutionReportEntryType.Info, logMsg1);
+            this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg1);
         }
 
         private void FindPublisherSchemaFromMSSQLDatabase()
         {
             string strQuery = string.Format("SELECT table_schema FROM information_schema.tables WHERE table_catalog='{0}' AND table_name='pcsdirectory'", (object)EscapeSqlLiteral(this._publisherDB));
-            Log.WriteLine(LogLevel.Error, (object)this, "Starting to get TABLE_SCHEMA from Publisher database. The query: '{0}'", (object)strQuery);
+            Log.WriteLine(LogLevel.ERROR, (object)this, "Starting to get TABLE_SCHEMA from Publisher database. The query: '{0}'", (object)strQuery);
             string tableOwner = this.GetTableOwnerFromMSSQL(this.GetPublisherDBConnectionStringMSSQL(), strQuery);
             if (string.IsNullOrEmpty(tableOwner))
                 return;
@@ -896,7 +895,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 this._publisherSchemaList.Add(dbSchemaFromTableOwner);
             string logMsg = string.Format("Publisher DB schema built from owner of table: '{0}'", (object)dbSchemaFromTableOwner);
             Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
-            this._executionReport.AddEntry(ExecutionReportEntryType.Info, logMsg);
+            this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
         }
 
         //Execute the provided query on MSsql database.
@@ -910,23 +909,23 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     {
                         if (dbHandler.OpenRecordSet(1))
                         {
-                            Log.WriteLine(LogLevel.Error, (object)this, "Succeed to execute query: " + strQuery);
+                            Log.WriteLine(LogLevel.ERROR, (object)this, "Succeed to execute query: " + strQuery);
                             if (dbHandler.MoveNext())
                             {
                                 string tableOwner = Convert.ToString(dbHandler.GetString((short)0));
-                                Log.WriteLine(LogLevel.Error, (object)this, "TABLE_SCHEMA read from database: " + tableOwner);
+                                Log.WriteLine(LogLevel.ERROR, (object)this, "TABLE_SCHEMA read from database: " + tableOwner);
                                 return tableOwner;
                             }
                             else
-                                Log.WriteLine(LogLevel.Error, (object)this, "Failed to read TABLE_SCHEMA from database.");
+                                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to read TABLE_SCHEMA from database.");
                         }
                         else
-                            Log.WriteLine(LogLevel.Error, (object)this, "Failed to open recordset to get table_schema.");
+                            Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to open recordset to get table_schema.");
                     }
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLine(LogLevel.Error, (object)this, "Failed to execute query: " + strQuery, (object)ex);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute query: " + strQuery, (object)ex);
                 }
             }
             return (string)null;
@@ -942,16 +941,16 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 try
                 {
 
-                    Log.WriteLine(LogLevel.Error, (object)this, "Testing Publisher DB database schema: '{0}'", (object)schemaFromConfig);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Testing Publisher DB database schema: '{0}'", (object)schemaFromConfig);
                     this.ExecuteInternalSessionQuery(strQuery);
-                    Log.WriteLine(LogLevel.Error, (object)this, "Test successful with Publisher DB schema: '{0}'", (object)schemaFromConfig);
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Test successful with Publisher DB schema: '{0}'", (object)schemaFromConfig);
                     this._dbPublisherSchema = schemaFromConfig;
-                    this._executionReport.AddEntry(ExecutionReportEntryType.Info, "Retrieved Publisher database schema: {0}", (object)this._dbPublisherSchema);
+                    this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Retrieved Publisher database schema: {0}", (object)this._dbPublisherSchema);
                     return true;
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLine(LogLevel.Error, (object)this, "Failed to execute SQL query: '{0}'", new object[2]
+                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute SQL query: '{0}'", new object[2]
                     {
             (object) strQuery,
             (object) ex
@@ -1104,18 +1103,18 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                             str = string.Format("Failed reading a Sub Knowledge Directory '{0}' of Knowledge Directory {1} Handle: {2}", (object)name, (object)parent.Name, (object)parent.Href);
                         else
                             str = string.Format("Failed reading a Sub Knowledge Directory of Knowledge Directory {0} Handle: {1}", (object)parent.Name, (object)parent.Href);
-                        Log.WriteLine(LogLevel.Error, (object)this, str, new object[1]
+                        Log.WriteLine(LogLevel.ERROR, (object)this, str, new object[1]
                         {
               (object) ex
                         });
-                        this._executionReport.AddEntry(ExecutionReportEntryType.Error, str + " See logs for details.");
+                        this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, str + " See logs for details.");
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.Error, (object)this, "Failed reading sub Knowledge Directories of Knowledge Directory {0} Handle: {1}", parent.Name, parent.Href, (object)ex);
-                this._executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading sub Knowledge Directories of Knowledge Directory {0} Handle: {1}. See logs for details.", (object)parent.Name, (object)parent.Href);
+                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed reading sub Knowledge Directories of Knowledge Directory {0} Handle: {1}", parent.Name, parent.Href, (object)ex);
+                this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading sub Knowledge Directories of Knowledge Directory {0} Handle: {1}. See logs for details.", (object)parent.Name, (object)parent.Href);
             }
         }
 
@@ -1191,15 +1190,15 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     }
                     catch (Exception ex)
                     {
-                        Log.WriteLine(LogLevel.Error, this, "Failed reading an ACL Entry of knowledge directory '{0}' (Handle: '{1}').", folder.Name, folder.Href, ex);
-                        _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading an ACL Entry of knowledge directory '{0}' (Handle: '{1}'). See logs for details.", folder.Name, folder.Href);
+                        Log.WriteLine(LogLevel.ERROR, this, "Failed reading an ACL Entry of knowledge directory '{0}' (Handle: '{1}').", folder.Name, folder.Href, ex);
+                        _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading an ACL Entry of knowledge directory '{0}' (Handle: '{1}'). See logs for details.", folder.Name, folder.Href);
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.Error, this, "Failed reading ACL of knowledge directory '{0}' (Handle: '{1}').", folder.Name, folder.Href, ex);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading ACL of knowledge directory {0} (Handle: '{1}'). See logs for details.", folder.Name, folder.Href);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading ACL of knowledge directory '{0}' (Handle: '{1}').", folder.Name, folder.Href, ex);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading ACL of knowledge directory {0} (Handle: '{1}'). See logs for details.", folder.Name, folder.Href);
             }
         }
 
@@ -1231,15 +1230,15 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
 
             if (!IsPublishedDocument(sourceUUID))
             {
-                docType = KDDocType.Default; // It's a normal document.
+                docType = KDDocType.Normal; // It's a normal document.
             }
             else
             {
-                docType = sourceFilePath.EndsWith(docUrl, StringComparison.InvariantCultureIgnoreCase) ? KDDocType.Publisher : KDDocType.Collab; //Published From Publisher Or Collab
+                docType = sourceFilePath.EndsWith(docUrl, StringComparison.InvariantCultureIgnoreCase) ? KDDocType.PublishedFromPublisher : KDDocType.PublishedFromCollab; //Published From Publisher Or Collab
             }
             switch (docType)
             {
-                case KDDocType.Publisher:
+                case KDDocType.PublishedFromPublisher:
                     Log.WriteLine(LogLevel.Debug, this, "The document '{0}' has been identified as a published document from Publisher.", item.Name);
                     if (!DirectDownloadKDDocPublishedFromPublisher(destinationPath, filename, item))
                     {
@@ -1248,7 +1247,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                             return false;
                     }
                     break;
-                case KDDocType.Collab:
+                case KDDocType.PublishedFromCollab:
                     Log.WriteLine(LogLevel.Debug, this, "The document '{0}' was identified as a published document from Collaboration. Proceeding for download.", item.Name);
                     if (!DirectDownloadKDDocPublishedFromCollab(item, destinationPath, filename, sourceUUID))
                     {
@@ -1257,7 +1256,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                             return false;
                     }
                     break;
-                case KDDocType.Default:
+                case KDDocType.Normal:
                     Log.WriteLine(LogLevel.Debug, this, "The document '{0}' has been identified as a normal KD document. Proceeding for download.", item.Name);
                     string tempFilePath = RetrieveNormalKDDocumentFilePath(card);
                     if (string.IsNullOrEmpty(tempFilePath) && File.Exists(sourceUUID))
@@ -1271,8 +1270,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         Log.WriteLine(LogLevel.Debug, this, "Direct download did not succeed as the source file path could not be determined.Trying to download through http channel.");
                         if (!DownloadFileUsingHttpChannel(card, destinationPath, filename))
                         {
-                            Log.WriteLine(LogLevel.Error, this, "Failed to download Knowledge Directory document '{0}' from '{1}'. ", item.Name, item.Parent.Path);
-                            _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed to download Knowledge Directory document '{0}' from '{1}'. ", item.Name, item.Parent.Path);
+                            Log.WriteLine(LogLevel.ERROR, this, "Failed to download Knowledge Directory document '{0}' from '{1}'. ", item.Name, item.Parent.Path);
+                            _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed to download Knowledge Directory document '{0}' from '{1}'. ", item.Name, item.Parent.Path);
                             return false;
                         }
                         else
@@ -1283,8 +1282,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         Log.WriteLine(LogLevel.Debug, this, "Direct download did not succeed as the source file was not found in the path {0}.Trying to download through http channel.", tempFilePath);
                         if (!DownloadFileUsingHttpChannel(card, destinationPath, filename))
                         {
-                            Log.WriteLine(LogLevel.Error, this, "Failed to download Knowledge Directory document '{0}' from '{1}'.", item.Name, item.Parent.Path);
-                            _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed to download Knowledge Directory document '{0}' from '{1}'.", item.Name, item.Parent.Path);
+                            Log.WriteLine(LogLevel.ERROR, this, "Failed to download Knowledge Directory document '{0}' from '{1}'.", item.Name, item.Parent.Path);
+                            _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed to download Knowledge Directory document '{0}' from '{1}'.", item.Name, item.Parent.Path);
                             return false;
                         }
                         else
@@ -1293,13 +1292,13 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     else
                         File.Copy(tempFilePath, Path.Combine(destinationPath, filename), true);
                     break;
-                case KDDocType.NotIdentified:
+                case KDDocType.Undetermined:
                     // Last resort, try downloading through HTTP channel.
                     Log.WriteLine(LogLevel.Debug, this, "Direct download did not succeed as the source of the document could not be determined.Trying to download through http channel.");
                     if (!DownloadFileUsingHttpChannel(card, destinationPath, filename))
                     {
-                        Log.WriteLine(LogLevel.Error, this, "Failed to download Knowledge Directory document '{0}' from '{1}' to '{2}'.", item.Name, item.Parent.Path);
-                        _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed to download Knowledge Directory document '{0}' from '{1}' to '{2}'.", item.Name, item.Parent.Path);
+                        Log.WriteLine(LogLevel.ERROR, this, "Failed to download Knowledge Directory document '{0}' from '{1}' to '{2}'.", item.Name, item.Parent.Path);
+                        _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed to download Knowledge Directory document '{0}' from '{1}' to '{2}'.", item.Name, item.Parent.Path);
                         return false;
                     }
                     break;
@@ -1334,16 +1333,16 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 //Let's (re)confirm the document type.
                 if (!IsPublishedDocument(sourceUUID))
                 {
-                    docType = KDDocType.Default;// It's a normal document.
+                    docType = KDDocType.Normal;// It's a normal document.
                 }
                 else
                 {
                     //Published From Publisher Or Collab
-                    docType = sourceFilePath.EndsWith(docUrl, StringComparison.InvariantCultureIgnoreCase) ? KDDocType.Publisher : KDDocType.Collab;
+                    docType = sourceFilePath.EndsWith(docUrl, StringComparison.InvariantCultureIgnoreCase) ? KDDocType.PublishedFromPublisher : KDDocType.PublishedFromCollab;
                 }
                 switch (docType)
                 {
-                    case KDDocType.Publisher:
+                    case KDDocType.PublishedFromPublisher:
                         string publisherPath = GetPublisherDocumentFilePath(itemId);
                         if (!string.IsNullOrEmpty(publisherPath))
                         {
@@ -1365,7 +1364,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         }
 
                         break;
-                    case KDDocType.Collab:
+                    case KDDocType.PublishedFromCollab:
                         //collab
                         string sqlQuery = string.Empty;
                         //if export collaboration history version.
@@ -1384,7 +1383,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
 
 
                         break;
-                    case KDDocType.Default:
+                    case KDDocType.Normal:
                         //Portal install directory
                         string tempFilePath = RetrieveNormalKDDocumentFilePath(portalCard);
                         if (string.IsNullOrEmpty(tempFilePath) && File.Exists(sourceUUID))
@@ -1405,7 +1404,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         }
 
                         break;
-                    case KDDocType.NotIdentified:
+                    case KDDocType.Undetermined:
                         //  Anywhere
                         string filePathDefault = portalCard.GetDocumentURL();
                         long urlSize = GetFileSizeFromUrl(filePathDefault);
@@ -1484,7 +1483,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 {
                     // Let's try parse and build the source file path of the document
                     // We need to make sure we dont overwrite the variable other wise we end up generating a wrong path 
-                    if (String.IsNullOrEmpty(tempFilePath) && GetPropertyType(propValue.GetPropertyType()) == PropertyType.URL)
+                    if (String.IsNullOrEmpty(tempFilePath) && GetPropertyType(propValue.GetPropertyType()) == PropertyType.Url)
                     {
                         try
                         {
@@ -1595,8 +1594,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             }
             catch (Exception e)
             {
-                Log.WriteLine(LogLevel.Error, this, "Failed downloading Knowledge Directory Document '{0}' published from Publisher.", item.Name, e);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed downloading Knowledge Directory Document '{0}' published from Publisher.See log for details.", item.Name);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed downloading Knowledge Directory Document '{0}' published from Publisher.", item.Name, e);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed downloading Knowledge Directory Document '{0}' published from Publisher.See log for details.", item.Name);
                 return false;
             }
 
@@ -1638,8 +1637,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             }
             catch (Exception e)
             {
-                Log.WriteLine(LogLevel.Error, this, "Failed downloading Knowledge Directory Document '{0}' published from Collaboration.", item.Name, e);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed downloading Knowledge Directory Document '{0}' published from Collaboration.See log for details.", item.Name);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed downloading Knowledge Directory Document '{0}' published from Collaboration.", item.Name, e);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed downloading Knowledge Directory Document '{0}' published from Collaboration.See log for details.", item.Name);
                 return false;
             }
 
@@ -1663,8 +1662,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             }
             catch (Exception e)
             {
-                Log.WriteLine(LogLevel.Error, this, "Failed retrieving Path of document with ID '{0}' published from Publisher.", cardId, e);
-                _executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed retrieving Path of document with ID '{0}' published from Publisher. See logs for details.", cardId);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed retrieving Path of document with ID '{0}' published from Publisher.", cardId, e);
+                _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed retrieving Path of document with ID '{0}' published from Publisher. See logs for details.", cardId);
             }
 
             return null;
@@ -1738,16 +1737,16 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     else
                     {
                         int itemPropType = itemPropValue.GetPropertyType();
-                        if (itemPropType == (int)PropertyType.Integer)
+                        if (itemPropType == (int)AquaLogicPropertySets.PropertyType.Integer)
                         {
                             props.Add(Convert.ToInt32(itemPropId),
                                 Convert.ToInt32(itemPropValue.GetFieldValueAsInt()));
                         }
-                        else if (itemPropType == (int)PropertyType.Float)
+                        else if (itemPropType == (int)AquaLogicPropertySets.PropertyType.Float)
                         {
                             props.Add(Convert.ToInt32(itemPropId), itemPropValue.GetFieldValueAsFloat());
                         }
-                        else if (itemPropType == (int)PropertyType.XPDate)
+                        else if (itemPropType == (int)AquaLogicPropertySets.PropertyType.XPDate)
                         {
                             DateTime dResult = itemPropValue.GetFieldValueAsXPDateTime().GetUnderlyingObject();
                             props.Add(Convert.ToInt32(itemPropId), dResult.ToUniversalTime().ToString());
@@ -1771,15 +1770,15 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             if (string.IsNullOrEmpty(apiServicePort))
             {
                 string logMsg = string.Format("Portal API service port entry not found exporter configuration file (TalnelioExporter.exe.config). Trying to connect using default portal API port '{0}'.", "11905");
-                Log.WriteLine(LogLevel.Error, (object)this, logMsg);
-                this._executionReport.AddEntry(ExecutionReportEntryType.Info, logMsg);
+                Log.WriteLine(LogLevel.ERROR, (object)this, logMsg);
+                this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
                 apiServicePort = "11905";
             }
             else
             {
                 string logMsg = string.Format("Portal API service port entry '{0}' read from exporter configuration file (TalnelioExporter.exe.config). ", (object)apiServicePort);
                 Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
-                this._executionReport.AddEntry(ExecutionReportEntryType.Info, logMsg);
+                this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
             }
             return apiServicePort;
         }

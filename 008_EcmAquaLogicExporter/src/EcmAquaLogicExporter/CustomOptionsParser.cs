@@ -33,12 +33,12 @@ namespace Talnelio.Common.EcmAquaLogic
                 ExportVersions = GetBoolValue(node, "ExportVersions", true),
                 MaxNosOfVersions = GetIntValue(node, "MaxNosOfVersions", 0),
 
-                Attachments = GetAttachmentTypeValue(node, "Attachments", AttachmentsHandling.AsFolder),
+                Attachments = GetAttachmentTypeValue(node, "Attachments", AttachmentsHandling.Files),
                 ExportFolderAttachments = GetBoolValue(node, "ExportFolderAttachments", true),
                 
                 ExportKnowledgeDocuments = GetBoolValue(node, "ExportKnowledgeDocuments", true),
                 ExportLinksAsFiles = GetBoolValue(node, "ExportLinksAsFiles", true),
-                LinksAsFilesType = GetLinksTypeValue(node, "LinksAsFilesType", LinksType.OnlyDocumentsAndFolders),
+                LinksAsFilesType = GetLinksTypeValue(node, "LinksAsFilesType", LinksType.HTML),
                 ExportShortcutsAsLink = GetBoolValue(node, "ExportShortcutsAsLink", false)
             };
         }

@@ -7,26 +7,10 @@ using System.Collections.Generic;
 
 using Plumtree.Remote.PRC.Collaboration;
 using Plumtree.Remote.PRC.Collaboration.Security;
-using Plumtree.Remote.PRC.Collaboration.Question;
-using Plumtree.Remote.PRC.Collaboration.Conference;
-using Plumtree.Remote.PRC.Collaboration.TaskDataProvider;
-using Plumtree.Remote.PRC.Collaboration.Questions.DataBase.TableAdapters;
-using Plumtree.Remote.PRC.Collaboration.DataProviders.TableAdapters;
-using Plumtree.Remote.PRC.Collaboration.TaskManagement;
-using Plumtree.Remote.PRC.Collaboration.PollTool;
-using Plumtree.Remote.PRC.Collaboration.PollTool.Database.TableAdapters;
-using Plumtree.Remote.PRC.Collaboration.WebMailProvider.Database.TableAdapters;
-using Plumtree.Server.Logging;
-using Plumtree.Common.ObjectModel.Schema;
-using Plumtree.Common.Util.Io;
-using plumtreeserver;
-using idk;
 
 using Talnelio.Common;
 using Talnelio.Common.EcmExporter;
-using Talnelio.Common.EcmAquaLogic.DataSetProviders;
 using Talnelio.Common.ExecutionReport;
-using Talnelio.Common.QualityAssurance;
 
 namespace Talnelio.Common.EcmAquaLogic
 {
@@ -274,7 +258,7 @@ namespace Talnelio.Common.EcmAquaLogic
             {
                 _psi.SignalStop();
             }
-            _executionReport.AddEntry(ExecutionReportEntryType.INFORMATION, "Execution stopped by user");
+            _executionReport.AddEntry(ExecutionReportEntryType.INFO, "Execution stopped by user");
             return _executionReport;
         }
 
@@ -301,13 +285,13 @@ namespace Talnelio.Common.EcmAquaLogic
                         {
                             projectName = rs.GetString("NAME");
                             string objId = rs.GetInt("OBJECTID").ToString();
-                            string projectStatus = this.GetProjectStatus(rs.GetInt("STATUS"));
+                            string projectStatus = GetProjectStatus(rs.GetInt("STATUS"));
                             //** If folder was previously fetched through GetObjects, then instead fo creating it again we just add it to the 
                             //** output folder list
                             Folder folder = parent.GetSubfolderByHref(objId);
                             if (folder == null)
                             {
-                                folder = new Folder(parent, this.GetValidName(projectName, parent, true),
+                                folder = new Folder(parent, GetValidName(projectName, parent, true),
                                                     objId, AquaLogicPropertySets.ProjectPropertySet, null);
                                 this.AddPropertyValue(folder, AquaLogicProperties.IdProperty, objId);
                                 this.AddPropertyValue(folder, AquaLogicProperties.TypeProperty, "Project");
@@ -448,7 +432,7 @@ namespace Talnelio.Common.EcmAquaLogic
                             Folder folder = parent.GetSubfolderByHref(objId);
                             if (folder == null)
                             {
-                                folder = new Folder(parent, this.GetValidName(strName, parent, true), objId, AquaLogicPropertySets.ProjectDocumentFolderPropertySet);
+                                folder = new Folder(parent, GetValidName(strName, parent, true), objId, AquaLogicPropertySets.ProjectDocumentFolderPropertySet);
                                 this.AddPropertyValue(folder, AquaLogicProperties.IdProperty, objId);
                                 this.AddPropertyValue(folder, AquaLogicProperties.TypeProperty, "ProjectFolder");
                                 this.AddPropertyValue(folder, AquaLogicProperties.TitleProperty, strName);
@@ -547,7 +531,7 @@ namespace Talnelio.Common.EcmAquaLogic
                             {
                                 if (_customOptions.MaxNosOfVersions != 0 && (curVersion / 1000) < (highVersion - _customOptions.MaxNosOfVersions + 1))
                                 {
-                                    _executionReport.AddEntry(ExecutionReportEntryType.WARNING, "Preferred version (Version: {0}) of document '{1}' not exported as it does not fall in the selected range.", (curVersion / 1000), name);
+                                    _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Preferred version (Version: {0}) of document '{1}' not exported as it does not fall in the selected range.", (curVersion / 1000), name);
                                     this.GetArchivedProjectFolderDocumentVersions(parent, outItems, name, null, objId, highVersion);
                                     continue;
                                 }
@@ -590,7 +574,7 @@ namespace Talnelio.Common.EcmAquaLogic
                                 this.AddPropertyValue(item, AquaLogicProperties.LastModifiedDateProperty, dt.ToUniversalTime());
                             }
                             this.SetUserProperty(item, AquaLogicProperties.OwnerIdProperty, rs.GetInt("OWNERID"));
-                            if (_customOptions.Attachments == Options.Metadata)
+                            if (_customOptions.Attachments == AttachmentsHandling.Metadata)
                             {
                                 // retrieve the attachements as properties of the object
                                 this.AddPropertyValue(item, AquaLogicProperties.AttachmentsProperty, this.GetAttachmentsValues(Convert.ToInt32(objId)));

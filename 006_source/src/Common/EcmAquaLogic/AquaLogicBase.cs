@@ -8,7 +8,6 @@ using System.Xml.XPath;
 using System.IO;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
-using Microsoft.Deployment.WindowsInstaller;
 using System.Collections.Generic;
 using Talnelio.Common;
 using Talnelio.Common.ExecutionReport;
@@ -85,16 +84,16 @@ namespace Talnelio.Common.EcmAquaLogic
 						}
 						catch(Exception eOuterEx)
 						{
-							Log.WriteLine(LogLevel.Error, this, "Failed reading Version of document '{0}' (Handle: '{1}') from folder '{2}' (Handle: '{3}').", sTitle, documentID, parent.Name, parent.Href, eOuterEx);
-							_executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Version of document '{0}' (Handle: '{1}') from folder '{2}' (Handle: '{3}'). See logs for details.", sTitle, documentID, parent.Name, parent.Href);
+							Log.WriteLine(LogLevel.ERROR, this, "Failed reading Version of document '{0}' (Handle: '{1}') from folder '{2}' (Handle: '{3}').", sTitle, documentID, parent.Name, parent.Href, eOuterEx);
+							_executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Version of document '{0}' (Handle: '{1}') from folder '{2}' (Handle: '{3}'). See logs for details.", sTitle, documentID, parent.Name, parent.Href);
 						}
 					}
 				}
 			}
 			catch(Exception ex)
 			{
-				Log.WriteLine(LogLevel.Error, this, "Failed reading Versions of document '{0}' (Handle: '{1}') from folder '{2}' (Handle: '{3}').", sTitle, documentID, parent.Name, parent.Href, ex);
-				_executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Versions of document '{0}' (Handle: '{1}') from folder '{2}' (Handle: '{3}'). See logs for details.", sTitle, documentID, parent.Name, parent.Href);
+				Log.WriteLine(LogLevel.ERROR, this, "Failed reading Versions of document '{0}' (Handle: '{1}') from folder '{2}' (Handle: '{3}').", sTitle, documentID, parent.Name, parent.Href, ex);
+				_executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Versions of document '{0}' (Handle: '{1}') from folder '{2}' (Handle: '{3}'). See logs for details.", sTitle, documentID, parent.Name, parent.Href);
 			}
 		}
 		
@@ -133,8 +132,8 @@ namespace Talnelio.Common.EcmAquaLogic
 			}
 			catch(Exception ex)
 			{
-				Log.WriteLine(LogLevel.Error, this, "Failed reading Objects of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
-				_executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Objects of archived project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+				Log.WriteLine(LogLevel.ERROR, this, "Failed reading Objects of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+				_executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Objects of archived project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
 			}
 		}
 
@@ -157,8 +156,8 @@ namespace Talnelio.Common.EcmAquaLogic
 			}
 			catch(Exception ex)
 			{
-				Log.WriteLine(LogLevel.Error, this, "Failed reading Root Tasks Folder of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
-				_executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Root Tasks Folder of archived project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+				Log.WriteLine(LogLevel.ERROR, this, "Failed reading Root Tasks Folder of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+				_executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Root Tasks Folder of archived project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
 			}
 		}
 
@@ -213,16 +212,16 @@ namespace Talnelio.Common.EcmAquaLogic
 							var error = !string.IsNullOrEmpty(name)
 								? string.Format("Failed reading a TaskList '{0}' of archived project '{1}' (Handle: '{2}').", name, parent.Name, parent.Href)
 								: string.Format("Failed reading a TaskList of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href);
-							Log.WriteLine(LogLevel.Error, this, error, ex);
-							_executionReport.AddEntry(ExecutionReportEntryType.Error, error + " See logs for details.");
+							Log.WriteLine(LogLevel.ERROR, this, error, ex);
+							_executionReport.AddEntry(ExecutionReportEntryType.ERROR, error + " See logs for details.");
 						}
 					}
 				}
 			}
 			catch(Exception ex)
 			{
-				Log.WriteLine(LogLevel.Error, this, "Failed reading TaskLists of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
-				_executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading TaskLists of archived project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+				Log.WriteLine(LogLevel.ERROR, this, "Failed reading TaskLists of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+				_executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading TaskLists of archived project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
 			}
 		}
 
@@ -308,7 +307,7 @@ namespace Talnelio.Common.EcmAquaLogic
 
 							AddPropertyValue(task, AquaLogicProperties.NotesProperty, GetTaskAllNotesById(objectId, name));
 
-							if (_customOptions.Attachments == Options.SaveToProperty.Yes)
+							if (_customOptions.Attachments == AttachmentsHandling.Metadata)
 							{
 								AddPropertyValue(task, AquaLogicProperties.AttachmentsProperty, GetAttachmentsValues(Convert.ToInt32(objectId)));
 							}
@@ -330,8 +329,8 @@ namespace Talnelio.Common.EcmAquaLogic
 							var error = !string.IsNullOrEmpty(name)
 								? string.Format("Failed reading a Task '{0}' of TaskList '{1}' (Handle: '{2}').", name, parent.Name, parent.Path)
 								: string.Format("Failed reading a Task of TaskList '{0}' (Handle: '{1}').", parent.Name, parent.Path);
-							Log.WriteLine(LogLevel.Error, this, error, ex);
-							_executionReport.AddEntry(ExecutionReportEntryType.Error, error + " See logs for details.");
+							Log.WriteLine(LogLevel.ERROR, this, error, ex);
+							_executionReport.AddEntry(ExecutionReportEntryType.ERROR, error + " See logs for details.");
 						}
 					}
 				}
@@ -343,8 +342,8 @@ namespace Talnelio.Common.EcmAquaLogic
 			}
 			catch(Exception ex)
 			{
-				Log.WriteLine(LogLevel.Error, this, "Failed reading Tasks of TaskList '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
-				_executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Tasks of TaskList '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+				Log.WriteLine(LogLevel.ERROR, this, "Failed reading Tasks of TaskList '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+				_executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Tasks of TaskList '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
 			}
 		}
 
@@ -357,7 +356,7 @@ namespace Talnelio.Common.EcmAquaLogic
 
 			try
 			{
-				if (_customOptions.Attachments == Options.SaveToProperty.Yes)
+				if (_customOptions.Attachments == AttachmentsHandling.Metadata)
 				{
 					var attachments = GetAttachmentsValues(Convert.ToInt32(parentID));
 					if(!string.IsNullOrEmpty(attachments))
@@ -387,8 +386,8 @@ namespace Talnelio.Common.EcmAquaLogic
 			}
 			catch(Exception ex)
 			{
-				Log.WriteLine(LogLevel.Error, this, "Failed reading Attachments of {0} '{1}'.", itemType, parent.Name, ex);
-				_executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Attachments of {0} '{1}'. See logs for details.", itemType, parent.Name);
+				Log.WriteLine(LogLevel.ERROR, this, "Failed reading Attachments of {0} '{1}'.", itemType, parent.Name, ex);
+				_executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Attachments of {0} '{1}'. See logs for details.", itemType, parent.Name);
 			}
 		}
 
@@ -411,8 +410,8 @@ namespace Talnelio.Common.EcmAquaLogic
 			}
 			catch(Exception ex)
 			{
-				Log.WriteLine(LogLevel.Error, this, "Failed reading root Discussions folder of archived project '{0}'.", parent.Name, ex);
-				_executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading root Discussions folder of archived project '{0}'. See logs for details.", parent.Name);
+				Log.WriteLine(LogLevel.ERROR, this, "Failed reading root Discussions folder of archived project '{0}'.", parent.Name, ex);
+				_executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading root Discussions folder of archived project '{0}'. See logs for details.", parent.Name);
 			}
 		}
 
@@ -479,16 +478,16 @@ namespace Talnelio.Common.EcmAquaLogic
 							var error = !string.IsNullOrEmpty(name)
 								? string.Format("Failed reading a Discussion '{0}' of archived project '{1}' (Handle: '{2}').", name, parent.Name, parent.Href)
 								: string.Format("Failed reading a Discussion of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href);
-							Log.WriteLine(LogLevel.Error, this, error, ex);
-							_executionReport.AddEntry(ExecutionReportEntryType.Error, error + " See logs for details.");
+							Log.WriteLine(LogLevel.ERROR, this, error, ex);
+							_executionReport.AddEntry(ExecutionReportEntryType.ERROR, error + " See logs for details.");
 						}
 					}
 				}
 			}
 			catch(Exception ex)
 			{
-				Log.WriteLine(LogLevel.Error, this, "Failed reading Discussions of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
-				_executionReport.AddEntry(ExecutionReportEntryType.Error, "Failed reading Discussions of archived project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
+				Log.WriteLine(LogLevel.ERROR, this, "Failed reading Discussions of archived project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+				_executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading Discussions of archived project '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
 			}
 		}
 	}

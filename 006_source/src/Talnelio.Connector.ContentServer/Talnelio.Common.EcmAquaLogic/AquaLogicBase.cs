@@ -6,11 +6,7 @@ using System.Collections.Generic;
 using Talnelio.Common.ExecutionReport;
 using Talnelio.Common.EcmExporter;
 using Plumtree.Remote.PRC;
-using Plumtree.Remote.PRC.Common;
-using Plumtree.Remote.PRC.Membership;
 using Plumtree.Remote.PRC.Collaboration.Discussion;
-using Plumtree.Remote.PRC.Collaboration.Announcement;
-using Plumtree.Remote.PRC.Collaboration.State;
 using Plumtree.Remote.PRC.Collaboration.Project;
 using Plumtree.Remote.PRC.Collaboration.Document;
 
@@ -268,7 +264,7 @@ namespace Talnelio.Common.EcmAquaLogic {
                             }
                             else {
                                 if ((_customOptions.MaxNosOfVersions != 0) && ((int)(versionNbr/1000) < (highestVersion - _customOptions.MaxNosOfVersions + 1))) {
-                                    _executionReport.AddEntry(ExecutionReportEntryType.WARNING,
+                                    _executionReport.AddEntry(ExecutionReportEntryType.Warning,
                                                               "Preferred version (Version: {0}) of document '{1}' not exported as it does not fall in the selected range.",
                                                               versionNbr/1000, validName);
                                     GetProjectFolderDocumentVersions(parent, outItems, validName, null, iProjectFolderDocument, highestVersion);
@@ -315,7 +311,7 @@ namespace Talnelio.Common.EcmAquaLogic {
                             SetUserProperty(outItem, AquaLogicProperties.OwnerIdProperty,
                                             iProjectFolderDocument.OwnerUserID);
 
-                            if (_customOptions.Attachments == ExportAttachments.AsCSV)
+                            if (_customOptions.Attachments == AttachmentsHandling.Metadata)
                             {
                                 AddPropertyValue(outItem, AquaLogicProperties.AttachmentsProperty, GetAttachmentsValues(iProjectFolderDocument.ID));
                             }
@@ -523,7 +519,7 @@ namespace Talnelio.Common.EcmAquaLogic {
         #endregion
 		
         protected virtual void LogDataSources() {
-            Log.WriteLine(LogLevel.DEBUG, this, "List of all the Data Sources available in the " + Name + " Server.");
+            Log.WriteLine(LogLevel.Debug, this, "List of all the Data Sources available in the " + Name + " Server.");
         }
 
         private void GetACLKnowledgeDirectoryDocument(Item item, AccessControlList outACL) {

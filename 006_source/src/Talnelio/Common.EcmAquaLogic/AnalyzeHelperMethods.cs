@@ -12,7 +12,7 @@ namespace Talnelio.Common.EcmAquaLogic
         {
             AnalysisReport output = new AnalysisReport();
 
-            if (type == AquaLogicItemType.UNKNOWN)
+            if (type == AquaLogicItemType.NONE)
                 return output;
 
             string idList = ids == null ? "0" : SanitizeIdList(HelperMethods.Join(",", ids));

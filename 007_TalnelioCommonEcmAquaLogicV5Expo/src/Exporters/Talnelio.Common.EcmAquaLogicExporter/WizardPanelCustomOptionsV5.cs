@@ -953,11 +953,11 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
 			options.ExportLinksAsFiles = checkBoxURLsAsFiles.Checked;
 			if(radioButtonAttachmentsMetadata.Checked)
 			{
-				options.Attachments = AttachmentsHandling.NoFiles;
+				options.Attachments = AttachmentsHandling.Metadata;
 			}
 			else
 			{
-				options.Attachments = AttachmentsHandling.FilesOnly;
+				options.Attachments = AttachmentsHandling.Files;
 			}
 			options.ExportFolderAttachments = chkFolderAttachments.Checked;
 
@@ -1007,10 +1007,10 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
 
 			switch (myOptions.Attachments)
 			{
-				case AttachmentsHandling.NoFiles:
+				case AttachmentsHandling.Metadata:
 					radioButtonAttachmentsMetadata.Checked = true;
 					break;
-				case AttachmentsHandling.FilesOnly:
+				case AttachmentsHandling.Files:
 					radioButtonAttachmentsFiles.Checked = true;
 					break;
 			}

@@ -7,16 +7,12 @@ using System.Globalization;
 
 using Plumtree.Remote.PRC;
 using Plumtree.Remote.PRC.Collaboration;
-using Plumtree.Remote.PRC.Collaboration.Objects;
 using Plumtree.Remote.PRC.Collaboration.Security;
-using Plumtree.Remote.PRC.Utility;
 
 using Talnelio.Common.Branding;
 using Talnelio.Common.EcmExporter;
-using Talnelio.Common.EcmExporter.Support;
 using Talnelio.Common.ExecutionReport;
 
-using PropertyInfo = Plumtree.Remote.PRC.PropertyInfo;
 using Thread = System.Threading.Thread;
 
 namespace Talnelio.Common.EcmAquaLogic
@@ -92,7 +88,7 @@ namespace Talnelio.Common.EcmAquaLogic
                             AddPropertyValue(message, AquaLogicProperties.BodyProperty, oRS.GetString("BODY1") + oRS.GetString("BODY2") + oRS.GetString("BODY3"));
                             AddPropertyValue(message, AquaLogicProperties.ApprovedProperty, oRS.GetInt("APPROVED").ToString().CompareTo("0") != 0);
 
-                            if (_customOptions.Attachments == CustomOptions._Attachments.Properties)
+                            if (_customOptions.Attachments == AttachmentsHandling.Metadata)
                                 AddPropertyValue(message, AquaLogicProperties.AttachmentsProperty, GetAttachmentsValues(Convert.ToInt32(messageId)));
                             else
                                 message.Attachments.AddRange(GetAttachments(Convert.ToInt32(messageId)));
@@ -543,7 +539,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     }
                 }
 
-                Log.WriteLine(LogLevel.DEBUG, this, "The document location is calculated to be '{0}'. Proceeding for download.", filePathUrl);
+                Log.WriteLine(LogLevel.Debug, this, "The document location is calculated to be '{0}'. Proceeding for download.", filePathUrl);
                 File.Copy(filePathUrl, Path.Combine(destinationPath, filename), true);
             }
             catch (Exception ex)

@@ -4,7 +4,6 @@ namespace Talnelio.Common.EcmAquaLogic
     using System.Collections.Generic;
     using System.Globalization;
     using System.Text;
-    using Diagnostics;
     using ExecutionReport;
     using EcmExporter;
     using Plumtree.Remote.PRC;
@@ -52,7 +51,7 @@ namespace Talnelio.Common.EcmAquaLogic
                         Folder folder = parent.GetSubfolderByHref(discussionHref);
                         if (folder == null)
                         {
-                            folder = new Folder(parent, this.GetValidName(discussion.Name, parent, true), discussionHref, AquaLogicPropertySets.DiscussionPropertySet);
+                            folder = new Folder(parent, GetValidName(discussion.Name, parent, true), discussionHref, AquaLogicPropertySets.DiscussionPropertySet);
 
                             this.AddPropertyValue(folder, AquaLogicProperties.IdProperty, discussionHref);
                             this.AddPropertyValue(folder, AquaLogicProperties.TypeProperty, @"Discussion");
@@ -106,14 +105,14 @@ namespace Talnelio.Common.EcmAquaLogic
                     }
                     catch (Exception ex)
                     {
-                        Log.WriteLine(LogLevel.Warning, this, "Failed reading project's Discussion of '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+                        Log.WriteLine(LogLevel.WARN, this, "Failed reading project's Discussion of '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
                         this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading project's Discussion of '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.Warning, this, "Failed reading project's Discussions of '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+                Log.WriteLine(LogLevel.WARN, this, "Failed reading project's Discussions of '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
                 this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading project's Discussions of '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
             }
         }
@@ -178,7 +177,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.Warning, this, "Failed reading Task's Notes history of task '{0}'.", task.Name, ex);
+                Log.WriteLine(LogLevel.WARN, this, "Failed reading Task's Notes history of task '{0}'.", task.Name, ex);
                 this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading Task's Notes history of task '{0}'. See logs for details.", task.Name);
             }
 
@@ -215,7 +214,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.Warning, this, "Failed reading status of Tasks in a tasklist (Id: '{0}').", taskListId, ex);
+                Log.WriteLine(LogLevel.WARN, this, "Failed reading status of Tasks in a tasklist (Id: '{0}').", taskListId, ex);
                 this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading status of Tasks in a tasklist (Id: '{0}'). See logs for details.", taskListId);
             }
         }
@@ -266,7 +265,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     {
                         ITask task = tasks[count];
 
-                        var item = new DataItem(parent, this.GetValidName(task.Name, parent, false), task.ID.ToString(CultureInfo.InvariantCulture), AquaLogicPropertySets.TaskPropertySet, task.ID.ToString(CultureInfo.InvariantCulture), string.Empty);
+                        var item = new DataItem(parent, GetValidName(task.Name, parent, false), task.ID.ToString(CultureInfo.InvariantCulture), AquaLogicPropertySets.TaskPropertySet, task.ID.ToString(CultureInfo.InvariantCulture), string.Empty);
 
                         this.AddPropertyValue(item, AquaLogicProperties.IdProperty, task.ID);
                         this.AddPropertyValue(item, AquaLogicProperties.TypeProperty, @"Task");
@@ -320,7 +319,7 @@ namespace Talnelio.Common.EcmAquaLogic
 
                         this.AddPropertyValue(item, AquaLogicProperties.NotesProperty, this.GetTaskAllNotes(task));
 
-                        if (this._customOptions.Attachments == AttachmentOptions.ExportInArchiveXml)
+                        if (this._customOptions.Attachments == AttachmentsHandling.Metadata)
                         {
                             this.AddPropertyValue(item, AquaLogicProperties.AttachmentsProperty, this.GetAttachmentsValues(task.ID));
                         }
@@ -353,7 +352,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     }
                     catch (Exception ex)
                     {
-                        Log.WriteLine(LogLevel.Warning, this, "Failed reading a Task of tasklist '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+                        Log.WriteLine(LogLevel.WARN, this, "Failed reading a Task of tasklist '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
                         this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading a Task of tasklist '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
                     }
                 }
@@ -365,7 +364,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.Warning, this, "Failed reading Tasks of tasklist '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+                Log.WriteLine(LogLevel.WARN, this, "Failed reading Tasks of tasklist '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
                 this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading Tasks of tasklist '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
             }
         }
@@ -434,7 +433,7 @@ namespace Talnelio.Common.EcmAquaLogic
                         int parentID = iMessageParentID[message.ID];
                         var handle = parentID != 0 ? parentID.ToString() : "";
 
-                        var item = new DataItem(parent, this.GetValidName(message.Subject, parent, false), message.ID.ToString(CultureInfo.InvariantCulture), AquaLogicPropertySets.DiscussionMessagePropertySet, message.ID.ToString(CultureInfo.InvariantCulture), handle);
+                        var item = new DataItem(parent, GetValidName(message.Subject, parent, false), message.ID.ToString(CultureInfo.InvariantCulture), AquaLogicPropertySets.DiscussionMessagePropertySet, message.ID.ToString(CultureInfo.InvariantCulture), handle);
 
                         this.AddPropertyValue(item, AquaLogicProperties.IdProperty, message.ID);
                         if (parentID == 0)
@@ -466,7 +465,7 @@ namespace Talnelio.Common.EcmAquaLogic
 
                         this.AddPropertyValue(item, AquaLogicProperties.ApprovedProperty, message.Approved);
 
-                        if (this._customOptions.Attachments == AttachmentOptions.ExportInArchiveXml)
+                        if (this._customOptions.Attachments == AttachmentsHandling.Metadata)
                         {
                             this.AddPropertyValue(item, AquaLogicProperties.AttachmentsProperty, this.GetAttachmentsValues(message.ID));
                         }
@@ -483,7 +482,7 @@ namespace Talnelio.Common.EcmAquaLogic
                     }
                     catch (Exception ex)
                     {
-                        Log.WriteLine(LogLevel.Warning, this, "Failed reading a Discussion Message of discussion '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+                        Log.WriteLine(LogLevel.WARN, this, "Failed reading a Discussion Message of discussion '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
                         this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading a Discussion Message of discussion '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
                     }
                 }
@@ -495,7 +494,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.Warning, this, "Failed reading Discussion Messages of discussion '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
+                Log.WriteLine(LogLevel.WARN, this, "Failed reading Discussion Messages of discussion '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
                 this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading Discussion Messages of discussion '{0}' (Handle: '{1}'). See logs for details.", parent.Name, parent.Href);
             }
         }
@@ -547,7 +546,7 @@ namespace Talnelio.Common.EcmAquaLogic
                             var name = recordSet.GetString("NAME");
                             var item = new DataItem(
                                             parent,
-                                            this.GetValidName(name, parent, false),
+                                            GetValidName(name, parent, false),
                                             objId.ToString(CultureInfo.InvariantCulture),
                                             AquaLogicPropertySets.CalendarEventPropertySet,
                                             objId.ToString(CultureInfo.InvariantCulture),
@@ -587,7 +586,7 @@ namespace Talnelio.Common.EcmAquaLogic
                                 this.AddPropertyValue(item, AquaLogicProperties.EndDateProperty, tempDate.ToUniversalTime());
                             }
 
-                            if (this._customOptions.Attachments == AttachmentOptions.ExportInArchiveXml)
+                            if (this._customOptions.Attachments == AttachmentsHandling.Metadata)
                             {
                                 this.AddPropertyValue(item, AquaLogicProperties.AttachmentsProperty, this.GetAttachmentsValues(objId));
                             }
@@ -631,12 +630,12 @@ namespace Talnelio.Common.EcmAquaLogic
                         {
                             if (parent.Parent != null)
                             {
-                                Log.WriteLine(LogLevel.Warning, this, "Failed reading an Event of project '{0}' (Handle: '{1}').", parent.Parent.Name, parent.Parent.Href, ex);
+                                Log.WriteLine(LogLevel.WARN, this, "Failed reading an Event of project '{0}' (Handle: '{1}').", parent.Parent.Name, parent.Parent.Href, ex);
                                 this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading an Event of project '{0}' (Handle: '{1}'). See logs for details.", parent.Parent.Name, parent.Parent.Href);
                             }
                             else
                             {
-                                Log.WriteLine(LogLevel.Warning, this, "Failed reading an Event.", ex);
+                                Log.WriteLine(LogLevel.WARN, this, "Failed reading an Event.", ex);
                                 this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading an Event. See logs for details.");
                             }
                         }
@@ -647,12 +646,12 @@ namespace Talnelio.Common.EcmAquaLogic
             {
                 if (parent.Parent != null)
                 {
-                    Log.WriteLine(LogLevel.Warning, this, "Failed reading Events of project '{0}' (Handle: '{1}').", parent.Parent.Name, parent.Parent.Href, ex);
+                    Log.WriteLine(LogLevel.WARN, this, "Failed reading Events of project '{0}' (Handle: '{1}').", parent.Parent.Name, parent.Parent.Href, ex);
                     this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading Events of project '{0}' (Handle: '{1}'). See logs for details.", parent.Parent.Name, parent.Parent.Href);
                 }
                 else
                 {
-                    Log.WriteLine(LogLevel.Warning, this, "Failed reading Events.", ex);
+                    Log.WriteLine(LogLevel.WARN, this, "Failed reading Events.", ex);
                     this._executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading Events. See logs for details.");
                 }
             }

@@ -5,8 +5,6 @@ using com.dalrilia.server.impl.core;
 using Talnelio.Common;
 using Talnelio.Common.EcmAquaLogic;
 using Talnelio.Common.ExecutionReport;
-using com.dalrilia.openfoundation.utilities;
-using com.dalrilia.xpshared.adfshared.provider;
 using System.Xml;
 using System.Xml.XPath;
 
@@ -61,7 +59,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
         {
             _portalPath = ConfigPathResolver.GetProductPath("portal");
 
-            if (_portalPath.Substring(_portalPath.LastIndexOf("\\") + 1).Equals("6.5"))
+            if (_portalPath.Substring(_portalPath.LastIndexOf(Path.DirectorySeparatorChar) + 1).Equals("6.5"))
             {
                 string config = Path.Combine(ConfigPathResolver.GetOpenConfigPath(), "configuration.xml");
                 if (!File.Exists(config))
@@ -220,7 +218,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             if (String.IsNullOrEmpty(strCollabPath))
             {
                 Log.WriteLine(LogLevel.INFO, this, "Collaboration path not found in the configuration file. Collaboration might not be installed in this machine.");
-                _executionReport.AddEntry(ExecutionReportEntryType.Information, "Collaboration path not found in the configuration file. Collaboration might not be installed in this machine. Please confirm.");
+                _executionReport.AddEntry(ExecutionReportEntryType.INFO, "Collaboration path not found in the configuration file. Collaboration might not be installed in this machine. Please confirm.");
                 return;
             }
 
@@ -288,7 +286,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     oracle = String.Format("Collaboration database name '{0}' , user name '{1}' and host name '{2}' read from database settings file '{3}'.",
                         _collabDB, _collabLogin, _collabDBHostName, sCollabDatabasePath);
                 Log.WriteLine(LogLevel.INFO, this, oracle);
-                _executionReport.AddEntry(ExecutionReportEntryType.Success, oracle);
+                _executionReport.AddEntry(ExecutionReportEntryType.SUCCESS, oracle);
             }
 
             nav = navigatorConfig.SelectSingleNode("//plumtree//databases//collaboration//linked-database-alias");

@@ -19,6 +19,11 @@ namespace Talnelio.Common.EcmAquaLogic
         internal static PropertySet TaskPropertySet;
         internal static PropertySet FolderAttachmentPropertySet;
 
+        /// <summary>
+        /// The portal's property value types (ptproperties.valuetype, read by AquaLogicBase.GetPropertyType); a pick list reads as EDT_Boolean with its choices, Url marks an href property
+        /// </summary>
+        internal enum PropertyType { XPDate = 5, Integer = 8, Float = 9, Enum = 10, Url = -1 }
+
         internal static readonly Dictionary<string, PropertySet> PropertySets = new Dictionary<string, PropertySet>();
         internal static void InitializeAquaLogicPropertySets()
         {
