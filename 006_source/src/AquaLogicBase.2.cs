@@ -99,7 +99,7 @@ namespace Talnelio.Common.EcmAquaLogic
                         SetUserProperty(item, AquaLogicProperties.OwnerIdProperty, aQueryRow.GetOwner());
                         SetUserProperty(item, AquaLogicProperties.LastModifiedByProperty, (int)aQueryRow.GetIntegerValue(ObjectProperty.LastModifiedBy));
                         AddPropertyValue(item, AquaLogicProperties.DescriptionProperty, aQueryRow.GetDescription());
-                        AddPropertyValue(item, AquaLogicProperties.IsLocalizedProperty, (int)aQueryRow.GetIntegerValue(ObjectProperty.IsLocalized) == 0);
+                        AddPropertyValue(item, AquaLogicProperties.IsLocalizedProperty, (int)aQueryRow.GetIntegerValue(ObjectProperty.IsLocalized) == 1);
                         AddPropertyValue(item, AquaLogicProperties.LanguageProperty, aQueryRow.GetStringValue(ObjectProperty.Language));
                         AddPropertyValue(item, AquaLogicProperties.DocumentTypeIdProperty, aQueryRow.GetIntegerValue(DocumentProperty.DocumentTypeID));
                         AddPropertyValue(item, AquaLogicProperties.ContentLanguageProperty, aQueryRow.GetStringValue(DocumentProperty.ContentLanguage));
@@ -143,7 +143,7 @@ namespace Talnelio.Common.EcmAquaLogic
                                     StringBuilder FolderPath = new StringBuilder();
                                     for (int i = 1; i <= aRecordSet.GetInt("FOLDERLEVEL"); i++)
                                     {
-                                        FolderPath.Append(aRecordSet.GetString("NAMEATLEVEL" + i.ToString()));
+                                        FolderPath.Append((i > 1 ? "/" : "") + aRecordSet.GetString("NAMEATLEVEL" + i.ToString()));
                                     }
                                     if (sb1.Length > 0)
                                     {
@@ -161,11 +161,9 @@ namespace Talnelio.Common.EcmAquaLogic
                                     sb1.Append(FolderPath.ToString());
 
                                     sb1.AppendFormat("</A>");
-                                }
-                                if(sb1.Length > 0) AddPropertyValue(item,AquaLogicProperties.MoreDocumentsLikeThisProperty,sb1);
-
-                                if (aRecordSet.GetNumRows() > 0)
                                     AddPropertyValue(item, AquaLogicProperties.ApprovedProperty, aRecordSet.GetInt("CARDSTATE") == 2);
+                                }
+                                if(sb1.Length > 0) AddPropertyValue(item,AquaLogicProperties.MoreDocumentsLikeThisProperty,sb1.ToString());
                             }
                             catch { }
                         }

@@ -193,7 +193,7 @@ namespace Talnelio.Common.EcmExporter
         }
 
         /// <summary>
-        /// The value of the property, or null; a string array is kept as a List&lt;string&gt;.
+        /// The value of the property, or null.
         /// </summary>
         public object GetPropertyValue(Property property)
         {
@@ -203,7 +203,6 @@ namespace Talnelio.Common.EcmExporter
 
         public void AddPropertyValue(Property property, object value)
         {
-            if (value is string[]) value = new List<string>((string[])value);
             PropertyValues.RemoveAll(p => p.Property == property);
             PropertyValues.Add(new PropertyValuePair(property, value));
         }
@@ -387,17 +386,19 @@ namespace Talnelio.Common.EcmExporter
         public long SizeWithOutVersion { get; set; }
 
         /// <summary>
-        /// Adds the counts of b into a, and gives a.
+        /// A new report with the counts of a and b added.
         /// </summary>
         public static AnalysisReport operator +(AnalysisReport a, IAnalysisReport b)
         {
-            a.FolderCount += b.FolderCount;
-            a.DataItemCount += b.DataItemCount;
-            a.ItemCountWithVersion += b.ItemCountWithVersion;
-            a.ItemCountWithoutVersion += b.ItemCountWithoutVersion;
-            a.SizeWithVersion += b.SizeWithVersion;
-            a.SizeWithOutVersion += b.SizeWithOutVersion;
-            return a;
+            return new AnalysisReport
+            {
+                FolderCount = a.FolderCount + b.FolderCount,
+                DataItemCount = a.DataItemCount + b.DataItemCount,
+                ItemCountWithVersion = a.ItemCountWithVersion + b.ItemCountWithVersion,
+                ItemCountWithoutVersion = a.ItemCountWithoutVersion + b.ItemCountWithoutVersion,
+                SizeWithVersion = a.SizeWithVersion + b.SizeWithVersion,
+                SizeWithOutVersion = a.SizeWithOutVersion + b.SizeWithOutVersion
+            };
         }
     }
 

@@ -203,7 +203,7 @@ namespace Plumtree.Remote.PRC.Collaboration.Security
 
 	public enum MemberQueryTypes { User, Group }
 
-	// collaboration access levels: accesslevel of the cs*security tables
+	// collaboration access levels, in the order of the cs*security tables' accesslevel codes 0, 1, 3, 7, 15
 	public enum AccessLevels { NONE = 0, READ = 1, WRITE = 2, EDIT = 3, ADMIN = 4 }
 
 	public enum FunctionalAreas
@@ -238,7 +238,7 @@ namespace Plumtree.Remote.PRC.Collaboration.Security
 		// the role's access level to the object; NONE without a row
 		internal static AccessLevels Level(FunctionalAreas area, int objectID, int roleID)
 		{
-			return (AccessLevels)Convert.ToInt32(Db.Value("SELECT accesslevel FROM collab." + Table(area) + " WHERE objectid = @p0 AND roleid = @p1", objectID, roleID));
+			return (AccessLevels)Array.IndexOf(new[] { 0, 1, 3, 7, 15 }, Convert.ToInt32(Db.Value("SELECT accesslevel FROM collab." + Table(area) + " WHERE objectid = @p0 AND roleid = @p1", objectID, roleID)));
 		}
 	}
 

@@ -84,7 +84,7 @@ CREATE TABLE collab.csdiscussionmoderators (discussionid integer, userid integer
 CREATE TABLE collab.csannouncements (objectid integer PRIMARY KEY, projectid integer, tid integer, description text,
 	status integer, ownerid integer, created timestamp, modified timestamp);
 
--- role access per object (isdefault 1: inherits its container's security)
+-- role access per object (accesslevel 0 none, 1 read, 3 write, 7 edit, 15 admin; isdefault 1: inherits its container's security)
 CREATE TABLE collab.csprojectsecurity (objectid integer, projectid integer, roleid integer, accesslevel integer,
 	isdefault integer);
 CREATE TABLE collab.csfoldersecurity (LIKE collab.csprojectsecurity);

@@ -273,7 +273,12 @@ namespace Talnelio.Common.EcmAquaLogic
 				}
 
                 var analysisReport1 = AnalyzerHelpers.AnalyzeAquaLogic(itemType, new List<string>() { id }, _dbCollabSchema, _dbPortalSchema, _customOptions, GetRecordSet, GetKDFileSize, !folder.HasChildFolders);
-                analysisReport += analysisReport1;
+                analysisReport.FolderCount += analysisReport1.FolderCount;
+                analysisReport.DataItemCount += analysisReport1.DataItemCount;
+                analysisReport.ItemCountWithVersion += analysisReport1.ItemCountWithVersion;
+                analysisReport.ItemCountWithoutVersion += analysisReport1.ItemCountWithoutVersion;
+                analysisReport.SizeWithVersion += analysisReport1.SizeWithVersion;
+                analysisReport.SizeWithOutVersion += analysisReport1.SizeWithOutVersion;
             }
 			catch (Exception ex)
 			{

@@ -216,7 +216,7 @@ namespace Talnelio.Common.EcmAquaLogic
                             WaitOne();
                         }
 
-                        aclEntries.Add(sqlResults.GetInt("ROLEID") - projectId - 1, AquaLogicPermissions.GetPermissionMask((Plumtree.Remote.PRC.Collaboration.Security.AccessLevels)sqlResults.GetInt("ACCESSLEVEL")));
+                        aclEntries.Add(sqlResults.GetInt("ROLEID") - projectId - 1, AquaLogicPermissions.GetPermissionMask(sqlResults.GetInt("ACCESSLEVEL")));
                     }
                 }
 
@@ -620,7 +620,7 @@ namespace Talnelio.Common.EcmAquaLogic
                         _executionReport.AddEntry(ExecutionReportEntryType.Warning, @"Default portal document repository path '{0}' not valid. Trying alternate location.", _portalDocumentPath);
                     }
 
-                    _portalDocumentPath = strCollabPath.Substring(0, strCollabPath.LastIndexOf(@"ptcollab")) + @"ptdr/documents/PTCollab/Active";
+                    _portalDocumentPath = strCollabPath.Substring(0, strCollabPath.LastIndexOf(@"ptcollab")) + @"ptdr/documents/PTUpload/Active";
                     if (!System.IO.Directory.Exists(_portalDocumentPath))
                     {
                         Log.WriteLine(LogLevel.ERROR, this, @"Failed reading portal document repository path. Document path '{0}' does not exist.", _portalDocumentPath);

@@ -544,7 +544,7 @@ namespace Talnelio.Common.EcmAquaLogic
             }
             catch (Exception e)
             {
-                Log.WriteLine(LogLevel.ERROR, this, "Failed reading Items of collection '{0}' {Id: '{1}'}.", parent.Name, parent.Href, e);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading Items of collection '{0}' (Id: '{1}').", parent.Name, parent.Href, e);
                 _executionReport.AddEntry(ExecutionReportEntryType.Warning, "Failed reading Items of collection '{0}'. See logs for details.", parent.Name);
                 return items.ToArray();
             }

@@ -1265,7 +1265,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
         {
             IPTCard card = GetCatalog().OpenCard(int.Parse(item.Href, CultureInfo.InvariantCulture), false);
 
-            string sourceUUID = card.GetDocumentLocation().ReadAsString("PTC_UNIQUE");
+            string sourceUUID = HelperMethods.GetUUID(card);
 
             string docId = card.GetDocumentLocation().ReadAsString("PTC_DOC_ID");
 
@@ -1614,7 +1614,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERROR, this, "Failed downloading Knowledge Directory Document '{0}' published from Publisher." + item.Name, ex);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed downloading Knowledge Directory Document '{0}' published from Publisher.", item.Name, ex);
                 _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed downloading Knowledge Directory Document '{0}' published from Publisher.See log for details.", item.Name);
                 return false;
             }
@@ -1661,7 +1661,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERROR, this, "Failed downloading Knowledge Directory Document '{0}' published from Collaboration." + item.Name, ex);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed downloading Knowledge Directory Document '{0}' published from Collaboration.", item.Name, ex);
                 _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed downloading Knowledge Directory Document '{0}' published from Collaboration.See log for details.", item.Name);
                 return false;
             }

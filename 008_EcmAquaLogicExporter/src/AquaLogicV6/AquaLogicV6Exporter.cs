@@ -1087,7 +1087,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                             base.SetUserProperty((Item)folder1, AquaLogicProperties.OwnerIdProperty, (int) docFolder.GetIntegerValue(ObjectProperty.OwnerID));
                             base.SetUserProperty((Item)folder1, AquaLogicProperties.LastModifiedByProperty, (int) docFolder.GetIntegerValue(ObjectProperty.LastModifiedBy));
                             base.AddPropertyValue((Item)folder1, AquaLogicProperties.DescriptionProperty, (object)docFolder.GetDescription());
-                            bool isLocalized = (int) docFolder.GetIntegerValue(ObjectProperty.IsLocalized) == 0;
+                            bool isLocalized = (int) docFolder.GetIntegerValue(ObjectProperty.IsLocalized) == 1;
                             base.AddPropertyValue((Item)folder1, AquaLogicProperties.IsLocalizedProperty, (object)isLocalized);
                             base.AddPropertyValue((Item)folder1, AquaLogicProperties.LanguageProperty, (object)docFolder.GetStringValue(ObjectProperty.Language));
                             if (string.IsNullOrEmpty(this._baseKDURL))
@@ -1347,7 +1347,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         if (!string.IsNullOrEmpty(publisherPath))
                         {
                             //this path in  database is illegal, something like "file://localhost/C:/Program Files/Plumtree/ptpublisher/p02b791ceb23fca82ae0544cfd518e60c.doc",so trim file://lo..
-                            string filePath = publisherPath.Substring(publisherPath.LastIndexOf(":/") - 1);
+                            string filePath = publisherPath.LastIndexOf(":/") > 5 ? publisherPath.Substring(publisherPath.LastIndexOf(":/") - 1) : new Uri(publisherPath).LocalPath;
                             if (!File.Exists(filePath))
                                 continue;
                             FileInfo f = new FileInfo(filePath);
@@ -1534,7 +1534,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             if (!string.IsNullOrEmpty(path))
             {
                 //this path in  database is illegal, something like "file://localhost/C:/Program Files/Plumtree/ptpublisher/p02b791ceb23fca82ae0544cfd518e60c.doc",so trim file://lo..
-                string filePath = path.Substring(path.LastIndexOf(":/") - 1);
+                string filePath = path.LastIndexOf(":/") > 5 ? path.Substring(path.LastIndexOf(":/") - 1) : new Uri(path).LocalPath;
                 Log.WriteLine(LogLevel.Debug, this, "The document location is calculated to be '{0}'. Proceeding for download.", filePath);
                 File.Copy(filePath, Path.Combine(destinationPath, filename), true);
                 return true;
@@ -1772,7 +1772,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 string logMsg = string.Format("Portal API service port entry not found exporter configuration file (TalnelioExporter.exe.config). Trying to connect using default portal API port '{0}'.", "11905");
                 Log.WriteLine(LogLevel.ERROR, (object)this, logMsg);
                 this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
-                apiServicePort = "11905";
+                apiServicePort = this._settingsManager.AliApiPortNo ?? "11905";
             }
             else
             {

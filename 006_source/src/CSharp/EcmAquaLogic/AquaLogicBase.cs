@@ -400,7 +400,7 @@ namespace Talnelio.Common.EcmAquaLogic
 			}
 			catch (Exception ex)
 			{
-                Log.WriteLine(LogLevel.ERROR, this, "Failed reading root document folder of Archive Project '{0}' {Handle: '{1}'}.", parent.Name, parent.Href, ex);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading root document folder of Archive Project '{0}' (Handle: '{1}').", parent.Name, parent.Href, ex);
                 _executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading root document folder of Archive Project '{0}'. See logs for details.", parent.Name);
 			}
 		}

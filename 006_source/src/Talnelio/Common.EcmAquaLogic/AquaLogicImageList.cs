@@ -78,7 +78,8 @@ namespace Talnelio.Common.EcmAquaLogic
                     return 3;
                 case "MyProjectsUser":
                     return 4;
-                case "ProjectsRoot":
+                case "ProjectsRootFolder":
+                case "ArchievedProjectsRoot":
                     if ((bool)item.GetPropertyValue(AquaLogicProperties.IsArchivedProperty))
                         return 10;
                     return 5;

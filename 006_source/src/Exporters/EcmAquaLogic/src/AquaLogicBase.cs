@@ -69,7 +69,7 @@ namespace Talnelio.Common.EcmAquaLogic
                             if (parentId.CompareTo("0") == 0)
                             {
                                 AddPropertyValue(message, AquaLogicProperties.TypeProperty, "DiscussionMessage");
-                                AddPropertyValue(message, AquaLogicProperties.ModeratorProperty, ((List<string>)parent.GetPropertyValue(AquaLogicProperties.ModeratorProperty)).ToArray());
+                                AddPropertyValue(message, AquaLogicProperties.ModeratorProperty, (string[])parent.GetPropertyValue(AquaLogicProperties.ModeratorProperty));
                             }
                             else
                                 AddPropertyValue(message, AquaLogicProperties.TypeProperty, "DiscussionMessageReply");
@@ -187,7 +187,7 @@ namespace Talnelio.Common.EcmAquaLogic
                         }
 
                         item.InheritSecurity = false;
-                        ulong permissionMask = AquaLogicPermissions.GetPermissionMask((Plumtree.Remote.PRC.Collaboration.Security.AccessLevels)oRS.GetInt("ACCESSLEVEL"));
+                        ulong permissionMask = AquaLogicPermissions.GetPermissionMask(oRS.GetInt("ACCESSLEVEL"));
                         foreach (SecurityEntity user in GetProjectRoleMembers(oRS.GetInt("ROLEID")))
                             outACL.AddEntry(new AccessControlEntry(permissionMask, user));
                     }

@@ -380,7 +380,7 @@ namespace Talnelio.Common.EcmAquaLogic
 
                 IDiscussionMessage[] messages = this.GetDiscussionManager().QueryDiscussionMessages(discussion, f);
 
-                var strSqlMessageParent = @"SELECT objectid, parentid FROM " + this._dbCollabSchema + "csforummessage WHERE forumid=" + discussion.ID + "AND ABS(projectid)=" + discussion.ContainingProject.ID;
+                var strSqlMessageParent = @"SELECT objectid, parentid FROM " + this._dbCollabSchema + "csforummessage WHERE forumid=" + discussion.ID + " AND ABS(projectid)=" + discussion.ContainingProject.ID;
 
                 var iMessageParentID = new Dictionary<int, int>();
                 using (var recordSet = this.GetRecordSet(strSqlMessageParent))
@@ -439,7 +439,7 @@ namespace Talnelio.Common.EcmAquaLogic
                         if (parentID == 0)
                         {
                             this.AddPropertyValue(item, AquaLogicProperties.TypeProperty, @"DiscussionMessage");
-                            this.AddPropertyValue(item, AquaLogicProperties.ModeratorProperty, ((List<string>)parent.GetPropertyValue(AquaLogicProperties.ModeratorProperty)).ToArray());
+                            this.AddPropertyValue(item, AquaLogicProperties.ModeratorProperty, (string[])parent.GetPropertyValue(AquaLogicProperties.ModeratorProperty));
                         }
                         else
                         {

@@ -57,12 +57,12 @@ namespace Talnelio.Common.EcmAquaLogic
                     break;
             }
 
-            repeatElement.AppendChild(frequencyElement);
+            if (frequencyElement != null) repeatElement.AppendChild(frequencyElement);
             if (endDate.Date == NoEnd.Date)
             {
                 XmlElement repeatForeverElement = doc.CreateElement("repeatForever");
                 ruleElement.AppendChild(repeatForeverElement);
-                repeatForeverElement.InnerText = "FALSE";
+                repeatForeverElement.InnerText = "TRUE";
             }
             else
             {

@@ -20,7 +20,7 @@ namespace Talnelio.Common.EcmAquaLogic.Models
 
         public static string Join<T>(string separator, params T[] values)
         {
-            return Join<T>(separator, values);
+            return Join<T>(separator, (IEnumerable<T>)values);
         }
 
         public static int Count<T>(IEnumerable<T> values)

@@ -27,6 +27,7 @@ namespace Talnelio.Common.EcmAquaLogic
         internal static readonly Dictionary<string, PropertySet> PropertySets = new Dictionary<string, PropertySet>();
         internal static void InitializeAquaLogicPropertySets()
         {
+            PropertySets.Clear();
             RootPropertySet = new PropertySet("Root", "Properties of root or top Level folder", true);
             RootPropertySet.AddProperty(AquaLogicProperties.IdProperty);
             RootPropertySet.AddProperty(AquaLogicProperties.TypeProperty);

@@ -1,0 +1,38 @@
+-- Sample content of the stand-in portal (load after stubs/portal/schema.sql): users jane/secret and administrator/admin,
+-- a Knowledge Directory folder with a document card, and in a project folder a project with document folders and a
+-- document, a task list with a task, a discussion with a message. Both documents' file is sample.ACT in the repository.
+SET search_path = portal;
+INSERT INTO ptusers VALUES (1, 'Administrator', 'administrator', 'admin', 'Portal administrator'), (200, 'Jane Doe', 'jane', 'secret', 'Project leader');
+INSERT INTO ptusergroups VALUES (51, 'Everyone', 'All users');
+INSERT INTO ptgroupmembership VALUES (51, 1, 1), (51, 200, 1);
+INSERT INTO ptserverconfig VALUES (2, 'http://127.0.0.1:8080/portal');
+INSERT INTO ptfolders VALUES (1, 0, 'Knowledge Directory', 'Top folder', 1, '2010-01-04', '2010-01-04', 1, 0, 'en'),
+	(100, 1, 'Policies', 'Company policies', 200, '2010-02-01', '2010-03-01', 200, 0, 'en');
+INSERT INTO ptobjectsecurity VALUES (17, 1, 2, 51, 1), (17, 100, 2, 51, 1), (17, 100, 1, 200, 15), (18, 300, 2, 51, 3);
+INSERT INTO ptproperties VALUES (106, 'Document Upload DocID', -1, 1, 1, 0, 0);
+INSERT INTO ptcards (objectid, name, description, ownerid, created, lastmodified, lastmodifiedby, islocalized, language,
+	contentlanguage, uuid, documenttypeid, datasourceid, url, ptc_unique, ptc_doc_id)
+	VALUES (300, 'Travel policy.txt', 'How to book travel', 200, '2010-02-02', '2010-02-03', 200, 0, 'en', 'en',
+	'{9A2C53E1-0000-0000-0000-000000000300}', 100, 103, 'http://127.0.0.1:8080/portal/doc/300', 'travel-300', 'sample.ACT');
+INSERT INTO ptfoldercards VALUES (100, 300, 2);
+INSERT INTO ptcardproperties VALUES (300, 106, 'sample.ACT', NULL);
+SET search_path = collab;
+INSERT INTO csprojectfolder VALUES (1, 0, 1, 'Marketing');
+INSERT INTO csprojects VALUES (10, 10, 1, 1, 'Website', 'The new website', 200, '2010-04-01', '2010-04-02', '2010-04-05', 0, 'en');
+INSERT INTO csroles VALUES (11, 10, 0), (12, 10, 1), (13, 10, 2);
+INSERT INTO csrolemembership VALUES (11, 10, -200, 0), (13, 10, 51, 0);
+INSERT INTO csprojectsecurity VALUES (10, 10, 11, 15, 0), (10, 10, 13, 1, 0);
+INSERT INTO csfolders VALUES (20, 10, 0, 'Documents', 'Project documents', 200, '2010-04-01', '2010-04-01'),
+	(21, 10, 20, 'Specs', 'Specifications', 200, '2010-04-02', '2010-04-02');
+INSERT INTO csfoldersecurity VALUES (20, 10, 11, 15, 1), (21, 10, 11, 15, 1);
+INSERT INTO csfiles (objectid, parentid, projectid, tid, name, author, description, ownerid, created, modified,
+	currentversion, highestversion, numbytes, lastcheckinid, lastcheckinname, approved, imagefileid, location)
+	VALUES (30, 21, 10, 2, 'Site plan.txt', 'Jane Doe', 'Pages of the site', 200, '2010-04-03', '2010-04-04',
+	1, 1, 60, 200, 'Jane Doe', 1, -1, 'sample.ACT');
+INSERT INTO csfilesecurity VALUES (30, 10, 11, 15, 1);
+INSERT INTO csschedules VALUES (40, 10, 'Launch', 'Launch tasks', 200, '2010-04-01', '2010-04-01', '2010-04-05', '2010-05-01', 0);
+INSERT INTO cscalendaritems (objectid, projectid, tid, type, name, description, ownerid, created, modified, startdate, enddate, status, risk)
+	VALUES (41, 10, 2, 0, 'Write copy', 'Texts of the pages', 200, '2010-04-01', '2010-04-01', '2010-04-06', '2010-04-20', 0, 1);
+INSERT INTO cstasklisthistory VALUES (40, 41, 1, NULL);
+INSERT INTO csforum VALUES (50, 10, 'Design', 'Design talk', 200, '2010-04-01', '2010-04-01', 0, NULL);
+INSERT INTO csforummessage VALUES (51, 50, 10, 0, 2, 'Colours?', 'Which colours', 200, '2010-04-02', '2010-04-02', 'Blue or green?', NULL, NULL, 1);
