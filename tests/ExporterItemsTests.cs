@@ -8,6 +8,7 @@ using Npgsql;
 using Talnelio.Common.EcmAquaLogic.Models;
 using Talnelio.Common.EcmAquaLogicV6Exporter;
 using Talnelio.Common.EcmExporter;
+using Talnelio.Common.ExecutionReport;
 using Xunit;
 
 namespace Tests
@@ -70,7 +71,7 @@ namespace Tests
 
 		static string[] Names(Item[] items) { return items.Select(i => i.Name).ToArray(); }
 
-		string[] Errors() { return v6.ExecutionReport.Entries.Where(e => e.Type == Talnelio.Common.ExecutionReport.ExecutionReportEntryType.ERROR).Select(e => e.Message).ToArray(); }
+		string[] Errors() { return v6.ExecutionReport.Entries.Where(e => e.Type == ExecutionReportEntryType.ERROR).Select(e => e.Message).ToArray(); }
 
 		// downloads the item into dir under its name; the file's text
 		string Download(Folder folder, Item item, string dir)
@@ -194,6 +195,7 @@ namespace Tests
 			v6.GetSubFolders(broken);
 			Assert.Contains("Failed reading Items of collection 'Broken' (Id: 'x').", File.ReadAllText(log));
 			Assert.Contains("Failed reading root document folder of Archive Project 'Broken' (Handle: 'x').", File.ReadAllText(log));
+			// the Join that takes its values one by one
 			Assert.Equal("1,2", HelperMethods.Join(",", 1, 2));
 		}
 	}

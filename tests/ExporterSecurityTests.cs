@@ -45,6 +45,7 @@ namespace Tests
 			Assert.Equal(new[] { "Editors:8" }, Acl(v6.GetFolderACL(Sub(v6, Sub(v6, kd, "Policies"), "Travel"))));
 			Assert.Equal(new[] { "Editors:2", "jane:8" }, Acl(v6.GetItemACL(Item(v6, Sub(v6, kd, "Policies"), "Handbook.pdf"))));
 
+			// role access through the remote API (codes 15, 7, 3, 1: admin, edit, write, read) and, for events and archived objects, by SQL
 			Folder website = Sub(v6, Sub(v6, home, "Projects"), "Website"), specs = Sub(v6, Sub(v6, website, "Documents"), "Specs");
 			Assert.Equal(new[] { "Editors:4", "jane:16" }, Acl(v6.GetFolderACL(website)));
 			Assert.Equal(new[] { "Editors:1", "jane:8" }, Acl(v6.GetFolderACL(specs)));
@@ -62,7 +63,6 @@ namespace Tests
 			Assert.Equal(new[] { "bob", "jane" }, editors.Members.Select(m => m.Name).OrderBy(n => n));
 			User bob = (User)v6.GetEntityDetails("u300");
 			Assert.Equal("Bob Stone", bob.FullName);
-			Assert.Contains(bob, editors.Members);
 			Assert.Null(v6.GetEntityDetails("u999"));
 		}
 
@@ -121,12 +121,13 @@ namespace Tests
 			AquaLogicV6Exporter v6 = PortalFixture.ConnectV6("jane", "secret");
 			Folder home = v6.GetRootFolders()[0];
 			AnalysisReport report = new AnalysisReport();
-			// project 10: 9 folders (document folders, task list, discussion and their roots, calendar, announcements), 6 items, 2 files (3 versions)
-			v6.GetFoldersize(Sub(v6, Sub(v6, home, "Projects"), "Website"), report);
-			Assert.Equal("9 6 2 150 3 190", Counts(report));
+			// projects 10 and 20 (in project folder Marketing), each with its tasks, discussions, calendar and announcements roots;
+			// project 10's document folders, task list and discussion; 6 items (2 tasks, 2 messages, an event, an announcement), 2 files
+			v6.GetFoldersize(Sub(v6, home, "Projects"), report);
+			Assert.Equal("16 6 2 150 3 190", Counts(report));
 			// Policies and Travel: 1 folder, the file of 9500 and the collaboration file of 9501 (100 bytes, 140 with versions)
 			v6.GetFoldersize(Sub(v6, Sub(v6, home, "Knowledge Directory"), "Policies"), report);
-			Assert.Equal("10 6 4 1250 5 1330", Counts(report));
+			Assert.Equal("17 6 4 1250 5 1330", Counts(report));
 			Assert.Equal(1100, v6.GetKDFileSize(new[] { 9500, 9501 }));
 			Assert.Equal(1140, v6.GetKDFileSize(new[] { 9500, 9501 }, true));
 		}

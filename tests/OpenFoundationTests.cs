@@ -339,6 +339,20 @@ namespace Tests
 		[Fact]
 		public void WebWrappers()
 		{
+			// under Mono a new HttpContext swaps the process's configuration system for the web one: keep it in its own domain
+			AppDomain web = AppDomain.CreateDomain("web", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				web.DoCallBack(WebWrappersInTheirDomain);
+			}
+			finally
+			{
+				AppDomain.Unload(web);
+			}
+		}
+
+		static void WebWrappersInTheirDomain()
+		{
 			string query = "z=9&flag&a=1&c=%C3%A9&b=2&a=5";
 			HttpRequest http = new HttpRequest("", "http://host/app/page.aspx?" + query, query);
 			http.Cookies.Add(new HttpCookie("theme", "dark"));

@@ -81,7 +81,7 @@ namespace Talnelio.Common.EcmAquaLogic
                         switch (itemType)
                         {
                             case AquaLogicItemType.PROJECT:
-                                output += AnalyzeAquaLogic(AquaLogicItemType.PROJECT_FOLDER, subFolderIds, collabDb, portalDb, option, GetRecordSet, GetKDFileSize, readAllSubFolders);
+                                output += AnalyzeAquaLogic(AquaLogicItemType.PROJECT, subFolderIds, collabDb, portalDb, option, GetRecordSet, GetKDFileSize, readAllSubFolders);
                                 break;
                             case AquaLogicItemType.ARCHIEVED_PROJECTS_ROOT:
                                 output += AnalyzeAquaLogic(AquaLogicItemType.PROJECT, subFolderIds, collabDb, portalDb, option, GetRecordSet, GetKDFileSize, readAllSubFolders);
