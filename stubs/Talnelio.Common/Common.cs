@@ -53,15 +53,7 @@ namespace Talnelio.Common
 
         internal static string Format(string message, object[] args)
         {
-            if (args == null || args.Length == 0) return message;
-            try
-            {
-                return string.Format(message, args);
-            }
-            catch (FormatException)
-            {
-                return message;
-            }
+            return args == null || args.Length == 0 ? message : string.Format(message, args);
         }
     }
 
