@@ -1,6 +1,9 @@
 // Stand-in for the AquaLogic portal's openconfig service (openconfig.dll, not served): an in-memory
 // configuration of contexts, components and settings, with what OKConfigFactory, AOKFactory and OpenLog call.
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using com.dalrilia.openfoundation.util;
 using com.dalrilia.openkernel.config;
 using com.dalrilia.openkernel.exceptions;
@@ -16,7 +19,27 @@ namespace com.dalrilia.openkernel.impl.config
 		private string m_root;
 		private IOKLogService m_log;
 
-		public void init(string sRoot, IOKLogService log) { m_root = sRoot; m_log = log; }
+		// the configuration root holds configuration.xml: contexts, their components (by type) and the components' settings
+		public void init(string sRoot, IOKLogService log)
+		{
+			m_root = sRoot;
+			m_log = log;
+			string file = Path.Combine(sRoot, "configuration.xml");
+			if (!File.Exists(file))
+				return;
+			foreach (XElement xContext in XDocument.Load(file).Root.Elements().Where(e => e.Name.LocalName == "context"))
+			{
+				IOKContext context = createContext((string)xContext.Attribute("name"), file);
+				foreach (XElement xComponent in xContext.Elements().Where(e => e.Name.LocalName == "component"))
+				{
+					IOKComponent component = createComponent((string)xComponent.Attribute("name"), file);
+					component.setType((string)xComponent.Attribute("type"));
+					component.addSubscriber(context);
+					foreach (XElement xSetting in xComponent.Elements().Where(e => e.Name.LocalName == "setting"))
+						component.createSetting((string)xSetting.Attribute("name")).setValue(xSetting.Value);
+				}
+			}
+		}
 		public void init(IOKLogService log) { m_log = log; }
 		public void setLogService(IOKLogService log) { m_log = log; }
 
