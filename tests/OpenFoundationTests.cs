@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Web;
+using System.Web.Hosting;
 using System.Web.SessionState;
 using com.dalrilia.openfoundation.internationalization;
 using com.dalrilia.openfoundation.io;
@@ -117,6 +118,13 @@ namespace Tests
 			keep.Add("a");
 			list.RetainAll(keep);
 			Assert.Equal(new[] { "a", "c" }, list.ToArray(new string[0]));
+			XPArrayList fruit = new XPArrayList();
+			foreach (string name in new[] { "pear", "fig", "pear", "kiwi", "fig" })
+				fruit.Add(name);
+			XPArrayList pears = new XPArrayList();
+			pears.Add("pear");
+			fruit.RemoveAll(pears);
+			Assert.Equal(new[] { "fig", "kiwi", "fig" }, fruit.ToArray(new string[0]));
 			int[] numbers = { 5, 1, 3 };
 			XPArray.Sort(numbers);
 			Assert.Equal(1, XPArray.BinarySearch(numbers, 3));
@@ -371,7 +379,34 @@ namespace Tests
 			Assert.Equal(1, application.GetAttribute("hits"));
 			Assert.Equal("a+%C3%A9&amp;", XPHttpUtility.UrlEncode("a é", "UTF-8") + XPHttpUtility.HtmlEncode("&"));
 			Assert.Equal("a é", XPHttpUtility.UrlDecode("a+%C3%A9", "UTF-8"));
+			// an upload lands in the folder, a second one of the same name beside it under a unique name
+			string folder = Path.Combine(Path.GetTempPath(), "uploads-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			foreach (string saved in new[] { "report.txt", "report_2.txt" })
+			{
+				XPRequest upload = new XPRequest(new HttpContext(new Upload()).Request);
+				upload.Save(folder);
+				Assert.Equal(Path.Combine(folder, saved), upload.GetCompletePath());
+				Assert.Equal("figures", File.ReadAllText(upload.GetCompletePath()));
+			}
+			Directory.Delete(folder, true);
 			HttpContext.Current = null;
+		}
+
+		// a multipart/form-data POST of the file report.txt, as the web server hands it on
+		class Upload : SimpleWorkerRequest
+		{
+			static readonly byte[] Body = Encoding.ASCII.GetBytes("--XX\r\nContent-Disposition: form-data; name=\"file\"; filename=\"report.txt\"\r\n"
+				+ "Content-Type: text/plain\r\n\r\nfigures\r\n--XX--\r\n");
+
+			public Upload() : base("/app", Path.GetTempPath(), "page.aspx", "", new StringWriter()) { }
+			public override string GetHttpVerbName() { return "POST"; }
+			public override string GetKnownRequestHeader(int index)
+			{
+				return index == HeaderContentType ? "multipart/form-data; boundary=XX" : index == HeaderContentLength ? Body.Length.ToString() : null;
+			}
+			public override byte[] GetPreloadedEntityBody() { return Body; }
+			public override bool IsEntireEntityBodyIsPreloaded() { return true; }
 		}
 
 		[Fact]

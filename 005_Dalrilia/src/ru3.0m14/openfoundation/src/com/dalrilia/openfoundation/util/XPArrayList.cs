@@ -314,7 +314,8 @@ namespace com.dalrilia.openfoundation.util
                 IXPEnumerator it = collection.GetEnumerator();
                 while(it.MoveNext())
                 {                   
-                   arrayList.Remove(it.GetCurrent());
+                   while (arrayList.Contains(it.GetCurrent()))
+                       arrayList.Remove(it.GetCurrent());
                 }               
             }
             catch (Exception e)

@@ -79,7 +79,7 @@ namespace com.dalrilia.openfoundation.web
 		}
         private string GetFileName(string CompleteName)
         {
-            int loco = CompleteName.LastIndexOf("\\");
+            int loco = CompleteName.LastIndexOfAny(new char[] { '\\', System.IO.Path.DirectorySeparatorChar });
             return CompleteName.Substring(loco + 1);
         }
         
@@ -220,8 +220,8 @@ namespace com.dalrilia.openfoundation.web
         private static string GenerateUniqueFileName(string sFolderName, string sRequestedFileName)
         {
             string sUsedFolderName = sFolderName;
-            if (!sFolderName.EndsWith("\\"))
-                sUsedFolderName = sFolderName + "\\";
+            if (!sFolderName.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+                sUsedFolderName = sFolderName + System.IO.Path.DirectorySeparatorChar;
 
             System.IO.FileInfo flInfo = new System.IO.FileInfo(sUsedFolderName + sRequestedFileName);
             string sChosenFileName = sRequestedFileName;
@@ -1037,13 +1037,13 @@ namespace com.dalrilia.openfoundation.web
                     string uniqueFileName;
                     string sRemoteFileName = GetFileName(myFiles[0].FileName);
                     uniqueFileName = GenerateUniqueFileName(filePath, sRemoteFileName);
-                    if (filePath.EndsWith("\\"))
+                    if (filePath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                     {
                         savedFileName = filePath + uniqueFileName;
                     }
                     else
                     {
-                        savedFileName = filePath + @"\" + uniqueFileName;
+                        savedFileName = filePath + System.IO.Path.DirectorySeparatorChar + uniqueFileName;
                     }
                     myFiles[0].SaveAs(savedFileName);
                 }
