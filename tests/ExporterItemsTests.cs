@@ -117,6 +117,7 @@ namespace Tests
 				P(events[2], "recurrencePattern"));
 			Assert.Equal("<recurrence><rule><firstDayOfWeek>su</firstDayOfWeek><repeat /><windowEnd>2015-12-01T09:00:00</windowEnd></rule></recurrence>", P(events[3], "recurrencePattern"));
 
+			Assert.Equal(new[] { "NotStarted", "TwentyFivePercentCompleted" }, new[] { Find("Projects/Website"), Find("Archived Projects/Old site") }.Select(p => P(p, "status").ToString()));
 			Item announcement = Assert.Single(Items("Projects/Website/Announcements"));
 			Assert.Equal(new object[] { "Announcement 900", "Information", "The site goes live on Monday." }, new[] { announcement.Name, P(announcement, "statusType"), P(announcement, "body") });
 

@@ -121,13 +121,16 @@ namespace Tests
 			AquaLogicV6Exporter v6 = PortalFixture.ConnectV6("jane", "secret");
 			Folder home = v6.GetRootFolders()[0];
 			AnalysisReport report = new AnalysisReport();
-			// projects 10 and 20 (in project folder Marketing), each with its tasks, discussions, calendar and announcements roots;
-			// project 10's document folders, task list and discussion; 6 items (2 tasks, 2 messages, an event, an announcement), 2 files
+			// projects 10, 20 and 25 (20 and 25 in project folder Marketing), each with its tasks, discussions, calendar and announcements
+			// roots; project 10's document folders, task list and discussion; 6 items (2 tasks, 2 messages, an event, an announcement), 2 files
 			v6.GetFoldersize(Sub(v6, home, "Projects"), report);
-			Assert.Equal("16 6 2 150 3 190", Counts(report));
-			// Policies and Travel: 1 folder, the file of 9500 and the collaboration file of 9501 (100 bytes, 140 with versions)
+			Assert.Equal("21 6 2 150 3 190", Counts(report));
+			// Policies and Travel: 1 folder, the file of 9500, the link 9502 (no size) and the collaboration file of 9501 (100 bytes, 140 with versions)
 			v6.GetFoldersize(Sub(v6, Sub(v6, home, "Knowledge Directory"), "Policies"), report);
-			Assert.Equal("17 6 4 1250 5 1330", Counts(report));
+			Assert.Equal("22 6 5 1250 6 1330", Counts(report));
+			// the archive (project folder 5): project 30 with its 5 roots and its file of 20 bytes
+			v6.GetFoldersize(Sub(v6, home, "Archived Projects"), report);
+			Assert.Equal("28 6 6 1270 7 1350", Counts(report));
 			Assert.Equal(1100, v6.GetKDFileSize(new[] { 9500, 9501 }));
 			Assert.Equal(1140, v6.GetKDFileSize(new[] { 9500, 9501 }, true));
 		}

@@ -43,9 +43,10 @@ INSERT INTO ptpicklistdata VALUES (1, 201, 'North'), (2, 201, 'South');
 INSERT INTO ptcardproperties VALUES (300, 201, 'North', NULL), (300, 202, '2010-02-05 09:00:00 GMT', NULL);
 -- items of every kind: a link, an older version and an attachment of the site plan, a moderator,
 -- a weekly meeting, an announcement, an archived project with a task
-INSERT INTO ptcards (objectid, name, ownerid, created, lastmodified, lastmodifiedby, islocalized, documenttypeid, datasourceid, url)
-	VALUES (301, 'Booking site', 200, '2010-02-02', '2010-02-02', 200, 0, 106, 104, 'http://travel.example.com');
+INSERT INTO ptcards (objectid, name, ownerid, created, lastmodified, lastmodifiedby, islocalized, documenttypeid, datasourceid, url, ptc_unique, ptc_doc_id)
+	VALUES (301, 'Booking site', 200, '2010-02-02', '2010-02-02', 200, 0, 106, 104, 'http://travel.example.com', 'http://travel.example.com', 'http://travel.example.com|text/html');
 INSERT INTO ptfoldercards VALUES (100, 301, 2);
+INSERT INTO ptcardproperties VALUES (301, 106, 'http://travel.example.com', NULL);
 SET search_path = collab;
 INSERT INTO csfilehistory VALUES (30, 1000, '2010-04-03', 200, 'Jane Doe', 'First draft', 60, 'sample.ACT'),
 	(30, 2000, '2010-04-04', 200, 'Jane Doe', 'Pages added', 60, 'sample.ACT');
@@ -56,7 +57,8 @@ INSERT INTO csdiscussionmoderators VALUES (50, 200);
 INSERT INTO cscalendaritems (objectid, projectid, tid, type, name, ownerid, startdate, enddate, location, recurrenceperiod, recurrenceenddate, recurrencefrequency)
 	VALUES (42, 10, 2, 0, 'Weekly meeting', 200, '2010-04-05 10:00', '2010-04-05 11:00', 'Room 1', 2, '2051-02-01 12:00', 1);
 INSERT INTO csannouncements VALUES (60, 10, 2, 'The site goes live on Monday.', 2, 200, '2010-04-20', '2010-04-20');
-INSERT INTO csprojects VALUES (70, 70, NULL, 2, 'Old site', NULL, 1, '2008-01-01', '2008-01-02', '2008-01-05', 1, 'en');
+INSERT INTO csprojectfolder VALUES (5, 0, 5, 'Archived Projects');
+INSERT INTO csprojects VALUES (70, 70, 5, 2, 'Old site', NULL, 1, '2008-01-01', '2008-01-02', '2008-01-05', 1, 'en');
 INSERT INTO csschedules VALUES (71, 70, 'Old tasks', NULL, 1, '2008-01-01', '2008-01-01', NULL, NULL, 0);
 INSERT INTO cscalendaritems (objectid, projectid, tid, type, name, ownerid, startdate, enddate, status, risk)
 	VALUES (72, 70, 2, 0, 'Old task', 1, '2008-01-04', '2008-01-10', 100, 0);

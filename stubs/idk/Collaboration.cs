@@ -145,7 +145,7 @@ namespace Plumtree.Remote.PRC.Collaboration
 		// the tasks are those in the task list's history
 		public ITask[] QueryTasks(ITaskList taskList, ITaskFilter filter)
 		{
-			return Query(row => new CollabTask(this, row, taskList), "SELECT * FROM collab.cscalendaritems WHERE objectid IN "
+			return Query(row => new CollabTask(this, row, taskList), "SELECT * FROM collab.cscalendaritems WHERE tid = 2 AND objectid IN "
 				+ "(SELECT taskid FROM collab.cstasklisthistory WHERE tasklistid = @p0)" + OrderAndLimit(filter.QueryOrders, filter.MaximumResults), taskList.ID);
 		}
 
@@ -161,7 +161,7 @@ namespace Plumtree.Remote.PRC.Collaboration
 
 		public IDiscussionMessage[] QueryDiscussionMessages(IDiscussion discussion, IDiscussionMessageFilter filter)
 		{
-			return Query(row => new CollabMessage(this, row), "SELECT * FROM collab.csforummessage WHERE forumid = @p0 ORDER BY objectid", discussion.ID);
+			return Query(row => new CollabMessage(this, row), "SELECT * FROM collab.csforummessage WHERE forumid = @p0 AND tid = 2 ORDER BY objectid", discussion.ID);
 		}
 
 		// the project's folder without a parent
@@ -178,12 +178,12 @@ namespace Plumtree.Remote.PRC.Collaboration
 			return Query(row => new CollabFolder(this, row), "SELECT * FROM collab.csfolders WHERE parentid = @p0 ORDER BY name", folder.ID);
 		}
 
-		public IDocument GetDocument(int documentID) { return Get(row => new CollabDocument(this, row), "csfiles", documentID); }
+		public IDocument GetDocument(int documentID) { return First(Query(row => new CollabDocument(this, row), "SELECT * FROM collab.csfiles WHERE objectid = @p0 AND tid = 2", documentID)); }
 		public IDocumentFilter CreateDocumentFilter() { return new CollabFilter(); }
 
 		public IDocument[] QueryDocuments(IDocumentFolder folder, IDocumentFilter filter)
 		{
-			return Query(row => new CollabDocument(this, row), "SELECT * FROM collab.csfiles WHERE parentid = @p0 ORDER BY name", folder.ID);
+			return Query(row => new CollabDocument(this, row), "SELECT * FROM collab.csfiles WHERE parentid = @p0 AND tid = 2 ORDER BY name", folder.ID);
 		}
 	}
 
@@ -286,11 +286,14 @@ namespace Plumtree.Remote.PRC.Collaboration.Project
 		int MaximumResults { get; set; }
 	}
 
+	// csprojects.status
+	public enum ProjectStatus { NotStarted = 0, TwentyFivePercentCompleted = 1, FiftyPercentCompleted = 2, SeventyFivePercentCompleted = 3, Completed = 4 }
+
 	public interface IProject : ICollaborationObject
 	{
 		DateTime StartDate { get; }
 		bool HasStartDate();
-		int Status { get; }
+		ProjectStatus Status { get; }
 		string DetailsURL { get; }
 		IRole GetRole(RoleTypes roleType);
 	}
@@ -301,7 +304,7 @@ namespace Plumtree.Remote.PRC.Collaboration.Project
 
 		public DateTime StartDate { get { return Date("startdate"); } }
 		public bool HasStartDate() { return Row["startdate"] != null; }
-		public int Status { get { return Convert.ToInt32(Row["status"]); } }
+		public ProjectStatus Status { get { return (ProjectStatus)Convert.ToInt32(Row["status"]); } }
 		public string DetailsURL { get { return Factory.Url + "do/project/initialize?projID=" + ID; } }
 		public IRole GetRole(RoleTypes roleType) { return new CollabRole(this, roleType); }
 	}

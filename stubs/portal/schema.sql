@@ -27,6 +27,7 @@ CREATE TABLE portal.ptfolderpaths (objectid integer PRIMARY KEY, folderlevel int
 	nameatlevel25 text, nameatlevel26 text);
 CREATE TABLE portal.ptdatasources (objectid integer PRIMARY KEY, name text, description text);
 -- url: DocumentProperty.URL and GetDocumentURL; ptc_unique, ptc_doc_id: the document location's PTC_UNIQUE, PTC_DOC_ID
+-- (a crawled web link: ptc_unique its url, ptc_doc_id its url followed by |text/html, property 106 its url)
 CREATE TABLE portal.ptcards (objectid integer PRIMARY KEY, name text, description text, ownerid integer,
 	created timestamp, lastmodified timestamp, lastmodifiedby integer, islocalized integer, language text,
 	contentlanguage text, uuid text, documenttypeid integer, datasourceid integer, url text,
@@ -40,7 +41,8 @@ CREATE TABLE portal.ptcardproperties (cardid integer, propertyid integer, value 
 CREATE TABLE portal.ptobjectsecurity (classid integer, objectid integer, memberclassid integer, memberid integer,
 	accesslevel integer);
 
--- collaboration: project folders and projects (csprojects.type 2 archived, 4 my project)
+-- collaboration: project folders and projects (csprojects.type 2 archived, 4 my project); the archive is the project
+-- folder 5 (type 5), archived projects have projectfolderid 5, top-level projects 0
 CREATE TABLE collab.csprojectfolder (objectid integer PRIMARY KEY, parentid integer, type integer, name text);
 CREATE TABLE collab.csprojects (objectid integer PRIMARY KEY, projectid integer, projectfolderid integer, type integer,
 	name text, description text, ownerid integer, created timestamp, modified timestamp, startdate timestamp,

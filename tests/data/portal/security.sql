@@ -1,7 +1,8 @@
 -- Security, properties and analysis (with users.sql, tree.sql): group Editors (Jane, Bob); Knowledge Directory documents 9500
 -- (in Policies: a file handbook.ACT of the upload repository) and 9501 (in Travel: published from collaboration file 9010), their
--- ACLs and property values; custom properties, one with a pick list; role access (codes 0, 1, 3, 7, 15) to project 10's objects
--- and to archived project 30; files, tasks, messages, an event and an announcement of project 10 to count.
+-- ACLs and property values; link 9502 in Policies; custom properties, one with a pick list; role access (codes 0, 1, 3, 7, 15) to project 10's objects
+-- and to archived project 30; files, tasks, messages, an event and an announcement of project 10 to count; project 25
+-- beside project 20 in project folder Marketing.
 INSERT INTO portal.ptusers VALUES (300, 'Bob Stone', 'bob', 'bob', NULL);
 INSERT INTO portal.ptusergroups VALUES (60, 'Editors', NULL);
 INSERT INTO portal.ptgroupmembership VALUES (60, 200, 1), (60, 300, 1);
@@ -10,16 +11,19 @@ INSERT INTO portal.ptfolderpaths (objectid, folderlevel, nameatlevel1, nameatlev
 INSERT INTO portal.ptcards VALUES
 	(9500, 'Handbook.pdf', 'Staff handbook', 200, '2011-01-01', '2011-01-02', 200, 1, 'en', 'en', '{9500}', 100, 1, NULL, 'handbook', 'doc9500', 'rules'),
 	(9501, 'Specification.doc', NULL, 200, '2011-01-01', '2011-01-02', 200, 0, 'en', 'en', '{9501}', 100, 1, NULL,
-	'6f1c2a4e-0000-4000-8000-000000009010', 'doc9501', NULL);
-INSERT INTO portal.ptfoldercards VALUES (100, 9500, 2), (110, 9501, 2);
+	'6f1c2a4e-0000-4000-8000-000000009010', 'doc9501', NULL),
+	(9502, 'Intranet', NULL, 200, '2011-01-01', '2011-01-02', 200, 0, 'en', 'en', '{9502}', 106, 104, 'http://intranet.example.com',
+	'http://intranet.example.com', 'http://intranet.example.com|text/html', NULL);
+INSERT INTO portal.ptfoldercards VALUES (100, 9500, 2), (110, 9501, 2), (100, 9502, 2);
 INSERT INTO portal.ptcardstatistics VALUES (9500, '2011-03-01', 7, 3);
 INSERT INTO portal.ptobjectsecurity VALUES (18, 9500, 1, 200, 7), (18, 9500, 2, 60, 3), (17, 110, 2, 60, 7);
 INSERT INTO portal.ptproperties VALUES (50, 'Internal code', 3, 0, 0, 0, 0), (106, 'Document Upload DocID', -1, 0, 0, 0, 0),
 	(120, 'Author', 3, 0, 0, 0, 0), (201, 'Region', 3, 1, 0, 1, 1), (202, 'Reviewed', 5, 1, 0, 0, 0);
 INSERT INTO portal.ptpicklistdata VALUES (1, 201, 'North'), (2, 201, 'South');
 INSERT INTO portal.ptcardproperties VALUES (9500, 50, 'X1', NULL), (9500, 106, 'handbook.ACT', NULL), (9500, 120, 'HR', NULL),
-	(9500, 201, 'South', NULL), (9500, 202, '2011-02-03 10:00:00 GMT', NULL), (9501, 106, 'collab/9010', NULL);
+	(9500, 201, 'South', NULL), (9500, 202, '2011-02-03 10:00:00 GMT', NULL), (9501, 106, 'collab/9010', NULL), (9502, 106, 'http://intranet.example.com', NULL);
 SET search_path = collab;
+INSERT INTO csprojects VALUES (25, 25, 1, 1, 'Flyers', NULL, 200, '2010-04-01', '2010-04-02', '2010-04-05', 0, 'en');
 INSERT INTO csroles VALUES (13, 10, 2);
 INSERT INTO csrolemembership VALUES (13, 10, 60, 0);
 INSERT INTO csprojectsecurity VALUES (10, 10, 11, 15, 0), (10, 10, 13, 3, 0), (30, 30, 31, 7, 0);

@@ -151,10 +151,10 @@ namespace Talnelio.Common.EcmAquaLogic
                     if (option == null) return;
                     {
                         if (option.ExportProjectDocuments) { qString = string.Format("SELECT OBJECTID FROM {0}CSFOLDERS WHERE ABS(projectid) IN ({1}) and parentid=0", collabDb, id); folders = GetObjectId(qString, GetRecordSet); Body(AquaLogicItemType.PROJECT_FOLDER, folders); }
-                        if (option.ExportTaskLists) Body(AquaLogicItemType.TASKS_ROOT, new string[] { id });
-                        if (option.ExportDiscussions) Body(AquaLogicItemType.DISCUSSION_ROOT, new string[] { id });
-                        if (option.ExportCalendars) Body(AquaLogicItemType.CALENDAR, new string[] { id });
-                        if (option.ExportAnnouncements) Body(AquaLogicItemType.ANNOUNCEMENT, new string[] { id });
+                        if (option.ExportTaskLists) Body(AquaLogicItemType.TASKS_ROOT, id.Split(','));
+                        if (option.ExportDiscussions) Body(AquaLogicItemType.DISCUSSION_ROOT, id.Split(','));
+                        if (option.ExportCalendars) Body(AquaLogicItemType.CALENDAR, id.Split(','));
+                        if (option.ExportAnnouncements) Body(AquaLogicItemType.ANNOUNCEMENT, id.Split(','));
                     }
                     break;
 
