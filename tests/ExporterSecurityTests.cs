@@ -120,7 +120,14 @@ namespace Tests
 			File.WriteAllText(Path.Combine(portal.Documents("PTUpload"), "handbook.ACT"), new string('x', 1000));
 			AquaLogicV6Exporter v6 = PortalFixture.ConnectV6("jane", "secret");
 			Folder home = v6.GetRootFolders()[0];
-			AnalysisReport report = new AnalysisReport();
+			AnalysisReport report = new AnalysisReport(), roots = new AnalysisReport();
+			// Home holds what its roots hold, the archive's project 30 and its file among it (its folder count also has the roots themselves)
+			v6.GetFoldersize(home, report);
+			foreach (Folder root in v6.GetSubFolders(home))
+				v6.GetFoldersize(root, roots);
+			roots.FolderCount = report.FolderCount;
+			Assert.Equal(Counts(roots), Counts(report));
+			report = new AnalysisReport();
 			// projects 10, 20 and 25 (20 and 25 in project folder Marketing), each with its tasks, discussions, calendar and announcements
 			// roots; project 10's document folders, task list and discussion; 6 items (2 tasks, 2 messages, an event, an announcement), 2 files
 			v6.GetFoldersize(Sub(v6, home, "Projects"), report);

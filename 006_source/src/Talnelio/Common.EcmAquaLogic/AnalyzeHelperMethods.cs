@@ -84,7 +84,7 @@ namespace Talnelio.Common.EcmAquaLogic
                                 output += AnalyzeAquaLogic(AquaLogicItemType.PROJECT, subFolderIds, collabDb, portalDb, option, GetRecordSet, GetKDFileSize, readAllSubFolders);
                                 break;
                             case AquaLogicItemType.ARCHIEVED_PROJECTS_ROOT:
-                                output += AnalyzeAquaLogic(AquaLogicItemType.PROJECT, subFolderIds, collabDb, portalDb, option, GetRecordSet, GetKDFileSize, readAllSubFolders);
+                                output += AnalyzeAquaLogic(type == AquaLogicItemType.HOME ? AquaLogicItemType.ARCHIEVED_PROJECTS_ROOT : AquaLogicItemType.PROJECT, subFolderIds, collabDb, portalDb, option, GetRecordSet, GetKDFileSize, readAllSubFolders);
                                 break;
                             default:
                                 output += AnalyzeAquaLogic(itemType, subFolderIds, collabDb, portalDb, option, GetRecordSet, GetKDFileSize, readAllSubFolders);
