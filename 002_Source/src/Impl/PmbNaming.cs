@@ -20,6 +20,7 @@ namespace com.dalrilia.pmb.impl
 
 		// initialization
 		public bool m_fInitialized = false;
+		private static bool ms_fInitialized = false;
 
 		// worker thread objects
 		private static XPThread ms_workerThread;
@@ -239,9 +240,10 @@ namespace com.dalrilia.pmb.impl
 			// many threads quickly.
 			lock (m_vSeenNames)
 			{
-				if (m_fInitialized == false)
+				m_fInitialized = true;
+				if (ms_fInitialized == false)
 				{
-					m_fInitialized = true;
+					ms_fInitialized = true;
 					ms_workerThread = new XPThread(new WorkerThread(this));
 					ms_workerThread.SetName("PMB Naming worker");
 					ms_workerThread.SetBackground(true);
