@@ -71,6 +71,7 @@ namespace com.dalrilia.pmb.impl
             catch (SocketException)
             {
                 // there's a problem: look at operating system and protocol
+                throw;
             }
         }
 
