@@ -295,7 +295,18 @@ namespace com.dalrilia.pmb.impl
 					namesignature ns = new namesignature(name);
 
 					// get the list of handlers interested in messages to this name:
-					XPArrayList handlers = (XPArrayList) m_mapCallbacks.GetElement(ns);
+					XPArrayList handlers = null;
+					lock (this)
+					{
+						XPArrayList registered = (XPArrayList) m_mapCallbacks.GetElement(ns);
+						if (registered != null)
+						{
+							handlers = new XPArrayList();
+							IXPEnumerator src = registered.GetEnumerator();
+							while (src.MoveNext())
+								handlers.Add((_CBGroup) src.GetCurrent());
+						}
+					}
 					if (handlers != null)
 					{
 						// interested handlers exist - dispatch:
