@@ -234,14 +234,21 @@ namespace com.dalrilia.pmb.impl
 				pmb_message msg=impl.PMB.GetAlloc(200);
 				if (msg != null) 
 				{
-					string dstName = msg.GetDestinationName();
-					Channel ch = new Channel(dstName);
-					ProcessMessage(ch.GetApplicationName(),
-						ch.GetGroupName(),
-						ch.GetUserSpecified(),
-						msg.GetMessage(),
-						msg.GetSenderName(),
-						dstName);
+					try
+					{
+						string dstName = msg.GetDestinationName();
+						Channel ch = new Channel(dstName);
+						ProcessMessage(ch.GetApplicationName(),
+							ch.GetGroupName(),
+							ch.GetUserSpecified(),
+							msg.GetMessage(),
+							msg.GetSenderName(),
+							dstName);
+					}
+					catch(Exception)
+					{
+						// keep receiving messages for the other handlers
+					}
 				}
 			}
 		}
