@@ -92,7 +92,7 @@ namespace com.dalrilia.pmb.impl
 								}
 								else if (XPStringUtility.Substring(Name, x, x + 5).Equals("zip=1"))
 									m_Zip = true;
-								else if (XPStringUtility.Substring(Name, x, x + 6).Equals("crypt=1"))
+								else if (XPStringUtility.Substring(Name, x, x + 7).Equals("crypt=1"))
 									m_Crypt = true;
 								if (epos2 > 0 && epos2 < epos)
 									x = epos2 + 1;
