@@ -38,32 +38,34 @@ namespace com.dalrilia.openlog.impl.util
 		{
 			// Check if this element has the name that we are looking for
 			string strCurrentElementName = element.GetNodeName();
-			if (XPStringUtility.EqualsIgnoreCase(strCurrentElementName, strElementName))
+			bool bFound = XPStringUtility.EqualsIgnoreCase(strCurrentElementName, strElementName);
+			if (bFound)
 			{
 				// Add the element to the returned list
 				list.Add(element);
-				return list;
 			}
 			
-			// Iterate over all what could be children of this element
+			// Descend into the first child element; the other children are reached as its siblings
 			XPNodeList listChildren = element.GetChildNodes();
-			for (int i = 0; i < listChildren.GetLength(); i++)
+			for (int i = 0; !bFound && i < listChildren.GetLength(); i++)
 			{
 				XPNode currentChild = listChildren.Item(i);
 				if (currentChild is XPElement)
 				{
 					XPElement currentChildElement = (XPElement) currentChild;
 					list = FindAllElementsRecursively(strElementName, currentChildElement, list);
+					break;
 				}
 			}
 			
-			// Iterate over all siblings. Siblings are not children, so we need to make this loop separate.
+			// Continue with the next sibling element. Siblings are not children, so we need to make this loop separate.
 			for (XPNode currentSibling = element.GetNextSibling(); currentSibling != null; currentSibling = currentSibling.GetNextSibling())
 			{
 				if (currentSibling is XPElement)
 				{
 					XPElement siblingElement = (XPElement) currentSibling;
 					list = FindAllElementsRecursively(strElementName, siblingElement, list);
+					break;
 				}
 			}
 			return list;
@@ -178,6 +180,13 @@ namespace com.dalrilia.openlog.impl.util
 				string commentString = comment.GetNodeValue();
 				writer.Write(commentString);
 				writer.WriteLine("-->");
+			}
+			else if (node is XPText)
+			{
+				XPText text = (XPText) node;
+				for (int i = 0; i < nIndentLevel; i++)
+					writer.Write('\t');
+				writer.WriteLine(System.Security.SecurityElement.Escape(XPStringUtility.Trim(text.GetData())));
 			}
 			
 			XPNode firstChild = node.GetFirstChild();
