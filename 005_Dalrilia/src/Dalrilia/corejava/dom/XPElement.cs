@@ -166,6 +166,8 @@ public class XPElement : XPNode
 			{
 				XmlAttribute Attr = elem.SetAttributeNode(
 					(XmlAttribute)newAttr.GetUnderlyingObject());
+				if (Attr == null)
+					return null;
 				return new XPAttr(Attr);
 			}
 			catch (Exception Ex) 
@@ -181,8 +183,9 @@ public class XPElement : XPNode
 			{
 				XmlAttribute asXmlAttr = 
 					(XmlAttribute)newAttr.GetUnderlyingObject();
-				XmlAttribute Attr = elem.SetAttributeNode(
-					asXmlAttr.Name, asXmlAttr.NamespaceURI);
+				XmlAttribute Attr = elem.SetAttributeNode(asXmlAttr);
+				if (Attr == null)
+					return null;
 				return new XPAttr(Attr);
 			}
 			catch (Exception Ex) 
