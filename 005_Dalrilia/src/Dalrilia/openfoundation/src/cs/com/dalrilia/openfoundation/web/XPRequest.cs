@@ -79,7 +79,7 @@ namespace com.dalrilia.openfoundation.web
 		}
         private string GetFileName(string CompleteName)
         {
-            int loco = CompleteName.LastIndexOfAny(new char[] { '\\', System.IO.Path.DirectorySeparatorChar });
+            int loco = CompleteName.LastIndexOfAny(new char[] { '\\', '/', System.IO.Path.DirectorySeparatorChar });
             return CompleteName.Substring(loco + 1);
         }
         
@@ -168,7 +168,7 @@ namespace com.dalrilia.openfoundation.web
                 {
                     myParseInput = HttpUtility.UrlDecode(myParseInput.Substring(1)); // skip the first "?"
                 }
-                MatchCollection nameMatches = Regex.Matches(postData, @"[^file]name=""([^""]*)""[^;]\s[^filename.*][\s]*([^\s]*)");
+                MatchCollection nameMatches = Regex.Matches(postData, @"[^file]name=""([^""]*)""[^;]\s[^filename.*][\s]*([\s\S]*?)(?=\r?\n--)");
                 int len = nameMatches.Count;
                 string fieldValue = "";
                 for (int i = 0; i < len; i++)
@@ -486,7 +486,16 @@ namespace com.dalrilia.openfoundation.web
 							rule = item.Substring(0, (idx) - (0));
 						}
 
-                        aLs.Add(new XPLocale(new CultureInfo(rule)));
+                        rule = rule.Trim();
+                        if (rule.Length == 0 || rule == "*")
+                            continue;
+                        try
+                        {
+                            aLs.Add(new XPLocale(new CultureInfo(rule)));
+                        }
+                        catch (ArgumentException)
+                        {
+                        }
 					}
 				}
 				return aLs.GetEnumerator();
