@@ -399,7 +399,7 @@ namespace com.dalrilia.openfoundation.internationalization
 			mostCommonLocaleFromLanguage.PutElement("nn", "nn-no");
 			mostCommonLocaleFromLanguage.PutElement("no", "no-no");
 			mostCommonLocaleFromLanguage.PutElement("pl", "pl-pl");
-			mostCommonLocaleFromLanguage.PutElement("pt", "pt-pt");
+			mostCommonLocaleFromLanguage.PutElement("pt", "pt-br");
 			mostCommonLocaleFromLanguage.PutElement("ro", "ro-ro");
 			mostCommonLocaleFromLanguage.PutElement("ru", "ru-ru");
 			mostCommonLocaleFromLanguage.PutElement("sh", "sh-yu");
