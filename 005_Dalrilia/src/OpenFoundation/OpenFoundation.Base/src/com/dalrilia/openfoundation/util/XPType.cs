@@ -432,11 +432,11 @@ namespace com.dalrilia.openfoundation.util
                 String parentRelativePath = type.Namespace.Replace(".", "/");
                 relativePath = parentRelativePath + "/" + name;
             }
-            System.IO.Stream stream =  System.Reflection.Assembly.GetCallingAssembly().GetManifestResourceStream(relativePath);
+            System.IO.Stream stream =  this.type.Assembly.GetManifestResourceStream(relativePath);
             if (stream == null)
             {
                 relativePath = relativePath.Replace("/", ".");
-                stream = System.Reflection.Assembly.GetCallingAssembly().GetManifestResourceStream(relativePath);
+                stream = this.type.Assembly.GetManifestResourceStream(relativePath);
             }
 
             if (stream == null)
