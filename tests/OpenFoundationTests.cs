@@ -227,7 +227,7 @@ namespace Tests
 			Assert.Contains(XPDynamicDiscovery.GetInstancesFromLib(null, "openfoundation", "tests", "com.dalrilia.openfoundation.util.IXPRunnable"), o => o is LockTaker);
 			string dir = Path.Combine(Path.GetTempPath(), "hof-discovery");
 			Directory.CreateDirectory(dir);
-			File.WriteAllText(Path.Combine(dir, "openfoundation.dll"), "");
+			File.Copy(typeof(XPArrayList).Assembly.Location, Path.Combine(dir, "openfoundation.dll"), true);
 			File.WriteAllText(Path.Combine(dir, "classes.xml"), "<classes><interface name='IXPList'/><interfaceprefix name='com.dalrilia.openfoundation.util'/>"
 				+ "<interfaceassembly name='openfoundation'/><classprefix name='com.dalrilia.openfoundation.util'/><class name='XPArrayList'/></classes>");
 			Assert.IsType<XPArrayList>(Assert.Single(XPDynamicDiscovery.GetInstancesFromXML(Path.Combine(dir, "classes.xml"), dir)));

@@ -257,7 +257,7 @@ namespace com.dalrilia.openfoundation.util
                         firstIndex = allAssemblies[i].Length;
                     }
                     assemblyPath = allAssemblies[i].Substring(lastIndex + 1, firstIndex - lastIndex - 1);  // we have to remove the .dll from the file name; also remove \
-                    loadedAssemblies[i] = currentApp.Load(assemblyPath);    // load assembly into appDomain - it will look by default in the running directory ( /bin for ASP.NET apps)
+                    loadedAssemblies[i] = Assembly.LoadFrom(allAssemblies[i]);    // load assembly into appDomain from the file found in the given assembly folder
                 }
             }
             catch (Exception _e)
