@@ -541,7 +541,10 @@ namespace com.dalrilia.openfoundation.util
                     }
                 }
                 else if (c == '\'')
+                {
+                    sb.Append(c);
                     inQuotedString = true;
+                }
                 else if (c == 't')
                     tDetected = true;
                 else if (c == 'g')
