@@ -156,14 +156,17 @@ namespace com.dalrilia.openfoundation.platform {
         }
 		
 		public static string GetOSName(){
+			GetOperatingSystem();
 			return m_osName;
 		}
 		
 		public static string GetOSArch(){
+			GetOperatingSystem();
 			return m_osArch;
 		}
 		
 		public static string GetOSVersion(){
+			GetOperatingSystem();
 			return m_osVersion;
 		}
 	}
