@@ -289,7 +289,7 @@ namespace com.dalrilia.openfoundation.util
 			}
 			try
 			{
-				return source.IndexOf(token);
+				return source.IndexOf(token, StringComparison.Ordinal);
 			}
 			catch (Exception e)
 			{
@@ -326,7 +326,7 @@ namespace com.dalrilia.openfoundation.util
 			}
 			try
 			{
-				return source.IndexOf(token, fromIndex);
+				return source.IndexOf(token, fromIndex, StringComparison.Ordinal);
 			}
 			catch (ArgumentOutOfRangeException)
 			{
@@ -431,7 +431,7 @@ namespace com.dalrilia.openfoundation.util
 			}
 			try
 			{
-				return source.LastIndexOf(token);
+				return source.LastIndexOf(token, StringComparison.Ordinal);
 			}
 			catch (Exception e)
 			{
@@ -476,7 +476,7 @@ namespace com.dalrilia.openfoundation.util
 			}
 			try
 			{
-				return source.LastIndexOf(token, fromIndex);
+				return source.LastIndexOf(token, Math.Min(fromIndex, source.Length - token.Length) + token.Length - 1, StringComparison.Ordinal);
 			}
 			catch (ArgumentOutOfRangeException)
 			{
