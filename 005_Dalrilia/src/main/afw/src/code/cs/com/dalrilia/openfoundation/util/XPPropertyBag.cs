@@ -950,6 +950,28 @@ namespace com.dalrilia.openfoundation.util
 				if(!oldPPBag.Compare(newPPBag)) return(false);
 			}
 
+			// element-wise support for arrays.
+
+			else if (val1 is System.Array)
+
+			{
+				System.Array oldArray = (System.Array)val1;
+				System.Array newArray = (System.Array)val2;
+
+				if (oldArray.Length != newArray.Length) return(false);
+
+				IEnumerator oldIter = oldArray.GetEnumerator();
+				IEnumerator newIter = newArray.GetEnumerator();
+				while (oldIter.MoveNext() && newIter.MoveNext())
+				{
+					if (oldIter.Current == null || newIter.Current == null)
+					{
+						if (oldIter.Current != newIter.Current) return(false);
+					}
+					else if (!CompareValues(oldIter.Current, newIter.Current)) return(false);
+				}
+			}
+
 			// private support for dates.
 
 			else if (val1 is XPDateTime) 
