@@ -32,7 +32,7 @@ namespace com.dalrilia.openfoundation.reflect
 			{
 				throw new XPIllegalAccessException("Cannot access non-public field " + GetName());
 			}
-			if (!field.DeclaringType.IsPublic)
+			if (!(field.DeclaringType.IsPublic || field.DeclaringType.IsNestedPublic))
 			{
 				throw new XPIllegalAccessException("Cannot access field " + GetName() + " from non-public class " + field.DeclaringType.FullName);
 			}
