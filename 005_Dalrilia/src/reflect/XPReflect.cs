@@ -14,7 +14,10 @@ namespace com.dalrilia.openfoundation.reflect
 			{
 				if (method.Name.Equals(methodName))
 				{
-					bestMethod = method;
+					if (bestParam == null)
+					{
+						bestMethod = method;
+					}
 					if (actualParamType != null)
 					{
 						ParameterInfo[] parameters = method.GetParameters();
@@ -23,7 +26,7 @@ namespace com.dalrilia.openfoundation.reflect
 							ParameterInfo param = parameters[0];
 							if (param.ParameterType.IsAssignableFrom(actualParamType))
 							{
-								if (bestParam == null || bestParam.ParameterType.IsAssignableFrom(param.GetType()))
+								if (bestParam == null || bestParam.ParameterType.IsAssignableFrom(param.ParameterType))
 								{
 									bestParam = param;
 									bestMethod = method;
@@ -121,7 +124,7 @@ namespace com.dalrilia.openfoundation.reflect
 			Type[] paramTypes = new Type[paramValues.Length];
 			for (int i = 0; i < paramValues.Length; i++)
 			{
-				paramTypes[i] = paramValues[i].GetType();
+				paramTypes[i] = paramValues[i] == null ? null : paramValues[i].GetType();
 			}
 			return InvokeMethod(target, methodName, paramTypes, paramValues);
 		}
@@ -174,7 +177,7 @@ namespace com.dalrilia.openfoundation.reflect
 			}
 			for (int i = 0; i < declaredParams.Length; i++)
 			{
-				if (!declaredParams[i].ParameterType.IsAssignableFrom(actualParamTypes[i]))
+				if (actualParamTypes[i] == null ? (declaredParams[i].ParameterType.IsValueType && Nullable.GetUnderlyingType(declaredParams[i].ParameterType) == null) : !declaredParams[i].ParameterType.IsAssignableFrom(actualParamTypes[i]))
 				{
 					return false;
 				}
