@@ -37,7 +37,7 @@ namespace com.dalrilia.openfoundation.security
 			// The max # of bytes that *can* be encrypted
 			// is less than the max # that *will* be encrypted.  If
 			//  we exceed that max, throw.
-			if (data.Length > getInputBlockSize(true, mod) + 1)
+			if (data.Length > getInputBlockSize(true, mod) - HEADER_LENGTH)
 			{
 				throw new XPIllegalArgumentException("Input too large for RSA cipher.");
 			}
