@@ -141,16 +141,16 @@ namespace Talnelio.Common.EcmAquaLogic
 			}
 			else
 			{
-				int extensionIndex = title.LastIndexOf('.');
+				int extensionIndex = validName.LastIndexOf('.');
 				string nameFormat;
 				if (extensionIndex > 0)
 				{
-					string extension = title.Substring(extensionIndex);
-					nameFormat = title.Substring(0, extensionIndex) + "{0}" + extension;
+					string extension = validName.Substring(extensionIndex);
+					nameFormat = validName.Substring(0, extensionIndex) + "{0}" + extension;
 				} // eo has extension
 				else
 				{
-					nameFormat = title + "{0}";
+					nameFormat = validName + "{0}";
 				} // eo does not have extension
 				validName = parent.GetUnusedName(validName, nameFormat, false);
 			} // eo Document
@@ -933,6 +933,7 @@ namespace Talnelio.Common.EcmAquaLogic
                         else
                         {
                             Log.WriteLine(LogLevel.ERROR, this, "There was an error while opening HTTP session with the server.\u0008Server URL: '{0}'\nStatusCode:{1}", url, response.StatusCode);
+                            _sessionCookie = null;
                             return false;
                         }
  
@@ -942,6 +943,7 @@ namespace Talnelio.Common.EcmAquaLogic
             catch (Exception e)
             {
                 Log.WriteLine(LogLevel.ERROR, this, "There was an error while opening HTTP session with the server. Server URL: '{0}'", url, e);
+                _sessionCookie = null;
                 return false;
             }
             return true;
