@@ -12,7 +12,7 @@ namespace Talnelio.Common.EcmAquaLogic.Constants
         public const string GetAllUserCountQuery = "SELECT COUNT(*) AS COUNT FROM {0}PTUSERS";
 
         public const string GetProjectsSubFolderQuery = "SELECT COUNT(*) AS count FROM {0}csprojectfolder WHERE parentid " +
-                                                        "IN ({1}) AND type NOT IN (3, 4, 5, 6) UNION SELECT COUNT(*) as" +
+                                                        "IN ({1}) AND type NOT IN (3, 4, 5, 6) UNION ALL SELECT COUNT(*) as" +
                                                         " count FROM {0}csprojects WHERE projectfolderid IN ({1})";
 
         public const string GetDataItemCountQuery = "SELECT COUNT(*) AS COUNT FROM {0}ptfoldercards t1 JOIN " +
