@@ -141,7 +141,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
 
         public int GetInt(int index)
         {
-            return (int)_currentRow[index];
+            return Convert.ToInt32(_currentRow[index]);
         }
 
         public int GetInt(string colName)
