@@ -179,7 +179,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
         {
             if (!_disposed)
             {
-                if (!_reader.IsClosed)
+                if (_reader != null && !_reader.IsClosed)
                 {
                     _reader.Close();
                 }
@@ -187,7 +187,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
                 if (disposing)
                 {
                     //cleanup manage resources
-                    _reader.Dispose();
+                    if (_reader != null) _reader.Dispose();
 
                     try
                     {
