@@ -590,7 +590,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
                     }
                 }
 
-                if (string.IsNullOrEmpty(_portalHostName))
+                if (string.IsNullOrEmpty(_portalHostName) && nav != null)
                 {
 
                     XPathNavigator navNode = nav.SelectSingleNode("//plumtree//databases//collaboration//host");
@@ -791,6 +791,15 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
                         if (string.IsNullOrEmpty(linkedDatabaseAlias))
                         {
                             /// LinkedDatabaseAlias not available in exporter configuration file, so read it from Collaboration settings file.
+                            if (nav == null)
+                            {
+                                collabSettingPath = GetCollabSettingPath();
+                                if (string.IsNullOrEmpty(collabSettingPath))
+                                {
+                                    return false;
+                                }
+                                nav = new XPathDocument(collabSettingPath).CreateNavigator();
+                            }
                             XPathNavigator navNode = nav.SelectSingleNode("//plumtree//databases//collaboration//linked-database-alias");
                             if (navNode == null)
                             {
@@ -1575,6 +1584,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
 
         private bool DownloadPublishedDocFromPublisherUsingRemoteAPI(Item item, string destinationPath, string filename, string sourceUUID)
         {
+            bool downloaded = false;
             try
             {
                 IContentItem myitem = _session.GetContentFactory().GetContentItemManager().GetContentItem(sourceUUID);
@@ -1608,6 +1618,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
 
                                 outStream.Close();
                             }
+                            downloaded = true;
                         }
                     }
                 }
@@ -1619,7 +1630,7 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
                 return false;
             }
 
-            return true;
+            return downloaded;
         }
 
 
@@ -1657,6 +1668,10 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
                         }
                     }
 
+                }
+                else
+                {
+                    return false;
                 }
             }
             catch (Exception ex)
