@@ -797,7 +797,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             {
                 hasEmptyVal = true;
             }
-            if (string.IsNullOrEmpty(publisherInstallationPath))
+            if (string.IsNullOrEmpty(publisherInstallationPath) && hasEmptyVal)
             {
                 Log.WriteLine(LogLevel.ERROR, (object)this, "Publisher is probably not installed on this machine. Exporter could not automatically detect settings for the Publisher. Publisher (if one is installed and connected to this portal) parameters will need to be configured in exporter configuration file (TalnelioExporter.exe.config) in the " + this.Name + " exporter installation directory to enable the exporter to extract contents from it.");
                 return;
@@ -1556,6 +1556,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
 
         private bool DownloadKDDocPublishedFromPublisherUsingRemoteAPI(Item item, string destinationPath, string filename, string sourceUUID)
         {
+            bool written = false;
             try
             {
                 IContentItem contentItem = _session.GetContentFactory().GetContentItemManager().GetContentItem(sourceUUID);
@@ -1588,6 +1589,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                                 }
                                 fileStream.Close();
                             }
+                            written = true;
                         }
                     }
                 }
@@ -1599,7 +1601,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 return false;
             }
 
-            return true;
+            return written;
         }
 
         private bool DownloadKDDocPublishedFromCollabUsingRemoteAPI(Item item, string destinationPath, string filename, string docUrl)
@@ -1634,6 +1636,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         }
                     }
                 }
+                else
+                    return false;
             }
             catch (Exception e)
             {
