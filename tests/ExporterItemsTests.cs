@@ -183,7 +183,12 @@ namespace Tests
 			Connect("<Options/>");
 			// no document server: the download fails and says so
 			Folder policies = Find("Knowledge Directory/Policies");
-			Assert.False(v6.DownloadItem(policies, v6.GetFolderItems(policies, null, false, -1)[0], portal.Home, "Expenses.xls", out string error));
+			Item[] items = v6.GetFolderItems(policies, null, false, -1);
+			Assert.False(v6.DownloadItem(policies, items[0], portal.Home, "Expenses.xls", out string error));
+			// a published document that neither the publisher's directory nor the remote API holds any more
+			using (NpgsqlConnection connection = PortalDatabase.Open())
+				new NpgsqlCommand("DELETE FROM publisher.pcsdirectory", connection).ExecuteNonQuery();
+			Assert.False(v6.DownloadItem(policies, items[3], portal.Home, "Price list.pdf", out error));
 			Assert.Contains(Errors(), e => e.StartsWith("Failed to download Knowledge Directory document 'Expenses.xls' from 'Home/Knowledge Directory/Policies'."));
 
 			// a folder without a type and an archived project without an id: logged with their handles

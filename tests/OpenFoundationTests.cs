@@ -164,6 +164,7 @@ namespace Tests
 			Assert.Equal("3 of x, {5}", XPFormat.Format("{0} of {1}, {5}", new object[] { 3, "x" }));
 			XPMatch[] matches = XPRegex.Matches("a1b22", "\\d+");
 			Assert.Equal("22", matches[1].GetValue());
+			Assert.Equal(4, XPStringUtility.LastIndexOf("abcabc", "bc", 4));
 			Assert.Equal(3, matches[1].GetIndex());
 			Assert.Matches("^{[0-9A-F-]{36}}$", XPUUID.GenerateUUID());
 			Assert.Equal("http://host/a?b=1", new XPURL("http://host/a?b=1").ToString());
@@ -218,6 +219,7 @@ namespace Tests
 		{
 			XPArrayList list = (XPArrayList)XPDynamicDiscovery.GetObject("com.dalrilia.openfoundation.util.XPArrayList", "openfoundation");
 			Assert.Equal(0, XPReflect.InvokeMethod(list, "Add", "x"));
+			Assert.Equal(1, XPReflect.InvokeMethod(list, "Add", new object[] { null }));
 			Assert.Throws<XPNoSuchMethodException>(() => XPReflect.InvokeMethod(new XPStringBuilder(), "Append", "x"));
 			XPType type = XPType.GetType("com.dalrilia.openfoundation.util.XPHashtable, openfoundation");
 			object table = type.CreateInstance();
@@ -280,6 +282,8 @@ namespace Tests
 			Assert.Equal(1234567890000L, loaded.ReadAsXPDateTime("when").GetTimeInMilliSeconds());
 			Assert.Equal("inner", loaded.ReadAsIXPPropertyBag("inner").ReadAsString("name"));
 			Assert.Equal(new object[] { "a", 2 }, loaded.ReadAsObject1DArray("list"));
+			loaded.Write("list", new object[] { "a", 3 });
+			Assert.False(loaded.Compare(bag));
 			string dir = Path.Combine(Path.GetTempPath(), "hof-props");
 			Directory.CreateDirectory(dir);
 			File.Delete(Path.Combine(dir, "p.xml"));
@@ -388,6 +392,7 @@ namespace Tests
 				upload.Save(folder);
 				Assert.Equal(Path.Combine(folder, saved), upload.GetCompletePath());
 				Assert.Equal("figures", File.ReadAllText(upload.GetCompletePath()));
+				Assert.Equal("first quarter", upload.GetParameterValue("note"));
 			}
 			Directory.Delete(folder, true);
 			HttpContext.Current = null;
@@ -396,7 +401,8 @@ namespace Tests
 		// a multipart/form-data POST of the file report.txt, as the web server hands it on
 		class Upload : SimpleWorkerRequest
 		{
-			static readonly byte[] Body = Encoding.ASCII.GetBytes("--XX\r\nContent-Disposition: form-data; name=\"file\"; filename=\"report.txt\"\r\n"
+			static readonly byte[] Body = Encoding.ASCII.GetBytes("--XX\r\nContent-Disposition: form-data; name=\"note\"\r\n\r\nfirst quarter\r\n"
+				+ "--XX\r\nContent-Disposition: form-data; name=\"file\"; filename=\"report.txt\"\r\n"
 				+ "Content-Type: text/plain\r\n\r\nfigures\r\n--XX--\r\n");
 
 			public Upload() : base("/app", Path.GetTempPath(), "page.aspx", "", new StringWriter()) { }

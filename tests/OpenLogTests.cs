@@ -120,7 +120,9 @@ namespace Tests
 			Thread.Sleep(1000);
 			server.GetServerComponent("C&<\"2").EnablePerformance(true);
 			string file = Path.Combine(Path.GetTempPath(), "olsettings-" + Guid.NewGuid() + ".xml");
+			File.WriteAllText(file, "<configuration><note>kept by hand</note></configuration>");
 			OpenLogClientService.SaveSettings(file);
+			Assert.Contains("kept by hand", File.ReadAllText(file));
 			OpenLogClientService.RemoveAllServers();
 			Assert.True(OpenLogClientService.LoadSettings(file, false));
 			Assert.True(OpenLogClientService.GetServers().Single().GetServerComponent("C&<\"2").IsPerformanceEnabled());

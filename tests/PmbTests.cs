@@ -72,6 +72,7 @@ namespace Tests
 		{
 			IOKPmb pmb = OKPmbFactory1.getInstance();
 			string name = "//lowapp@lowgrp/*|zip=1;crypt=1/data";
+			Assert.True(new com.dalrilia.pmb.impl.namesignature(name).m_Crypt);
 			Received handler = new Received();
 			Assert.True(pmb.RegisterHandler(name, handler, "param"));
 			Thread.Sleep(300);
