@@ -297,7 +297,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 {
                     logMsg = string.Format("Collaboration database name '{0}' , user name '{1}' and host name '{2}' read from exporter configuration file (TalnelioExporter.exe.config).", collabDb, collabDBUser, collabDBHostName);
                 }
-                Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
+                Log.WriteLine(LogLevel.Debug, this, logMsg);
                 this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
             }
             this._collabDB = collabDb;
@@ -315,8 +315,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 dbSchemaFromConfig = collabDb + "." + collabDBUser + ".";
             }
             this._collabSchemaList.Add(dbSchemaFromConfig);
-            string eLogMessage = string.Format("Collaboration DB schema built from configuration: '{0}'", (object)dbSchemaFromConfig);
-            Log.WriteLine(LogLevel.Debug, (object)this, eLogMessage);
+            string eLogMessage = string.Format("Collaboration DB schema built from configuration: '{0}'", dbSchemaFromConfig);
+            Log.WriteLine(LogLevel.Debug, this, eLogMessage);
             this._executionReport.AddEntry(ExecutionReportEntryType.INFO, eLogMessage);
 
             if (hasEmptyVal && InternalSession.GetDatabaseService().IsMSSQL())
@@ -332,8 +332,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         dbSchemaFromConfig = collabDb + "." + linkedDBAlias;
                         if (!this._collabSchemaList.Contains(dbSchemaFromConfig))
                             this._collabSchemaList.Add(dbSchemaFromConfig);
-                        eLogMessage = string.Format("Collaboration DB schema built from LinkedDatabaseAlias: '{0}'", (object)dbSchemaFromConfig);
-                        Log.WriteLine(LogLevel.Debug, (object)this, eLogMessage);
+                        eLogMessage = string.Format("Collaboration DB schema built from LinkedDatabaseAlias: '{0}'", dbSchemaFromConfig);
+                        Log.WriteLine(LogLevel.Debug, this, eLogMessage);
                         this._executionReport.AddEntry(ExecutionReportEntryType.INFO, eLogMessage);
                     }
                 }
@@ -350,25 +350,25 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             string dbSchemaFromConfig = this._collabDB + "." + linkedDBAlias;
             if (!this._collabSchemaList.Contains(dbSchemaFromConfig))
                 this._collabSchemaList.Add(dbSchemaFromConfig);
-            Log.WriteLine(LogLevel.Debug, (object)this, "Collaboration linked-database-alias '{0}' read from exporter configuration file (TalnelioExporter.exe.config).", (object)linkedDatabaseSchema);
-            this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Collaboration linked-database-alias '{0}' read from exporter configuration file (TalnelioExporter.exe.config).", (object)linkedDatabaseSchema);
-            string eLogMessage = string.Format("Collaboration DB schema built from linked-database-alias: '{0}'", (object)dbSchemaFromConfig);
-            Log.WriteLine(LogLevel.Debug, (object)this, eLogMessage);
+            Log.WriteLine(LogLevel.Debug, this, "Collaboration linked-database-alias '{0}' read from exporter configuration file (TalnelioExporter.exe.config).", linkedDatabaseSchema);
+            this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Collaboration linked-database-alias '{0}' read from exporter configuration file (TalnelioExporter.exe.config).", linkedDatabaseSchema);
+            string eLogMessage = string.Format("Collaboration DB schema built from linked-database-alias: '{0}'", dbSchemaFromConfig);
+            Log.WriteLine(LogLevel.Debug, this, eLogMessage);
             this._executionReport.AddEntry(ExecutionReportEntryType.INFO, eLogMessage);
         }
 
         private void FindCollabSchemaFromMSSQLDatabase()
         {
-            string strSQL = string.Format("SELECT table_schema FROM information_schema.tables WHERE table_catalog = '{0}' AND table_name = 'cscalitemsecurity'", (object)EscapeSqlLiteral(this._collabDB));
-            Log.WriteLine(LogLevel.ERROR, (object)this, "Starting to get TABLE_SCHEMA from Collaboration database using query: '{0}'", (object)strSQL);
+            string strSQL = string.Format("SELECT table_schema FROM information_schema.tables WHERE table_catalog = '{0}' AND table_name = 'cscalitemsecurity'", EscapeSqlLiteral(this._collabDB));
+            Log.WriteLine(LogLevel.ERROR, this, "Starting to get TABLE_SCHEMA from Collaboration database using query: '{0}'", strSQL);
             string tableOwner = this.GetTableOwnerFromMSSQL(this.GetCollabDBConnectionStringMSSQL(), strSQL);
             if (string.IsNullOrEmpty(tableOwner))
                 return;
             string dbSchemaFromTableOwner = this._collabDB + "." + tableOwner + ".";
             if (!this._collabSchemaList.Contains(dbSchemaFromTableOwner))
                 this._collabSchemaList.Add(dbSchemaFromTableOwner);
-            string eLogMessage = string.Format("Collaboration DB schema built from owner of table: '{0}'", (object)dbSchemaFromTableOwner);
-            Log.WriteLine(LogLevel.Debug, (object)this, eLogMessage);
+            string eLogMessage = string.Format("Collaboration DB schema built from owner of table: '{0}'", dbSchemaFromTableOwner);
+            Log.WriteLine(LogLevel.Debug, this, eLogMessage);
             this._executionReport.AddEntry(ExecutionReportEntryType.INFO, eLogMessage);
         }
 
@@ -381,18 +381,18 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 string strQuery = "SELECT roleid, accesslevel FROM " + schemaFromConfig + "cscalitemsecurity WHERE objectid = 1";
                 try
                 {
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Testing collab DB schema: '{0}'", (object)schemaFromConfig);
+                    Log.WriteLine(LogLevel.ERROR, this, "Testing collab DB schema: '{0}'", schemaFromConfig);
                     this.ExecuteInternalSessionQuery(strQuery);
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Test successful with collab DB schema: '{0}'", (object)schemaFromConfig);
+                    Log.WriteLine(LogLevel.ERROR, this, "Test successful with collab DB schema: '{0}'", schemaFromConfig);
                     this._dbCollabSchema = schemaFromConfig;
                     return true;
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute SQL query: '{0}' using schema '{1}'", (object)strQuery, schemaFromConfig, ex);
+                    Log.WriteLine(LogLevel.ERROR, this, "Failed to execute SQL query: '{0}' using schema '{1}'", strQuery, schemaFromConfig, ex);
                 }
             }
-            this._dbCollabSchema = (string)null;
+            this._dbCollabSchema = null;
             return false;
         }
 
@@ -404,7 +404,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
            
             if (!testStatus && this._customOptions.GrantPermissionOnCollabTables)
             {
-                Log.WriteLine(LogLevel.ERROR, (object)this, "Checking mandatory parameters for granting permission on Collaboration tables.");
+                Log.WriteLine(LogLevel.ERROR, this, "Checking mandatory parameters for granting permission on Collaboration tables.");
                 string errMessage;
                 if (!this.CollabMandatoryParametersProvided(out errMessage))
                 {
@@ -413,7 +413,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         this._customOptions.NotWarnOnCollabDBAccessErr = true;
                         throw new ALDBAccessException(errMessage + " Please refer to " + this.Name + " Exporter Guide for more details on how to grant this. You can still continue but unless this is resolved, Collaboration contents including those published to Knowledge Directory will not be exported.");
                     }
-                    Log.WriteLine(LogLevel.ERROR, (object)this, errMessage);
+                    Log.WriteLine(LogLevel.ERROR, this, errMessage);
                 }
                 if (string.IsNullOrEmpty(this._customOptions.CollabDBPassword))
                 {
@@ -423,14 +423,14 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         errMessage = "Grant permission on Collaboration tables to portal user option is selected but collaboration database pasword is not provided. Please refer to " + this.Name + " Exporter Guide for more details on how to set database password. Unless it is supplied, required permission cannot be granted to Portal database user on Collaboration tables.";
                         throw new ALDBAccessException(errMessage + " You can still continue but unless this is resolved, Collaboration contents including those published to Knowledge Directory will not be exported.");
                     }
-                    Log.WriteLine(LogLevel.ERROR, (object)this, errMessage);
+                    Log.WriteLine(LogLevel.ERROR, this, errMessage);
                 }
-                Log.WriteLine(LogLevel.ERROR, (object)this, "Portal database user '{0}' does not have select permission on Collaboration tables. Trying to grant the permission to Portal database user.", (object)this._portalDBUser);
+                Log.WriteLine(LogLevel.ERROR, this, "Portal database user '{0}' does not have select permission on Collaboration tables. Trying to grant the permission to Portal database user.", this._portalDBUser);
                 if (!this._customOptions.NotWarnOnCollabDBAccessErr && string.IsNullOrEmpty(this._customOptions.CollabDBPassword))
                     return false;
                 if (this.GrantCollabPermissionToPortalUser(out errMessage))
                 {
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Test collab schema after granting permission to portal database user.");
+                    Log.WriteLine(LogLevel.ERROR, this, "Test collab schema after granting permission to portal database user.");
                     testStatus = this.TestAndSetCollabSchemas();
                 }
                 else
@@ -455,10 +455,10 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     }
                     this._customOptions.NotWarnOnCollabDBAccessErr = true;
                     ALDBAccessException accessException = new ALDBAccessException("Failed connecting to Collaboration database '" + this._collabDB + "' as Portal database user. The user does not have required privilege on the Collaboration database. Please refer to " + this.Name + " Exporter Guide for more details on how to grant this. You can still continue but unless this is resolved, Collaboration contents including those published to Knowledge Directory will not be exported.");
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to connect to Collaboration database '{0}' as user Portal database user.", (object)this._collabDB);
+                    Log.WriteLine(LogLevel.ERROR, this, "Failed to connect to Collaboration database '{0}' as user Portal database user.", this._collabDB);
                     throw accessException;
                 }
-                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to connect to Collaboration database '{0}' as user Portal database user.", (object)this._collabDB);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed to connect to Collaboration database '{0}' as user Portal database user.", this._collabDB);
                 this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed connecting to Collaboration database. See logs for details.");
             }
             return testStatus;
@@ -501,12 +501,12 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
 
         private string GetSQLConnctionString(string dbHostName, string dbName, string login, string password)
         {
-            return string.Format("Data Source={0};Initial Catalog={1};User Id={2};Password={3};", (object)dbHostName, (object)dbName, (object)login, (object)password);
+            return string.Format("Data Source={0};Initial Catalog={1};User Id={2};Password={3};", dbHostName, dbName, login, password);
         }
 
         private string GetOracleConnectionString(string dbName, string userId, string password)
         {
-            return string.Format("Data Source={0};User Id={1};Password={2};", (object)dbName, (object)userId, (object)password);
+            return string.Format("Data Source={0};User Id={1};Password={2};", dbName, userId, password);
         }
 
         private bool GrantCollabPermissionToPortalUser(out string errMessage)
@@ -535,7 +535,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 string connectionString = this.GetPublisherDBConnectionStringOracle();
                 string[] strQuery = new string[1]
                   {
-          string.Format("grant select on pcsdirectory  to {0}", (object) this._portalDBUser)
+          string.Format("grant select on pcsdirectory  to {0}", this._portalDBUser)
                   };
                 ret = this.ExecuteQuery(connectionString, (ICollection<string>)strQuery, this._publisherDB, out errMessage);
                 return ret;
@@ -543,12 +543,12 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             string connectionString1 = this.GetPublisherDBConnectionStringMSSQL();
             string[] strQuery1 = new string[1]
               {
-        string.Format("grant select on {0}.pcsdirectory  to {1}", (object) this._publisherLogin, (object) this._portalDBUser)
+        string.Format("grant select on {0}.pcsdirectory  to {1}", this._publisherLogin, this._portalDBUser)
               };
             ret = this.ExecuteQuery(connectionString1, (ICollection<string>)strQuery1, this._publisherDB, out errMessage);
             if (!ret)
             {
-                strQuery1[0] = string.Format("grant select on pcsdirectory  to {0}", (object)this._portalDBUser);
+                strQuery1[0] = string.Format("grant select on pcsdirectory  to {0}", this._portalDBUser);
                 ret = this.ExecuteQuery(connectionString1, (ICollection<string>)strQuery1, this._publisherDB, out errMessage);
             }
             return ret;
@@ -558,30 +558,30 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
         {
             return new string[24]
               {
-         string.Format("grant select on {0}.cscalitemsecurity to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.cscalitemsecurity to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csprojects to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csprojectfolder to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csfolders to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csfiles to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csfilehistory to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csschedules to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.cscalendaritems to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.cstasklisthistory to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csforum to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csforummessage to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csprojectsecurity to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csfoldersecurity to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csfilesecurity to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csforumsecurity to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csschedsecurity to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.cscalitemsecurity to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csrolemembership to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csroles to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.cstaskassignment to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csdiscussionmoderators to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csannouncements to {1}", (object) collabDBUser, (object) portalDBUser) ,
-        string.Format("grant select on {0}.csobjectreference to {1}", (object) collabDBUser, (object) portalDBUser)
+         string.Format("grant select on {0}.cscalitemsecurity to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.cscalitemsecurity to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csprojects to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csprojectfolder to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csfolders to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csfiles to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csfilehistory to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csschedules to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.cscalendaritems to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.cstasklisthistory to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csforum to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csforummessage to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csprojectsecurity to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csfoldersecurity to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csfilesecurity to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csforumsecurity to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csschedsecurity to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.cscalitemsecurity to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csrolemembership to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csroles to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.cstaskassignment to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csdiscussionmoderators to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csannouncements to {1}", collabDBUser, portalDBUser) ,
+        string.Format("grant select on {0}.csobjectreference to {1}", collabDBUser, portalDBUser)
               };
         }
 
@@ -589,30 +589,30 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
         {
             return new string[24]
               {
-         string.Format("grant select on cscalitemsecurity to {0}", (object) portalDBUser) ,
-         string.Format("grant select on cscalitemsecurity to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csprojects to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csprojectfolder to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csfolders to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csfiles to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csfilehistory to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csschedules to {0}", (object) portalDBUser) ,
-         string.Format("grant select on cscalendaritems to {0}", (object) portalDBUser) ,
-         string.Format("grant select on cstasklisthistory to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csforum to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csforummessage to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csprojectsecurity to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csfoldersecurity to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csfilesecurity to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csforumsecurity to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csschedsecurity to {0}", (object) portalDBUser) ,
-         string.Format("grant select on cscalitemsecurity to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csrolemembership to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csroles to {0}", (object) portalDBUser) ,
-         string.Format("grant select on cstaskassignment to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csdiscussionmoderators to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csannouncements to {0}", (object) portalDBUser) ,
-         string.Format("grant select on csobjectreference to {0}", (object) portalDBUser)
+         string.Format("grant select on cscalitemsecurity to {0}", portalDBUser) ,
+         string.Format("grant select on cscalitemsecurity to {0}", portalDBUser) ,
+         string.Format("grant select on csprojects to {0}", portalDBUser) ,
+         string.Format("grant select on csprojectfolder to {0}", portalDBUser) ,
+         string.Format("grant select on csfolders to {0}", portalDBUser) ,
+         string.Format("grant select on csfiles to {0}", portalDBUser) ,
+         string.Format("grant select on csfilehistory to {0}", portalDBUser) ,
+         string.Format("grant select on csschedules to {0}", portalDBUser) ,
+         string.Format("grant select on cscalendaritems to {0}", portalDBUser) ,
+         string.Format("grant select on cstasklisthistory to {0}", portalDBUser) ,
+         string.Format("grant select on csforum to {0}", portalDBUser) ,
+         string.Format("grant select on csforummessage to {0}", portalDBUser) ,
+         string.Format("grant select on csprojectsecurity to {0}", portalDBUser) ,
+         string.Format("grant select on csfoldersecurity to {0}", portalDBUser) ,
+         string.Format("grant select on csfilesecurity to {0}", portalDBUser) ,
+         string.Format("grant select on csforumsecurity to {0}", portalDBUser) ,
+         string.Format("grant select on csschedsecurity to {0}", portalDBUser) ,
+         string.Format("grant select on cscalitemsecurity to {0}", portalDBUser) ,
+         string.Format("grant select on csrolemembership to {0}", portalDBUser) ,
+         string.Format("grant select on csroles to {0}", portalDBUser) ,
+         string.Format("grant select on cstaskassignment to {0}", portalDBUser) ,
+         string.Format("grant select on csdiscussionmoderators to {0}", portalDBUser) ,
+         string.Format("grant select on csannouncements to {0}", portalDBUser) ,
+         string.Format("grant select on csobjectreference to {0}", portalDBUser)
               };
         }
 
@@ -634,14 +634,14 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                                     this.WaitOne();
                                 dbHandler.ExecuteNonQuery(query);
                                 ++executionCount;
-                                Log.WriteLine(LogLevel.ERROR, (object)this, "Successfully executed query: '{0}'", (object)query);
+                                Log.WriteLine(LogLevel.ERROR, this, "Successfully executed query: '{0}'", query);
                             }
                             catch (Exception ex)
                             {
-                                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute query: '{0}'", new object[2]
+                                Log.WriteLine(LogLevel.ERROR, this, "Failed to execute query: '{0}'", new object[2]
                                 {
-                  (object) query,
-                  (object) ex
+                  query,
+                  ex
                                 });
                             }
                         }
@@ -657,14 +657,14 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                             {
                                 dbHandler.ExecuteNonQuery(query);
                                 ++executionCount;
-                                Log.WriteLine(LogLevel.ERROR, (object)this, "Successfully executed query: '{0}'", (object)query);
+                                Log.WriteLine(LogLevel.ERROR, this, "Successfully executed query: '{0}'", query);
                             }
                             catch (Exception ex)
                             {
-                                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute query: '{0}'", new object[2]
+                                Log.WriteLine(LogLevel.ERROR, this, "Failed to execute query: '{0}'", new object[2]
                                 {
-                  (object) query,
-                  (object) ex
+                  query,
+                  ex
                                 });
                             }
                         }
@@ -676,7 +676,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     errMessage = "";
                 }
                 else
-                    errMessage = string.Format("Failed to grant permission on tables of '{0}' database to Portal database user '{1}'.", (object)databaseName, (object)this._portalDBUser);
+                    errMessage = string.Format("Failed to grant permission on tables of '{0}' database to Portal database user '{1}'.", databaseName, this._portalDBUser);
             }
             catch (Exception ex)
             {
@@ -693,7 +693,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 {
                     errMessage = errMessage + ex.Message;
                 }
-                Log.WriteLine(LogLevel.ERROR, (object)this, errMessage + " Failed opening database connection.", (object)ex);
+                Log.WriteLine(LogLevel.ERROR, this, errMessage + " Failed opening database connection.", ex);
                 ret = false;
             }
             return ret;
@@ -705,7 +705,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             bool testStatus = this.TestAndSetPublisherSchema();
             if (!testStatus && this._customOptions.GrantPermissionOnPubliserTables)
             {
-                Log.WriteLine(LogLevel.ERROR, (object)this, "Checking mandatory parameters for granting permission on Publisher table.");
+                Log.WriteLine(LogLevel.ERROR, this, "Checking mandatory parameters for granting permission on Publisher table.");
                 string errMessage;
                 if (!this.PublisherMandatoryParametersProvided(publisherInstallationPath, out errMessage))
                 {
@@ -714,7 +714,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         this._customOptions.NotWarnOnPublisherDBAccessErr = true;
                         throw new ALDBAccessException(errMessage + " Please refer to " + this.Name + " Exporter Guide for more details on how to grant this. You can still continue but unless this is resolved, Knowledge Directory documents published from Publisher will not be exported.");
                     }
-                    Log.WriteLine(LogLevel.ERROR, (object)this, errMessage);
+                    Log.WriteLine(LogLevel.ERROR, this, errMessage);
                 }
                 if (string.IsNullOrEmpty(this._customOptions.PublisherDBPassword))
                 {
@@ -726,17 +726,17 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         this._customOptions.NotWarnOnPublisherDBAccessErr = true;
                         throw ex;
                     }
-                    Log.WriteLine(LogLevel.ERROR, (object)this, errMessage);
+                    Log.WriteLine(LogLevel.ERROR, this, errMessage);
                 }
-                Log.WriteLine(LogLevel.ERROR, (object)this, "Portal database user '{0}' does not have select permission on Publisher tables. Trying to grant the permission to Portal database user.", (object)this._portalDBUser);
+                Log.WriteLine(LogLevel.ERROR, this, "Portal database user '{0}' does not have select permission on Publisher tables. Trying to grant the permission to Portal database user.", this._portalDBUser);
                 if (!this._customOptions.NotWarnOnPublisherDBAccessErr && string.IsNullOrEmpty(this._customOptions.PublisherDBPassword))
                 {
-                    this._dbPublisherSchema = (string)null;
+                    this._dbPublisherSchema = null;
                     return;
                 }
                 if (this.GrantPublisherPermissionToPortalUser(out errMessage))
                 {
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Testing Publisher schema after granting permission to portal database user.");
+                    Log.WriteLine(LogLevel.ERROR, this, "Testing Publisher schema after granting permission to portal database user.");
                     testStatus = this.TestAndSetPublisherSchema();
                 }
                 else
@@ -746,7 +746,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         this._customOptions.NotWarnOnPublisherDBAccessErr = true;
                         throw new ALDBAccessException(errMessage + " Please refer to " + this.Name + " Exporter Guide for more details on how to grant this. You can still continue but unless this is resolved, Knowledge Directory documents published from Publisher will not be exported.");
                     }
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed retrieving Publisher database schema.");
+                    Log.WriteLine(LogLevel.ERROR, this, "Failed retrieving Publisher database schema.");
                     this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed retrieving Publisher database schema. See logs for details.");
                 }
             }
@@ -757,7 +757,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 if (!this._customOptions.GrantPermissionOnPubliserTables)
                 {
                     this._customOptions.NotWarnOnPublisherDBAccessErr = true;
-                    this._dbPublisherSchema = (string)null;
+                    this._dbPublisherSchema = null;
                 }
                 else
                 {
@@ -767,9 +767,9 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             }
             else
             {
-                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed retrieving Publisher database schema.");
+                Log.WriteLine(LogLevel.ERROR, this, "Failed retrieving Publisher database schema.");
                 this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed retrieving Publisher database schema. See logs for details.");
-                this._dbPublisherSchema = (string)null;
+                this._dbPublisherSchema = null;
             }
         }
 
@@ -799,7 +799,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             }
             if (string.IsNullOrEmpty(publisherInstallationPath) && hasEmptyVal)
             {
-                Log.WriteLine(LogLevel.ERROR, (object)this, "Publisher is probably not installed on this machine. Exporter could not automatically detect settings for the Publisher. Publisher (if one is installed and connected to this portal) parameters will need to be configured in exporter configuration file (TalnelioExporter.exe.config) in the " + this.Name + " exporter installation directory to enable the exporter to extract contents from it.");
+                Log.WriteLine(LogLevel.ERROR, this, "Publisher is probably not installed on this machine. Exporter could not automatically detect settings for the Publisher. Publisher (if one is installed and connected to this portal) parameters will need to be configured in exporter configuration file (TalnelioExporter.exe.config) in the " + this.Name + " exporter installation directory to enable the exporter to extract contents from it.");
                 return;
             }
             else
@@ -843,7 +843,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                             {
                                 logMsg = string.Format("Publisher DB name '{0}' , user name '{1}' , DBVendor '{2}' and DBHost '{3}' read from database settings file '{4}'.", publisherDB, publisherDBUserName, publisherDBVendor, publisherDBHostName, publisherDatabaseSettingsFilePath);
                             }
-                            Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
+                            Log.WriteLine(LogLevel.Debug, this, logMsg);
                             this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
                         }
                     }
@@ -859,7 +859,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     {
                         logMsg = string.Format("Publisher database name '{0}' , user name '{1}' , host name '{2}' and vendor '{3}' read from exporter configuration file (TalnelioExporter.exe.config).", publisherDB, publisherDBUserName, publisherDBHostName, publisherDBVendor);
                     }
-                    Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
+                    Log.WriteLine(LogLevel.Debug, this, logMsg);
                     this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
                 }
             }
@@ -878,23 +878,23 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 dbSchemaFromConfig = publisherDB + "." + publisherDBUserName + ".";
             }
             this._publisherSchemaList.Add(dbSchemaFromConfig);
-            string logMsg1 = string.Format("Publisher DB schema built from configuration: '{0}'", (object)dbSchemaFromConfig);
-            Log.WriteLine(LogLevel.Debug, (object)this, logMsg1);
+            string logMsg1 = string.Format("Publisher DB schema built from configuration: '{0}'", dbSchemaFromConfig);
+            Log.WriteLine(LogLevel.Debug, this, logMsg1);
             this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg1);
         }
 
         private void FindPublisherSchemaFromMSSQLDatabase()
         {
-            string strQuery = string.Format("SELECT table_schema FROM information_schema.tables WHERE table_catalog='{0}' AND table_name='pcsdirectory'", (object)EscapeSqlLiteral(this._publisherDB));
-            Log.WriteLine(LogLevel.ERROR, (object)this, "Starting to get TABLE_SCHEMA from Publisher database. The query: '{0}'", (object)strQuery);
+            string strQuery = string.Format("SELECT table_schema FROM information_schema.tables WHERE table_catalog='{0}' AND table_name='pcsdirectory'", EscapeSqlLiteral(this._publisherDB));
+            Log.WriteLine(LogLevel.ERROR, this, "Starting to get TABLE_SCHEMA from Publisher database. The query: '{0}'", strQuery);
             string tableOwner = this.GetTableOwnerFromMSSQL(this.GetPublisherDBConnectionStringMSSQL(), strQuery);
             if (string.IsNullOrEmpty(tableOwner))
                 return;
             string dbSchemaFromTableOwner = this._publisherDB + "." + tableOwner + ".";
             if (!this._publisherSchemaList.Contains(dbSchemaFromTableOwner))
                 this._publisherSchemaList.Add(dbSchemaFromTableOwner);
-            string logMsg = string.Format("Publisher DB schema built from owner of table: '{0}'", (object)dbSchemaFromTableOwner);
-            Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
+            string logMsg = string.Format("Publisher DB schema built from owner of table: '{0}'", dbSchemaFromTableOwner);
+            Log.WriteLine(LogLevel.Debug, this, logMsg);
             this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
         }
 
@@ -909,26 +909,26 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     {
                         if (dbHandler.OpenRecordSet(1))
                         {
-                            Log.WriteLine(LogLevel.ERROR, (object)this, "Succeed to execute query: " + strQuery);
+                            Log.WriteLine(LogLevel.ERROR, this, "Succeed to execute query: " + strQuery);
                             if (dbHandler.MoveNext())
                             {
                                 string tableOwner = Convert.ToString(dbHandler.GetString((short)0));
-                                Log.WriteLine(LogLevel.ERROR, (object)this, "TABLE_SCHEMA read from database: " + tableOwner);
+                                Log.WriteLine(LogLevel.ERROR, this, "TABLE_SCHEMA read from database: " + tableOwner);
                                 return tableOwner;
                             }
                             else
-                                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to read TABLE_SCHEMA from database.");
+                                Log.WriteLine(LogLevel.ERROR, this, "Failed to read TABLE_SCHEMA from database.");
                         }
                         else
-                            Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to open recordset to get table_schema.");
+                            Log.WriteLine(LogLevel.ERROR, this, "Failed to open recordset to get table_schema.");
                     }
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute query: " + strQuery, (object)ex);
+                    Log.WriteLine(LogLevel.ERROR, this, "Failed to execute query: " + strQuery, ex);
                 }
             }
-            return (string)null;
+            return null;
         }
 
         private bool TestAndSetPublisherSchema()
@@ -941,23 +941,23 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 try
                 {
 
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Testing Publisher DB database schema: '{0}'", (object)schemaFromConfig);
+                    Log.WriteLine(LogLevel.ERROR, this, "Testing Publisher DB database schema: '{0}'", schemaFromConfig);
                     this.ExecuteInternalSessionQuery(strQuery);
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Test successful with Publisher DB schema: '{0}'", (object)schemaFromConfig);
+                    Log.WriteLine(LogLevel.ERROR, this, "Test successful with Publisher DB schema: '{0}'", schemaFromConfig);
                     this._dbPublisherSchema = schemaFromConfig;
-                    this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Retrieved Publisher database schema: {0}", (object)this._dbPublisherSchema);
+                    this._executionReport.AddEntry(ExecutionReportEntryType.INFO, "Retrieved Publisher database schema: {0}", this._dbPublisherSchema);
                     return true;
                 }
                 catch (Exception ex)
                 {
-                    Log.WriteLine(LogLevel.ERROR, (object)this, "Failed to execute SQL query: '{0}'", new object[2]
+                    Log.WriteLine(LogLevel.ERROR, this, "Failed to execute SQL query: '{0}'", new object[2]
                     {
-            (object) strQuery,
-            (object) ex
+            strQuery,
+            ex
                     });
                 }
             }
-            this._dbPublisherSchema = (string)null;
+            this._dbPublisherSchema = null;
             return false;
         }
 
@@ -994,7 +994,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 mendatoryParams += "PortalDBUser, ";
             }
             if (!hasParams)
-                errMessage = string.Format("Value(s) for '{0}' are not provided in TalnelioExporter.exe.config file. Unless these are supplied, required permission cannot be granted to  Portal database user on Publisher tables.", (object)mendatoryParams.Substring(0, mendatoryParams.Length - 2));
+                errMessage = string.Format("Value(s) for '{0}' are not provided in TalnelioExporter.exe.config file. Unless these are supplied, required permission cannot be granted to  Portal database user on Publisher tables.", mendatoryParams.Substring(0, mendatoryParams.Length - 2));
             return hasParams;
         }
 
@@ -1026,7 +1026,7 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                 mendatoryParams += "PortalDBUser, ";
             }
             if (!hasParams)
-                errMessage = string.Format("Value(s) for '{0}' are not provided in TalnelioExporter.exe.config file. Unless these are supplied, required permission cannot be granted to  Portal database user on Collaboration tables.", (object)mendatoryParams.Substring(0, mendatoryParams.Length - 2));
+                errMessage = string.Format("Value(s) for '{0}' are not provided in TalnelioExporter.exe.config file. Unless these are supplied, required permission cannot be granted to  Portal database user on Collaboration tables.", mendatoryParams.Substring(0, mendatoryParams.Length - 2));
             return hasParams;
         }
 
@@ -1076,23 +1076,23 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         if (folder1 == null)
                         {
                             folder1 = new Folder(parent, AquaLogicBase.GetValidName(name, parent, true), "KD" + oid, AquaLogicPropertySets.KDDocumentFolderPropertySet, (AccessControlList)null);
-                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.IdProperty, (object)oid);
+                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.IdProperty, oid);
                             base.AddPropertyValue((Item)folder1, AquaLogicProperties.TypeProperty, (object)"KnowledgeDirectory");
-                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.TitleProperty, (object)name);
+                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.TitleProperty, name);
                             DateTime dateValueTime;
                             dateValueTime = (DateTime) docFolder.GetCreated();
-                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.CreatedDateProperty, (object)dateValueTime.ToUniversalTime());
+                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.CreatedDateProperty, dateValueTime.ToUniversalTime());
                             dateValueTime = (DateTime) docFolder.GetLastModified();
-                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.LastModifiedDateProperty, (object)dateValueTime.ToUniversalTime());
+                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.LastModifiedDateProperty, dateValueTime.ToUniversalTime());
                             base.SetUserProperty((Item)folder1, AquaLogicProperties.OwnerIdProperty, (int) docFolder.GetIntegerValue(ObjectProperty.OwnerID));
                             base.SetUserProperty((Item)folder1, AquaLogicProperties.LastModifiedByProperty, (int) docFolder.GetIntegerValue(ObjectProperty.LastModifiedBy));
-                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.DescriptionProperty, (object)docFolder.GetDescription());
+                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.DescriptionProperty, docFolder.GetDescription());
                             bool isLocalized = (int) docFolder.GetIntegerValue(ObjectProperty.IsLocalized) == 1;
-                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.IsLocalizedProperty, (object)isLocalized);
-                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.LanguageProperty, (object)docFolder.GetStringValue(ObjectProperty.Language));
+                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.IsLocalizedProperty, isLocalized);
+                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.LanguageProperty, docFolder.GetStringValue(ObjectProperty.Language));
                             if (string.IsNullOrEmpty(this._baseKDURL))
                                 this.SetKnowledgeDirectoryBaseUrl();
-                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.TargetUrlProperty, (object)this._baseKDURL.Replace("###", oid));          
+                            base.AddPropertyValue((Item)folder1, AquaLogicProperties.TargetUrlProperty, this._baseKDURL.Replace("###", oid));          
                         }
                         outFolders.Add(folder1);
                     }
@@ -1100,12 +1100,12 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                     {
                         string str;
                         if (!string.IsNullOrEmpty(name))
-                            str = string.Format("Failed reading a Sub Knowledge Directory '{0}' of Knowledge Directory {1} Handle: {2}", (object)name, (object)parent.Name, (object)parent.Href);
+                            str = string.Format("Failed reading a Sub Knowledge Directory '{0}' of Knowledge Directory {1} Handle: {2}", name, parent.Name, parent.Href);
                         else
-                            str = string.Format("Failed reading a Sub Knowledge Directory of Knowledge Directory {0} Handle: {1}", (object)parent.Name, (object)parent.Href);
-                        Log.WriteLine(LogLevel.ERROR, (object)this, str, new object[1]
+                            str = string.Format("Failed reading a Sub Knowledge Directory of Knowledge Directory {0} Handle: {1}", parent.Name, parent.Href);
+                        Log.WriteLine(LogLevel.ERROR, this, str, new object[1]
                         {
-              (object) ex
+              ex
                         });
                         this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, str + " See logs for details.");
                     }
@@ -1113,8 +1113,8 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.ERROR, (object)this, "Failed reading sub Knowledge Directories of Knowledge Directory {0} Handle: {1}", parent.Name, parent.Href, (object)ex);
-                this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading sub Knowledge Directories of Knowledge Directory {0} Handle: {1}. See logs for details.", (object)parent.Name, (object)parent.Href);
+                Log.WriteLine(LogLevel.ERROR, this, "Failed reading sub Knowledge Directories of Knowledge Directory {0} Handle: {1}", parent.Name, parent.Href, ex);
+                this._executionReport.AddEntry(ExecutionReportEntryType.ERROR, "Failed reading sub Knowledge Directories of Knowledge Directory {0} Handle: {1}. See logs for details.", parent.Name, parent.Href);
             }
         }
 
@@ -1774,14 +1774,14 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
             if (string.IsNullOrEmpty(apiServicePort))
             {
                 string logMsg = string.Format("Portal API service port entry not found exporter configuration file (TalnelioExporter.exe.config). Trying to connect using default portal API port '{0}'.", "11905");
-                Log.WriteLine(LogLevel.ERROR, (object)this, logMsg);
+                Log.WriteLine(LogLevel.ERROR, this, logMsg);
                 this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
                 apiServicePort = this._settingsManager.AliApiPortNo ?? "11905";
             }
             else
             {
-                string logMsg = string.Format("Portal API service port entry '{0}' read from exporter configuration file (TalnelioExporter.exe.config). ", (object)apiServicePort);
-                Log.WriteLine(LogLevel.Debug, (object)this, logMsg);
+                string logMsg = string.Format("Portal API service port entry '{0}' read from exporter configuration file (TalnelioExporter.exe.config). ", apiServicePort);
+                Log.WriteLine(LogLevel.Debug, this, logMsg);
                 this._executionReport.AddEntry(ExecutionReportEntryType.INFO, logMsg);
             }
             return apiServicePort;
@@ -1819,20 +1819,20 @@ namespace Talnelio.Common.EcmAquaLogicV6Exporter
                         int ds_id = top.ItemAsInt(row, 1);
                         string ds_name = top.ItemAsString(row, 16);
                         string ds_desc = top.ItemAsString(row, 32);
-                        Log.WriteLine(LogLevel.Debug, (object)this, "DataSource ID = '{0}' Name = '{1}' Description = '{2}'", new object[3]
+                        Log.WriteLine(LogLevel.Debug, this, "DataSource ID = '{0}' Name = '{1}' Description = '{2}'", new object[3]
                         {
-              (object) ds_id,
-              (object) ds_name,
-              (object) ds_desc
+              ds_id,
+              ds_name,
+              ds_desc
                         });
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteLine(LogLevel.Debug, (object)this, "Failed to get the Data Sources", new object[1]
+                Log.WriteLine(LogLevel.Debug, this, "Failed to get the Data Sources", new object[1]
                 {
-          (object) ex
+          ex
                 });
             }
 
