@@ -53,7 +53,7 @@ namespace com.dalrilia.pmb.impl
 				ttl = GetIntegerProperty("PT_PMB_SCOPE", MAX_NUM_NAMES);
 				DefaultName = GetStringProperty("PT_PMB_NAME", "");
 				// use some magic UDP port number
-				UDPPort = GetIntegerProperty("PT_PMB_PORT", 31313);
+				UDPPort = GetIntegerProperty("PT_PMB_PORT", OKPmbConfig.DEFAULT_PORT);
 
 				DebugLevel = GetIntegerProperty("PT_PMB_DEBUG", PMB.LOG_FATAL);
 

@@ -9,7 +9,7 @@ namespace com.dalrilia.pmb.impl
 		public System.String m_Name;
 		private PmbIPAddress m_Addr = null;
 		public int m_TTL = - 1;
-		public int m_Port = PmbUtility.parseInt(XPEnvironment.GetEnvironmentVariable("PT_PMB_PORT") ?? "31313", 31313);
+		public int m_Port = PmbUtility.parseInt(XPEnvironment.GetEnvironmentVariable("PT_PMB_PORT") ?? OKPmbConfig.DEFAULT_PORT.ToString(), OKPmbConfig.DEFAULT_PORT);
 		public bool m_Zip = false;
 		public bool m_Crypt = false;
 		private int numelements;
