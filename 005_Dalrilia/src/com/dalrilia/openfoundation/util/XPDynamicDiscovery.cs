@@ -227,7 +227,6 @@ namespace com.dalrilia.openfoundation.util
 
             bool goodClassesAreFound = true;
             ArrayList listOfObjects = new ArrayList();
-            String assemblyPath = "";
 
             // get all assemblies from the directory
             string[] allDlls = Directory.GetFiles(_strAssemblyFolderPath, "*.dll");
@@ -242,21 +241,12 @@ namespace com.dalrilia.openfoundation.util
             allNetmodules.CopyTo(allAssemblies, lenDll + lenExe);
 
             Assembly[] loadedAssemblies = new Assembly[allAssemblies.Length];
-            int lastIndex = 0;
-            int firstIndex = 0;
 
             try
             {
                 // load all the assemblies so that we can activate the class instances inside them.
                 for (int i = 0; i < allAssemblies.Length; i++)
                 {
-                    lastIndex = allAssemblies[i].LastIndexOf(Path.DirectorySeparatorChar);
-                    firstIndex = allAssemblies[i].LastIndexOf(".");
-                    if (firstIndex == -1)
-                    {
-                        firstIndex = allAssemblies[i].Length;
-                    }
-                    assemblyPath = allAssemblies[i].Substring(lastIndex + 1, firstIndex - lastIndex - 1);  // we have to remove the .dll from the file name; also remove \
                     loadedAssemblies[i] = Assembly.LoadFrom(allAssemblies[i]);    // load assembly into appDomain from the file found in the given assembly folder
                 }
             }
