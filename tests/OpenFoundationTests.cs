@@ -247,6 +247,8 @@ namespace Tests
 			writer.Close();
 			XPBufferedReader reader = new XPBufferedReader(file.AlraVia());
 			Assert.Equal("line one", reader.ReadLine());
+			Assert.Equal("line two", reader.ReadLine());
+			Assert.Equal(-1, reader.Read());
 			reader.Close();
 			Assert.Equal(file.GetFullPath(), dir.GetChild("a.txt").GetFullPath());
 			Assert.True(dir.GetLastModifiedTime().IsNear(new XPDateTime(), 60));

@@ -53,9 +53,9 @@ namespace com.dalrilia.openfoundation.io {
 		/// Reads the next character from the input stream. 
 		/// </summary>
 		/// <returns>
-		/// The character read, as an integer in the range 0 to 65535
+		/// The character read, as an integer in the range 0 to 65535, or -1 at the end of the stream
 		/// </returns>
-		public char Read() {
+		public int Read() {
 			int retCharVal = 0;
 
 			try {
@@ -64,7 +64,7 @@ namespace com.dalrilia.openfoundation.io {
 			catch (Exception ex) {
 				throw XPException.GetInstance(ex);
 			}
-			return((char) retCharVal);
+			return(retCharVal);
 		}
 		
 		/// <summary>
