@@ -57,7 +57,9 @@ namespace Talnelio.Common.EcmAquaLogicV5Exporter
 
         public int GetNumRows()
         {
-            using (SqlCommand command = new SqlCommand(_sql, _connection))
+            // counted on a copy of the connection, as this one stays busy with the open reader
+            using (SqlConnection connection = (SqlConnection)((ICloneable)_connection).Clone())
+            using (SqlCommand command = new SqlCommand(_sql, connection))
             {
                 using (SqlDataAdapter adapter = new SqlDataAdapter(command))
                 {
